@@ -7,9 +7,6 @@ using System.IO.Compression;
 using NetTopologySuite.Geometries;
 using Tecgraf.GeoAPI;
 using Tecgraf.Utils;
-using OSGeo.GDAL;
-using OSGeo.OGR;
-using OSGeo.OSR;
 using AGK_Translation_Loader;
 
 namespace AGE
@@ -202,7 +199,7 @@ namespace AGE
                     // disk first. The enclosing using then disposes an already closed writer,
                     // which is allowed.
                     writer.Close();
-                    TecgrafIO.OpenFileOrFolder("c:\\tecgraf\\agengine\\data\\doc.kml", "");
+                    TecgrafIO.OpenFileOrFolder(FILE, "");
 
                     if (MessageBox.Show(I18n.TXT("@AGENGINE_032"), "KML File", MessageBoxButtons.YesNo, MessageBoxIcon.Question) ==
                         DialogResult.Yes)
@@ -216,7 +213,7 @@ namespace AGE
                         // existing target file is overwritten.
                         if (dialog.FileName != "")
                         {
-                            File.Copy("c:\\tecgraf\\agengine\\data\\doc.kml", dialog.FileName, true);
+                            File.Copy(FILE, dialog.FileName, true);
                         }
                             
                     }
@@ -361,11 +358,11 @@ namespace AGE
             {
                 if (SIMPLIFICAR)
                 {
-                    LCOORDS_POL2.Add(COORDS);
+                    LCOORDS_POL2.Add(AGE_MINIMIZE_VERTICES(COORDS));
                 }
                 else
                 {
-                    LCOORDS_POL2.Add(AGE_MINIMIZE_VERTICES(COORDS));
+                    LCOORDS_POL2.Add(COORDS);
                 }
 
                 LNOMES_POL2.Add(LNOMES_POL[count]);
@@ -384,11 +381,11 @@ namespace AGE
             {
                 if (SIMPLIFICAR)
                 {
-                    LCOORDS_POL2.Add(COORDS);
+                    LCOORDS_POL2.Add(AGE_MINIMIZE_VERTICES(COORDS));
                 }
                 else
                 {
-                    LCOORDS_POL2.Add(AGE_MINIMIZE_VERTICES(COORDS));
+                    LCOORDS_POL2.Add(COORDS);
                 }
 
                 LNOMES_POL2.Add(LNOMES_LIN[count]);

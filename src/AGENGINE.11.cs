@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Tecgraf.FieldData.IO;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.Operation.Union;
 using Tecgraf.GeoAPI;
-using DotSpatial.Data;
 using NetTopologySuite.IO;
 using BitMiracle.LibTiff.Classic;
 using ImageMagick;
@@ -14,18 +12,14 @@ using Newtonsoft.Json;
 using System.IO.Compression;
 using System.Windows.Forms;
 using System.IO;
-using Tecgraf.Utils;
-using Tecgraf.LicenseSystem;
 using NetTopologySuite.Densify;
 using NetTopologySuite.Simplify;
-using FieldData;
 using Amazon.S3;
 using Amazon.S3.Transfer;
 using Amazon.S3.Model;
 using Amazon;
 using NetTopologySuite.Algorithm.Hull;
 
-using Attribute = Tecgraf.FieldData.Attribute;
 namespace AGE
 {
     public partial class AGENGINE
@@ -45,7 +39,10 @@ namespace AGE
             // Only the file name goes into the key, so files with the same name overwrite each
             // other under AG_UPLOADS/.
             var key = "AG_UPLOADS/" + fileInfo.Name;
-            using (var client = new AmazonS3Client(accessKeyID, accesskey, endpoint))
+            // The S3_URL setting points the client at another S3 service, such as one on this machine.
+            string serviceURL = AGE_GETKEY("S3_URL", "");
+            using (var client = serviceURL == "" ? new AmazonS3Client(accessKeyID, accesskey, endpoint)
+                : new AmazonS3Client(accessKeyID, accesskey, new AmazonS3Config { ServiceURL = serviceURL, ForcePathStyle = true }))
             {
                 // PublicRead lets the returned URL be fetched without credentials.
                 var request = new PutObjectRequest()
@@ -346,7 +343,7 @@ namespace AGE
                         NUMESPS = (int)Math.Truncate(DIST / ESPACOS);
                         double DESLOCA = 0;
                         //INCREMENTA PONTOS
-                        for (int INDESP = 0; INDESP <= NUMESPS - 1; INDESP++)
+                        for (int INDESP = 0; INDESP < NUMESPS; INDESP++)
                         {
                             Coordinate PX = PolarPoints(C1, ANG, DESLOCA);
                             LRET.Add(PX);

@@ -4,16 +4,13 @@ using System.Linq;
 
 using NetTopologySuite.Geometries;
 using NetTopologySuite.Operation.Buffer;
-using NetTopologySuite.Features;
 using NetTopologySuite.Noding;
-using NetTopologySuite.Noding.Snapping;
 using NetTopologySuite.Operation.Polygonize;
 using NetTopologySuite.Algorithm;
 using NetTopologySuite.LinearReferencing;
 using NetTopologySuite.Operation.Distance;
 using NetTopologySuite.Geometries.Prepared;
 
-using DotSpatial.Data;
 
 using System.Timers;
 using System.Windows.Forms;
@@ -25,10 +22,6 @@ using System.Xml.Serialization;
 using System.Collections.Concurrent;
 using System.Net.Http;
 
-using Tecgraf.FieldData;
-using Tecgraf.Licensing.Sdk;
-using Tecgraf.Licensing.Sdk.LicenseObjects.LicenseSystem;
-using Tecgraf.Licensing.Sdk.SoftwareAccess;
 
 namespace AGE
 {
@@ -615,9 +608,9 @@ namespace AGE
                                 double mind = double.MaxValue;
                                 foreach (var x in IOI.Coordinates)
                                 {
-                                    if (x.Distance(C1.Last()) < mind)
+                                    if (x.Distance(C2[0]) < mind)
                                     {
-                                        mind = x.Distance(C1.Last());
+                                        mind = x.Distance(C2[0]);
                                         w = x;
                                     }
                                 }

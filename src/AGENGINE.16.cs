@@ -329,18 +329,18 @@ namespace AGE
             else if (direction90 > 0 && direction90 < 1)
                 bquadrant = "N " + AGE_DECIMAL_DMS(90 - direction360) + " E";
             else if (direction90 > 1 && direction90 < 2)
-                bquadrant = "N " + AGE_DECIMAL_DMS(180 - direction360) + " W";
+                bquadrant = "N " + AGE_DECIMAL_DMS(direction360 - 90) + " W";
             else if (direction90 > 2 && direction90 < 3)
                 bquadrant = "S " + AGE_DECIMAL_DMS(270 - direction360) + " W";
             else if (direction90 > 3 && direction90 < 4)
-                bquadrant = "S " + AGE_DECIMAL_DMS(360 - direction360) + " E";
+                bquadrant = "S " + AGE_DECIMAL_DMS(direction360 - 270) + " E";
 
             direction360 = degrees;
 
             // Every branch reduces to 90 - d or 450 - d, turning the counterclockwise-from-east
             // angle into a clockwise-from-north azimuth. For example, 30 gives 60, 135 gives 315
             // and 200 gives 250.
-            if (Math.Sin(AZI) > 0d && Math.Cos(AZI) > 0d)
+            if (Math.Sin(AZI) >= 0d && Math.Cos(AZI) > 0d)
                 direction360 = 90 - direction360;
 
             else if (Math.Sin(AZI) > 0d && Math.Cos(AZI) < 0d)
@@ -379,7 +379,7 @@ namespace AGE
                     }
                     continue;
                 }
-                if (lcoords.Last() != lcoords[0])
+                if (!lcoords.Last().Equals2D(lcoords[0]))
                 {
                     NetTopologySuite.Geometries.LineString ls = new NetTopologySuite.Geometries.LineString(lcoords.ToArray());
                     var buf = ls.Buffer(DIST);

@@ -518,10 +518,10 @@ namespace AGE
                         }
                         if (LSUW.Count > 0)
                         {
-                            // The pieces, arcs and detours go to DORLATIA_JOIN_LINES_2D, and its
+                            // The pieces, arcs and detours go to AGK_JOIN_LINES_2D, and its
                             // result replaces the original line, so one input line may yield
                             // several output lines.
-                            List<List<Coordinate>> LSW = DORLATIA_JOIN_LINES_2D(LSUW);
+                            List<List<Coordinate>> LSW = AGK_JOIN_LINES_2D(LSUW);
                             LSUL2.AddRange(LSW);
                         }
 

@@ -37,7 +37,7 @@ namespace AGE
 
             try
             {
-                xr = new XmlTextReader("c:\\teltano\\agengine\\config\\cfg\\default.cfg");
+                xr = new XmlTextReader("c:\\tecgraf\\agengine\\config\\CFG\\DEFAULT.CFG");
                 xr.WhitespaceHandling = WhitespaceHandling.None;
                 string strcurrnode = "";
                 while (xr.Read())

@@ -1,4 +1,3 @@
-using AGK;
 using NetTopologySuite.Geometries;
 using NetTopologySuite.Operation.Buffer;
 using NetTopologySuite.Operation.Distance;
@@ -278,7 +277,7 @@ namespace AGE
                                 {
                                     Point lnprebA = new Point(pre_pt_aux);
                                     GeometryFactory mygfa = new GeometryFactory();
-                                    lnprebIn = new DistanceOp(lnprebA, lnLINE2).NearestPoints()[2];
+                                    lnprebIn = new DistanceOp(lnprebA, lnLINE2).NearestPoints()[1];
                                 }
 
                                 double iterUNT = 0;
@@ -397,7 +396,7 @@ namespace AGE
                         lnprebOut = llArcs[k][countin];
                         Point ptlnprebOut = new Point(lnprebOut);//Lennprebout is pontPOSA
                         GeometryFactory ptf = new GeometryFactory();
-                        lnprebOut = new DistanceOp(lnLINE1, ptlnprebOut).NearestPoints()[1];//Acerta line start
+                        lnprebOut = new DistanceOp(lnLINE1, ptlnprebOut).NearestPoints()[0];//Acerta line start
                     }
 
                     //Last Line point find on line2
@@ -454,7 +453,7 @@ namespace AGE
                         lnprebIn = llArcs[k][countout];
                         Point ptlnprebIn = new Point(lnprebIn);
                         GeometryFactory ptf = new GeometryFactory();
-                        lnprebIn = new DistanceOp(lnLINE2, ptlnprebIn).NearestPoints()[1];
+                        lnprebIn = new DistanceOp(lnLINE2, ptlnprebIn).NearestPoints()[0];
                     }
 
                     List<Coordinate> ls_arc_changed = new List<Coordinate>();
@@ -506,7 +505,6 @@ namespace AGE
             {
                 if (REF == 0)
                 {
-                    output.Add(COORDS[0]);
 
                     for (int k1 = 1; k1 < COORDS.Count; k1++)
                     {

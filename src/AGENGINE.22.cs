@@ -13,7 +13,6 @@ using System.Text;
 
 using Tecgraf.GeoAPI;
 using Tecgraf.FieldData;
-using Tecgraf.Utils;
 using GeoTiffElevationReader;
 
 using BitMiracle.LibTiff.Classic;
@@ -43,10 +42,10 @@ namespace AGE
             //*********************************************************************
             if (COORDS.Last().Distance(COORDS[COORDS.Count() - 2]) > DTIE * 2)
             {
-                // The point comes from the penultimate vertex, the bearing towards the last one
-                // and DTIE, and is inserted just before the last vertex.
-                double bearing = angpts(COORDS[COORDS.Count() - 2], COORDS.Last());
-                Coordinate bpts = PolarPoints(COORDS[COORDS.Count() - 2], bearing, DTIE);
+                // The point lies DTIE from the last vertex towards the penultimate one, and is
+                // inserted just before the last vertex.
+                double bearing = angpts(COORDS.Last(), COORDS[COORDS.Count() - 2]);
+                Coordinate bpts = PolarPoints(COORDS.Last(), bearing, DTIE);
                 COORDS.Insert(COORDS.Count() - 1, bpts);
             }
             // The end is handled first. With only two input points, the start check then measures
@@ -55,8 +54,8 @@ namespace AGE
             {
                 double bearing = angpts(COORDS.First(), COORDS[1]);
                 Coordinate bpts = PolarPoints(COORDS.First(), bearing, DTIE);
-                // It is inserted at index 0, ahead of the original first vertex.
-                COORDS.Insert(0, bpts);
+                // It is inserted at index 1, just after the first vertex.
+                COORDS.Insert(1, bpts);
             }
 
             return COORDS;
@@ -126,16 +125,14 @@ namespace AGE
             //******************************************************************
             List<Coordinate> SRT = new List<Coordinate>();
             LineString BLS = new LineString(COORDS.ToArray());
-            // MAXDIST is taken before any reversal, so it is measured on the list in its given
-            // order.
-            Coordinate MAXDIST = AGE_POINTATDIST(COORDS, DIS);
-
             if (END_EXT == true)
             {
                 // This reverses the caller's list in place, and it is not turned back before
                 // returning.
                 COORDS.Reverse();
             }
+            // MAXDIST is taken after any reversal, so it is measured from the end being extracted.
+            Coordinate MAXDIST = AGE_POINTATDIST(COORDS, DIS);
 
             for (int j = 0; j < COORDS.Count(); j++)
             {

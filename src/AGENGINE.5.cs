@@ -404,7 +404,7 @@ namespace AGE
                 if (!(ASSNG.Contains(i)))
                 {
                     List<int> BTC = AGE_BEST_CONNECTION(i, LLPTS, ASSNG, MAXDIS, MINANG);
-                    if (BTC[0] > 0)
+                    if (BTC[0] >= 0)
                     {
                         // Lines are joined only when each one is the other's best match. One-sided
                         // matches wait in L01 for the second pass.
@@ -462,7 +462,7 @@ namespace AGE
                 if (!(ASSNG.Contains(i)))
                 {
                     List<int> BTC = AGE_BEST_CONNECTION(i, LLPTS, ASSNG, MAXDIS, MINANG);
-                    if (BTC[0] > 0)
+                    if (BTC[0] >= 0)
                     {
                         ASSNG.Add(i);
                         ASSNG.Add(BTC[0]);
@@ -644,11 +644,11 @@ namespace AGE
 
             List<Geometry> pls = new List<Geometry>();
 
-            int ik = 1;
+            int ik = 2;
 
             // The loop ends once the buffer no longer overlaps BND, meaning it contains BND, lies
-            // inside it, or is apart from it. Each round's pieces come from a buffer at least as
-            // wide as the round before.
+            // inside it, or is apart from it. Each round's pieces come from a buffer SPC wider
+            // than the round before.
             while (BND.Overlaps(buf))
             {
                 //get coords and repeat...

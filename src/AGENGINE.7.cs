@@ -159,11 +159,11 @@ namespace AGE
                 int L = -1;
                 for (int v = 0; v < NODES.Count; v++)
                 {
-                    // A code of 0 marks a node already used by a bridge. The distance must be
+                    // A code of 0 marks a node already used by a bridge, at either end. The distance must be
                     // strictly below MAXSP, and on ties the earlier node wins. With MAXSP 0.5,
                     // ends 0.3 and 0.4 away lead to the one at 0.3, and an end exactly 0.5 away is
                     // never chosen.
-                    if (NODES[v].CODE != 0 && NODES[i].CODE != NODES[v].CODE)
+                    if (NODES[v].CODE != 0 && NODES[i].CODE != 0 && NODES[i].CODE != NODES[v].CODE)
                     {
                         var tmp_dist = NODES[i].COORD.Distance(NODES[v].COORD);
                         if (tmp_dist < MAXSP)

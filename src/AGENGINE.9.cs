@@ -1,5 +1,4 @@
 using BitMiracle.LibTiff.Classic;
-    using GeoTiffElevationReader;
     using NetTopologySuite;
     using NetTopologySuite.Algorithm;
     using NetTopologySuite.Algorithm.Locate;
@@ -9,15 +8,14 @@ using BitMiracle.LibTiff.Classic;
     using NetTopologySuite.Operation.Buffer;
     using NetTopologySuite.Operation.Union;
     using NetTopologySuite.Precision;
-    using OSGeo.OSR;
     using System;
     using System.Collections.Generic;
-    using Teltano.GeoAPI;
+    using Tecgraf.GeoAPI;
     using System.Linq;
     using System.Windows.Forms;
     using AGK_Translation_Loader;
     using System.IO;
-    using Teltano.FieldData;
+    using Tecgraf.FieldData;
     using System.Xml;
     using System.Net;
     using System.IO.Compression;
@@ -103,7 +101,7 @@ namespace AGE
                             if (Convert.ToInt32(CONFIG[10], INVARIANT) == 1)
                             {
                                 chkCarreadores.Checked = true;
-                                chkCarreadores.Enabled = true;
+                                nrCarreadores.Enabled = true;
                             }
                             else
                             {
@@ -552,8 +550,8 @@ namespace AGE
                         LCOORDS.Add(new Coordinate(px, py));
                     }
                 }
-                List<Coordinate> LCOORDS4326 = Teltano.GeoAPI.CS_Convertion.Reproject(LCOORDS, EPSGPROJETO, 4326);
-                string end = "https://maps.google.com/maps/api/elevation/xml?locations=";
+                List<Coordinate> LCOORDS4326 = Tecgraf.GeoAPI.CS_Convertion.Reproject(LCOORDS, EPSGPROJETO, 4326);
+                string end = AGE_GETKEY("ELEVATION_URL", "https://maps.google.com/maps/api/elevation/xml") + "?locations=";
                 for (int i = 0; i < LCOORDS4326.Count; i++)
                 {
                     if (i > 0)
@@ -600,7 +598,7 @@ namespace AGE
 
                     }
                 }
-                LCOORDS = Teltano.GeoAPI.CS_Convertion.Reproject(LCOORDS4326, 4326, EPSGPROJETO);
+                LCOORDS = Tecgraf.GeoAPI.CS_Convertion.Reproject(LCOORDS4326, 4326, EPSGPROJETO);
                 for (int i = 0; i < LCOORDS.Count; i++)
                 {
                     // Heights are matched to points by index, so this relies on Reproject
@@ -699,7 +697,7 @@ namespace AGE
             foreach(var LCO in LPOLS)
             {                
                 // KML coordinates are always WGS84 longitude/latitude, hence source code 4326.
-                List<Coordinate> AUX = Teltano.GeoAPI.CS_Convertion.Reproject(LCO, 4326, Convert.ToInt32(COORDINATES.AE_EPSG_CODE));
+                List<Coordinate> AUX = Tecgraf.GeoAPI.CS_Convertion.Reproject(LCO, 4326, Convert.ToInt32(COORDINATES.AE_EPSG_CODE));
                 NLCO.Add(AUX);
             }                        
 

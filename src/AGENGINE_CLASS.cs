@@ -447,8 +447,9 @@ namespace AGE
             object matchKashida = false;
 
             object wrap = 2;
-            // replace = 1 replaces only the first match on each call. The last four arguments all
-            // reuse matchKashida, so those options are all false.
+            // By Word's argument order, replace (1) goes in as Wrap and wrap (2) as Replace, which
+            // replaces every match. The last four arguments all reuse matchKashida, so those
+            // options are all false.
             object replace = 1;
 
             /// Execute Find and Replace

@@ -2,8 +2,6 @@ using System;
 
 using NetTopologySuite.Geometries;
 using NetTopologySuite.Operation.Distance;
-using NetTopologySuite.Operation.OverlayNg;
-using org.gdal.gdal;
 
 
 
@@ -280,6 +278,7 @@ namespace AGE
                                         if (AGE_DISTATPOINT(CORTESOBS[0], CORTESOBS[0][i]) > distaux)
                                         {
                                             testes = true;
+                                            COR1.Add(CORTESOBS[0][i]);
                                         }
                                     }
                                 }
