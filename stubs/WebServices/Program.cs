@@ -26,6 +26,7 @@ using System.Security.Cryptography;
 using System.Security;
 using System.Text;
 using System.Threading;
+using BitMiracle.LibTiff.Classic;
 using GeoTiffElevationReader;
 
 static class Program
@@ -46,6 +47,7 @@ static class Program
         {
             _root = Path.GetFullPath(args[1]);
             Directory.CreateDirectory(_root);
+            Tiff.SetErrorHandler(new QuietTiffWarnings()); // LibTiff.NET warns on stderr about every GeoTIFF tag
             _dem = new GeoTiff(args[2]);
         }
         catch (Exception e)
@@ -64,7 +66,12 @@ static class Program
         // Both names, so a client saying Host: localhost is served too; both resolve to 127.0.0.1.
         listener.Prefixes.Add($"http://127.0.0.1:{port}/");
         listener.Prefixes.Add($"http://localhost:{port}/");
-        listener.Start();
+        try { listener.Start(); }
+        catch (Exception e)
+        {
+            Console.Error.WriteLine($"WebServices: cannot listen on 127.0.0.1:{port}: {e.Message}");
+            return 1;
+        }
         WatchStdin();
         Console.WriteLine($"listening http://127.0.0.1:{port}/");
         Console.Out.Flush();
@@ -220,10 +227,11 @@ static class Program
         try
         {
             long size;
+            var trailers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             using (var input = new BufferedStream(req.InputStream, 65536))
             using (var output = File.Create(temp))
             {
-                if (chunked) size = CopyAwsChunked(input, output);
+                if (chunked) size = CopyAwsChunked(input, output, trailers);
                 else { input.CopyTo(output); size = output.Length; }
             }
             string decoded = req.Headers["x-amz-decoded-content-length"];
@@ -231,6 +239,18 @@ static class Program
             {
                 Error(req, res, 400, "IncompleteBody", $"Got {size} bytes, X-Amz-Decoded-Content-Length says {decoded}.", path);
                 return;
+            }
+            // The SDK sends a CRC32 of the body by default, as a trailer or a header; S3 checks it and so does this.
+            string crc = trailers.TryGetValue("x-amz-checksum-crc32", out string t) ? t : req.Headers["x-amz-checksum-crc32"];
+            if (crc != null)
+            {
+                string actual = Crc32Base64(File.ReadAllBytes(temp));
+                if (crc.Trim() != actual)
+                {
+                    Error(req, res, 400, "BadDigest", $"The CRC32 you specified ({crc}) did not match the body's ({actual}).", path);
+                    return;
+                }
+                res.AddHeader("x-amz-checksum-crc32", actual);
             }
             if (File.Exists(file)) File.Delete(file);
             File.Move(temp, file);
@@ -248,7 +268,7 @@ static class Program
         Send(req, res, 200, null, null);
     }
 
-    static long CopyAwsChunked(Stream input, Stream output)
+    static long CopyAwsChunked(Stream input, Stream output, Dictionary<string, string> trailers)
     {
         long total = 0;
         byte[] buf = new byte[65536];
@@ -269,7 +289,11 @@ static class Program
             total += size;
             if (ReadLine(input) != "") throw new InvalidDataException("aws-chunked chunk not followed by CRLF.");
         }
-        while (!string.IsNullOrEmpty(ReadLine(input))) { } // trailers, up to the empty line or the end
+        for (string line; !string.IsNullOrEmpty(line = ReadLine(input));) // trailers, up to the empty line or the end
+        {
+            int colon = line.IndexOf(':');
+            if (colon > 0) trailers[line.Substring(0, colon).Trim()] = line.Substring(colon + 1).Trim();
+        }
         return total;
     }
 
@@ -283,6 +307,18 @@ static class Program
             sb.Append((char)b);
         }
         return sb.Length > 0 ? sb.ToString() : null;
+    }
+
+    static string Crc32Base64(byte[] data)
+    {
+        uint crc = 0xFFFFFFFF;
+        foreach (byte b in data)
+        {
+            crc ^= b;
+            for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
+        }
+        crc = ~crc;
+        return Convert.ToBase64String(new[] { (byte)(crc >> 24), (byte)(crc >> 16), (byte)(crc >> 8), (byte)crc });
     }
 
     static bool ValidName(string segment) => segment != "" && segment != "." && segment != ".." && segment.IndexOf('\0') < 0;
@@ -312,6 +348,12 @@ static class Program
     }
 
     static string Esc(string s) => SecurityElement.Escape(s ?? "");
+
+    sealed class QuietTiffWarnings : TiffErrorHandler
+    {
+        public override void WarningHandler(Tiff tif, string method, string format, params object[] args) { }
+        public override void WarningHandlerExt(Tiff tif, object clientData, string method, string format, params object[] args) { }
+    }
 
     // ---------------------------------------------------------------- standard input
 
