@@ -12,7 +12,6 @@ using System.Drawing.Imaging;
 using System.Text;
 
 using Tecgraf.GeoAPI;
-using Tecgraf.FieldData;
 using GeoTiffElevationReader;
 
 using BitMiracle.LibTiff.Classic;

@@ -15,7 +15,6 @@ using BitMiracle.LibTiff.Classic;
     using System.Windows.Forms;
     using AGK_Translation_Loader;
     using System.IO;
-    using Tecgraf.FieldData;
     using System.Xml;
     using System.Net;
     using System.IO.Compression;

@@ -5,7 +5,6 @@ using System.IO;
 using System.Windows.Forms;
 using NetTopologySuite.Geometries;
 using System.Linq;
-using Tecgraf.GeoAPI;
 using Tecgraf.FieldData;
 using Newtonsoft.Json;
 using NetTopologySuite.IO;
