@@ -187,7 +187,6 @@ namespace AGE
                     {
                         maxDist -= 0.5;
                         if (maxDist < MINSPA) break;
-                        dist = maxDist;
                     }
                 }
                 else

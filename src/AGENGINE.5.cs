@@ -415,6 +415,7 @@ namespace AGE
 
                             List<Coordinate> p0 = LLPTS[i];
                             List<Coordinate> p1 = LLPTS[BTC[0]];
+                            L01.Remove(p1); // a partner that waited in L01 is joined now
 
                             // Fit codes from AGE_BEST_CONNECTION are 1 start-start, 2 start-end, 3
                             // end-start and 4 end-start after reversal. The reversals make p0 end
