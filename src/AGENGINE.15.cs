@@ -445,7 +445,7 @@ namespace AGE
                 {
                 }
             }
-            for (int J = 0; J < GPOLYS.Count - 1; J++)
+            for (int J = 0; J < GPOLYS.Count; J++)
             {
                 TOTAREACORRE += GPOLYS[J].Area;
                 for (int I = J + 1; I < GPOLYS.Count; I++)
@@ -464,7 +464,7 @@ namespace AGE
                                 {
                                     for (int G = 0; G < INTER.NumGeometries; G++)
                                     {
-                                        TOTCOMPRIMENTO += INTER.Area;
+                                        TOTCOMPRIMENTO += INTER.GetGeometryN(G).Area;
                                         GINTER.Add(INTER.GetGeometryN(G).Coordinates.ToList());
                                     }
                                 }

@@ -1,0 +1,107 @@
+using System.Collections.Generic;
+using System.Linq;
+using AGE;
+using NetTopologySuite.Geometries;
+using Xunit;
+using static Support;
+
+public class J16_TurnsTests
+{
+    static void Near(double x, double y, Coordinate c, double tol = 1e-6)
+    {
+        Assert.InRange(c.X, x - tol, x + tol);
+        Assert.InRange(c.Y, y - tol, y + tol);
+    }
+
+    // Passes x=0 (up, ends at 100) and x=12 (down, starts at C2START) in a field reaching y=120;
+    // CV1 and CV2 are the passes drawn to the boundary.
+    static (List<Coordinate>, bool, List<List<Coordinate>>) Turn(double c2Start, double r) =>
+        AGENGINE.AGE_TURN(Pts(0, 0, 0, 120), Pts(12, 120, 12, 0), Pts(0, 0, 0, 100), Pts(12, c2Start, 12, 0), Rect(-19, 0, 31, 120), r);
+
+    [Fact]
+    public void TurnIsASemicircleFromTheNextPassToTheEndOfThisOne()
+    {
+        var (path, error, _) = Turn(100, 6);
+        Assert.False(error);
+        Near(12, 100, path[0]);
+        Near(0, 100, path.Last());
+        Assert.Equal(120, path.Max(p => p.Y), 2);
+        Assert.All(path.Skip(1).Take(path.Count - 2), p => Assert.InRange(p.Distance(new Coordinate(6, 114)), 5.95, 6.15));
+    }
+
+    [Fact]
+    public void TurnFromTheProbeOfTheNextPassStaysBetweenThePasses()
+    {
+        // The end of C1 (y 100) faces no point of C2 (y 0..90), so the second probe builds the turn.
+        var (path, error, _) = Turn(90, 6);
+        Assert.False(error);
+        Near(0, 100, path[0]);
+        Near(12, 90, path.Last());
+        Assert.Equal(120, path.Max(p => p.Y), 2);
+        Assert.All(path, p => Assert.InRange(p.X, -0.1, 12.1));
+    }
+
+    [Fact]
+    public void TurnThatDoesNotFitFollowsTheBoundary()
+    {
+        var (path, error, _) = Turn(90, 5);
+        Assert.True(error);
+        Assert.Equal(2, path.Count);
+        Near(0, 120, path[0]);
+        Near(12, 120, path[1]);
+    }
+
+    [Fact]
+    public void RoundGeometryPutsTheExitAndEntryPointsOnTheWorkLines()
+    {
+        var r = AGENGINE.AGE_ROUND_GEOMETRY(Rect(0, 0, 100, 100), 10, Pts(0, 80, 0, 100, 20, 100), Rect(10, 10, 90, 90),
+            Pts(0.05, 0, 0.05, 100), Pts(100, 99.95, 0, 99.95));
+        var arc = Assert.Single(r.LLPTSGUIDLINER);
+        Assert.All(arc, p => Assert.InRange(p.Distance(new Coordinate(10, 90)), 9.99, 10.01));
+        Near(0.05, 90.98, r.COUT, 0.01);
+        Near(9.02, 99.95, r.CIN, 0.01);
+        Assert.Equal(0.05, r.COUT.X, 9);
+        Assert.Equal(99.95, r.CIN.Y, 9);
+    }
+
+    [Fact]
+    public void FilletsRoundTheCornerWithTheTurnRadius()
+    {
+        var curve = Pts(0, 0, 100, 0, 100, 100);
+        var corner = new Coordinate(90, 10);
+        var f1 = Assert.Single(AGENGINE.AGE_FILLET(curve, 10));
+        Near(0, 0, f1[0]);
+        Near(100, 100, f1.Last());
+        Assert.DoesNotContain(new Coordinate(100, 0), f1);
+        Assert.All(f1.GetRange(1, f1.Count - 2), p => Assert.InRange(p.Distance(corner), 9.99, 10.03));
+
+        var f2 = Assert.Single(AGENGINE.AGE_FILLET2(curve, Rect(-10, -10, 110, 110), 10));
+        Assert.DoesNotContain(new Coordinate(100, 0), f2);
+        Assert.Contains(f2, p => p.X > 91 && p.Y < 9 && System.Math.Abs(p.Distance(corner) - 10) < 0.01);
+
+        var f3 = AGENGINE.AGE_FILLET3(Pts(0, 0, 100, 0, 100, 100, 0, 100), curve, Rect(-10, -10, 110, 110), 10);
+        Assert.Equal(6, f3.Count);
+        Assert.All(f3[0], p => Assert.Equal(10, p.Y, 9));
+        Assert.All(f3[1], p => Assert.Equal(-10, p.Y, 9));
+        Assert.All(f3[4], p => Assert.Equal(90, p.X, 9));
+    }
+
+    [Fact]
+    public void ConnectTurnsJoinsPassesAndTurnsIntoOneRouteFromTheStart()
+    {
+        List<List<Coordinate>> Turns() => new List<List<Coordinate>> { Pts(0, 100, 6, 106, 12, 100), Pts(12, 0, 18, -6, 24, 0) };
+        List<List<Coordinate>> Passes() => new List<List<Coordinate>> { Pts(0, 0, 0, 100), Pts(12, 0, 12, 100), Pts(24, 0, 24, 100) };
+
+        var route = Assert.Single(AGENGINE.AGE_CONNECT_TURNS(Turns(), Passes(), new Coordinate(0, 0), true));
+        Assert.Equal(Pts(0, 0, 0, 100, 6, 106, 12, 100, 12, 0, 18, -6, 24, 0, 24, 100), route);
+        route = Assert.Single(AGENGINE.AGE_CONNECT_TURNS(Turns(), Passes(), new Coordinate(24, 100), true));
+        Near(24, 100, route[0]);
+
+        // Without joining, passes running past a turn are cut there and the turns follow them.
+        var parts = AGENGINE.AGE_CONNECT_TURNS(Turns(), new List<List<Coordinate>> { Pts(0, 0, 0, 110) }, new Coordinate(0, 0), false);
+        Assert.Equal(4, parts.Count);
+        Near(0, 100, parts[0].Last());
+        Assert.InRange(parts[1][0].Y, 100.05, 100.2);
+        Assert.Equal(Pts(0, 100, 6, 106, 12, 100), parts[2]);
+    }
+}
