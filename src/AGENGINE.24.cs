@@ -142,13 +142,14 @@ namespace AGE
                             TPTOS.Add(PT_CONT);
                             PT_CONT = Ponto_na_Cota(PT02, PT03, i);
                             // A vertex on the level is hit by both edges that meet there, so
-                            // duplicates are skipped to leave two points.
-                            if (!TPTOS.Contains(PT_CONT))
+                            // duplicates are skipped to leave two points. The two copies can
+                            // differ by rounding, so they are compared within 1e-6.
+                            if (!TPTOS.Exists(p => p.Distance(PT_CONT) < 1e-6))
                             {
                                 TPTOS.Add(PT_CONT);
                             }
                             PT_CONT = Ponto_na_Cota(PT03, PT01, i);
-                            if (!TPTOS.Contains(PT_CONT))
+                            if (!TPTOS.Exists(p => p.Distance(PT_CONT) < 1e-6))
                             {
                                 TPTOS.Add(PT_CONT);
                             }

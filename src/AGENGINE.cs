@@ -201,11 +201,12 @@ namespace AGE
                      if(POL != null)
                      {
                         // A cell cut by a concave edge can yield several parts, and each becomes
-                        // its own coordinate list.
+                        // its own coordinate list. A cell that only touches the polygon gives lines
+                        // or points, which are not cells and are left out.
                         for(int w=0; w<POL.NumGeometries; w++)
                         {
                            Geometry GP = POL.GetGeometryN(w);
-                           if(GP != null)
+                           if(GP is Polygon)
                            {
                               RES.Add(GP.Coordinates.ToList<Coordinate>());
                            }

@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using System.Linq;
+using AGE;
+using NetTopologySuite.Geometries;
+using Xunit;
+
+public class J07_ContourTests
+{
+    // Five points on the plane z = 10 + 0.1x + 0.2y: its level-z line is x + 2y = 10(z - 10).
+    static List<CoordinateZ> Points() => new List<CoordinateZ> {
+        new CoordinateZ(0, 0, 10), new CoordinateZ(100, 0, 20), new CoordinateZ(0, 100, 30),
+        new CoordinateZ(100, 100, 40), new CoordinateZ(50, 50, 25) };
+
+    static void AssertLine(List<AGENGINE.CNIVEL> contours, double level, params double[] xy)
+    {
+        var line = Assert.Single(contours, c => c.COTA == level).COORDS;
+        if (line[0].X > line.Last().X) line.Reverse();
+        Assert.Equal(xy.Length / 2, line.Count);
+        for (int i = 0; i < line.Count; i++)
+        {
+            Assert.Equal(xy[2 * i], line[i].X, 6);
+            Assert.Equal(xy[2 * i + 1], line[i].Y, 6);
+        }
+    }
+
+    // Level 30 passes through the vertex (0,100): its segment in the top triangle must not be lost.
+    static void AssertLevels20And30(List<AGENGINE.CNIVEL> contours)
+    {
+        AssertLine(contours, 20, 0, 50, 100 / 3.0, 100 / 3.0, 100, 0);
+        AssertLine(contours, 30, 0, 100, 200 / 3.0, 200 / 3.0, 100, 50);
+    }
+
+    [Fact]
+    public void TerrainContoursEveryTenMetres()
+    {
+        AGENGINE.AGE_TERRAIN_POINTS = Points();
+        var contours = AGENGINE.AGE_DTM_CONTOURS(AGENGINE.AGE_DTM_CREATE(false), 10);
+        Assert.Equal(contours.Select(c => c.COTA).OrderBy(z => z), contours.Select(c => c.COTA));
+        AssertLevels20And30(contours);
+    }
+
+    [Fact]
+    public void ContoursFromPoints()
+    {
+        AssertLevels20And30(AGENGINE.AGE_CREATE_CONTOURS(Points(), 10, 0));
+    }
+
+    [Fact]
+    public void NoContourWarnsAndGivesNothing()
+    {
+        var flat = Points().Select(p => new CoordinateZ(p.X, p.Y, 15)).ToList();
+        Support.Press("OK");
+        Assert.Empty(AGENGINE.AGE_CREATE_CONTOURS(flat, 10, 0));
+    }
+
+    [Fact]
+    public void PointAtLevelInterpolatesAlongTheEdge()
+    {
+        var p = AGENGINE.Ponto_na_Cota(new CoordinateZ(0, 0, 10), new CoordinateZ(4, 3, 20), 15);
+        Assert.Equal(2, p.X, 9);
+        Assert.Equal(1.5, p.Y, 9);
+        Assert.Equal(15, p.Z);
+    }
+}
