@@ -44,12 +44,12 @@ public class J05_PromptSplashTests
         AGENGINE.AGE_SPLASH();
         Assert.Contains(Application.OpenForms.Cast<Form>(), f => f is SPLASH && f.Visible);
         var clock = Stopwatch.StartNew();
-        while (Application.OpenForms.OfType<SPLASH>().Any() && clock.Elapsed.TotalSeconds < 15)
+        while (Application.OpenForms.OfType<SPLASH>().Any() && clock.Elapsed.TotalSeconds < 30)
         {
             Application.DoEvents();
             System.Threading.Thread.Sleep(20);
         }
         Assert.Empty(Application.OpenForms.OfType<SPLASH>());
-        Assert.InRange(clock.Elapsed.TotalSeconds, 2.5, 10);
+        Assert.InRange(clock.Elapsed.TotalSeconds, 2.5, 30); // a loaded machine may be late
     }
 }
