@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using BitMiracle.LibTiff.Classic;
 using NetTopologySuite.Geometries;
 using Xunit;
 
@@ -52,5 +54,52 @@ static class Support
     {
         string repo = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
         File.Copy(Path.Combine(repo, "config/coordinate_systems.txt"), "c:\\tecgraf\\agengine\\config\\coordinate_systems.txt", true);
+    }
+
+    static bool geoTiffTags;
+
+    /// <summary>A one-band float32 north-up GeoTIFF; VALUE(row, col); (x0, y0) is the top-left corner.</summary>
+    public static void WriteGeoTiff(string path, int width, int height, Func<int, int, float> value, double x0, double y0, double pixel, int epsg, string noData)
+    {
+        if (!geoTiffTags)
+        {
+            // LibTiff.NET writes the GeoTIFF tags only once they are registered.
+            geoTiffTags = true;
+            TiffFieldInfo F(TiffTag tag, TiffType type) => new TiffFieldInfo(tag, -1, -1, type, FieldBit.Custom, true, type != TiffType.ASCII, tag.ToString());
+            Tiff.TiffExtendProc parent = null;
+            parent = Tiff.SetTagExtender(t => { t.MergeFieldInfo(new[] { F(TiffTag.GEOTIFF_MODELPIXELSCALETAG, TiffType.DOUBLE), F(TiffTag.GEOTIFF_MODELTIEPOINTTAG, TiffType.DOUBLE),
+                F(TiffTag.GEOTIFF_GEOKEYDIRECTORYTAG, TiffType.SHORT), F(TiffTag.GEOTIFF_GEOASCIIPARAMSTAG, TiffType.ASCII), F(TiffTag.GDAL_NODATA, TiffType.ASCII) }, 5); parent?.Invoke(t); });
+        }
+        using (Tiff t = Tiff.Open(path, "w"))
+        {
+            t.SetField(TiffTag.IMAGEWIDTH, width); t.SetField(TiffTag.IMAGELENGTH, height); t.SetField(TiffTag.ROWSPERSTRIP, height);
+            t.SetField(TiffTag.SAMPLESPERPIXEL, 1); t.SetField(TiffTag.BITSPERSAMPLE, 32); t.SetField(TiffTag.SAMPLEFORMAT, SampleFormat.IEEEFP);
+            t.SetField(TiffTag.PHOTOMETRIC, Photometric.MINISBLACK); t.SetField(TiffTag.PLANARCONFIG, PlanarConfig.CONTIG);
+            t.SetField(TiffTag.GEOTIFF_MODELPIXELSCALETAG, 3, new double[] { pixel, pixel, 0 });
+            t.SetField(TiffTag.GEOTIFF_MODELTIEPOINTTAG, 6, new double[] { 0, 0, 0, x0, y0, 0 });
+            // GeoKeys: model type 1024 (1 projected, 2 geographic), raster type 1025, the EPSG code (3072 or 2048).
+            ushort[] keys = epsg == 4326 ? new ushort[] { 1, 1, 0, 3, 1024, 0, 1, 2, 1025, 0, 1, 1, 2048, 0, 1, 4326 }
+                : new ushort[] { 1, 1, 0, 4, 1024, 0, 1, 1, 1025, 0, 1, 1, 3072, 0, 1, (ushort)epsg, 3076, 0, 1, 9001 };
+            t.SetField(TiffTag.GEOTIFF_GEOKEYDIRECTORYTAG, keys.Length, keys);
+            t.SetField(TiffTag.GEOTIFF_GEOASCIIPARAMSTAG, "EPSG " + epsg + "|");
+            if (noData != null) t.SetField(TiffTag.GDAL_NODATA, noData);
+            for (int r = 0; r < height; r++)
+            {
+                var row = new float[width];
+                for (int c = 0; c < width; c++) row[c] = value(r, c);
+                var bytes = new byte[width * 4];
+                Buffer.BlockCopy(row, 0, bytes, 0, bytes.Length);
+                t.WriteScanline(bytes, r);
+            }
+        }
+    }
+
+    /// <summary>Starts the local S3 and elevation stand-in (stubs/WebServices) on 127.0.0.1:PORT.</summary>
+    public static Process StartWebServices(int port, string storage, string dem)
+    {
+        var server = Process.Start(new ProcessStartInfo("mono", $"WebServices.exe {port} \"{storage}\" \"{dem}\"")
+            { WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory, UseShellExecute = false, RedirectStandardOutput = true });
+        Assert.Equal("listening", server.StandardOutput.ReadLine());
+        return server;
     }
 }
