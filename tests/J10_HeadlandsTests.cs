@@ -40,8 +40,8 @@ public class J10_HeadlandsTests
     {
         var sides = AGENGINE.AGE_EXTEND_HEADLANDS(Pts(0, 0, 100, 0, 100, 10, 0, 10), 120, 20, 5);
         Assert.Equal(2, sides.Count);
-        Assert.Equal(Pts(-5, 0, 0, 0, 100, 0, 105, 0), sides[0].Select(c => new Coordinate(Math.Round(c.X, 6), Math.Round(c.Y, 6))));
-        Assert.Equal(Pts(105, 10, 100, 10, 0, 10, -5, 10), sides[1].Select(c => new Coordinate(Math.Round(c.X, 6), Math.Round(c.Y, 6))));
+        Assert.Equal(Pts(-5, 0, 0, 0, 100, 0, 105, 0), Rd(sides[0]));
+        Assert.Equal(Pts(105, 10, 100, 10, 0, 10, -5, 10), Rd(sides[1]));
     }
 
     [Fact]

@@ -7,9 +7,6 @@ using static Support;
 
 public class J18_PlannedExecutedTests
 {
-    static List<List<Coordinate>> Lines(params List<Coordinate>[] l) => l.ToList();
-    static List<Coordinate> Rd(List<Coordinate> l) => l.Select(c => new Coordinate(System.Math.Round(c.X, 6), System.Math.Round(c.Y, 6))).ToList();
-
     [Fact]
     public void MidlineLiesHalfwayBetweenTwoCloseLines()
     {

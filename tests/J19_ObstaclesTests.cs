@@ -9,7 +9,6 @@ public class J19_ObstaclesTests
 {
     static List<List<Coordinate>> Box() => new List<List<Coordinate>> { Rect(40, -5, 60, 5) };
     static List<List<Coordinate>> Line() => new List<List<Coordinate>> { Pts(0, 0, 100, 0) };
-    static List<Coordinate> Rd(List<Coordinate> l) => l.Select(c => new Coordinate(System.Math.Round(c.X, 6), System.Math.Round(c.Y, 6))).ToList();
 
     [Fact]
     public void LineIsCutAroundTheWidenedObstacle()

@@ -7,7 +7,6 @@ using static Support;
 
 public class J20_RefuelTests
 {
-    static List<List<Coordinate>> Lines(params List<Coordinate>[] l) => l.ToList();
 
     static void Stops(List<Coordinate> got, params double[] xy)
     {

@@ -7,13 +7,12 @@ using Xunit;
 
 public class J34_ConvergenceAxesTests
 {
-    static List<Coordinate> R(IEnumerable<Coordinate> l) => l.Select(c => new Coordinate(Math.Round(c.X, 6), Math.Round(c.Y, 6))).ToList();
 
     [Fact]
     public void MidlineAndBandBetweenAxes()
     {
         var (mid, band) = AGENGINE.AGE_POLYGONBYAXIS(Support.Pts(0, 0, 100, 0), Support.Pts(0, 20, 100, 20));
-        Assert.Equal(Support.Pts(0, 10, 50, 10, 100, 10), R(mid));
+        Assert.Equal(Support.Pts(0, 10, 50, 10, 100, 10), Support.Rd(mid));
         var poly = new Polygon(new LinearRing(band.ToArray()));
         Assert.All(band, c => Assert.InRange(c.Y, 5 - 1e-9, 15 + 1e-9));
         Assert.InRange(poly.Area, 1077, 1078.6); // 100 x 10 and two half discs of radius 5
@@ -38,6 +37,6 @@ public class J34_ConvergenceAxesTests
     public void FixGapsMovesVerticesOnlyToASingleCrossing()
     {
         var segs = new List<List<Coordinate>> { Support.Pts(-1, 3, 1, 3), Support.Pts(19, 2, 21, 2), Support.Pts(19, -2, 21, -2) };
-        Assert.Equal(Support.Pts(0, 3, 10, 0, 20, 0), R(AGENGINE.AGE_FIXGAPS(Support.Pts(0, 0, 10, 0, 20, 0, 30, 0), segs)));
+        Assert.Equal(Support.Pts(0, 3, 10, 0, 20, 0), Support.Rd(AGENGINE.AGE_FIXGAPS(Support.Pts(0, 0, 10, 0, 20, 0, 30, 0), segs)));
     }
 }

@@ -22,6 +22,11 @@ static class Support
         return l;
     }
 
+    public static List<List<Coordinate>> Lines(params List<Coordinate>[] l) => l.ToList();
+
+    /// <summary>The coordinates rounded to 6 decimals, for exact comparison.</summary>
+    public static List<Coordinate> Rd(IEnumerable<Coordinate> l) => l.Select(c => new Coordinate(Math.Round(c.X, 6), Math.Round(c.Y, 6))).ToList();
+
     /// <summary>A closed axis-aligned rectangle, counter-clockwise from (x0, y0).</summary>
     public static List<Coordinate> Rect(double x0, double y0, double x1, double y1) => Pts(x0, y0, x1, y0, x1, y1, x0, y1, x0, y0);
 
