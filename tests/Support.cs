@@ -63,8 +63,8 @@ static class Support
 
     static bool geoTiffTags;
 
-    /// <summary>A one-band float32 north-up GeoTIFF; VALUE(row, col); (x0, y0) is the top-left corner.</summary>
-    public static void WriteGeoTiff(string path, int width, int height, Func<int, int, float> value, double x0, double y0, double pixel, int epsg, string noData)
+    /// <summary>A one-band float32 (or 8-bit) north-up GeoTIFF; VALUE(row, col); (x0, y0) is the top-left corner.</summary>
+    public static void WriteGeoTiff(string path, int width, int height, Func<int, int, float> value, double x0, double y0, double pixel, int epsg, string noData, int bits = 32)
     {
         if (!geoTiffTags)
         {
@@ -78,7 +78,7 @@ static class Support
         using (Tiff t = Tiff.Open(path, "w"))
         {
             t.SetField(TiffTag.IMAGEWIDTH, width); t.SetField(TiffTag.IMAGELENGTH, height); t.SetField(TiffTag.ROWSPERSTRIP, height);
-            t.SetField(TiffTag.SAMPLESPERPIXEL, 1); t.SetField(TiffTag.BITSPERSAMPLE, 32); t.SetField(TiffTag.SAMPLEFORMAT, SampleFormat.IEEEFP);
+            t.SetField(TiffTag.SAMPLESPERPIXEL, 1); t.SetField(TiffTag.BITSPERSAMPLE, bits); t.SetField(TiffTag.SAMPLEFORMAT, bits == 8 ? SampleFormat.UINT : SampleFormat.IEEEFP);
             t.SetField(TiffTag.PHOTOMETRIC, Photometric.MINISBLACK); t.SetField(TiffTag.PLANARCONFIG, PlanarConfig.CONTIG);
             t.SetField(TiffTag.GEOTIFF_MODELPIXELSCALETAG, 3, new double[] { pixel, pixel, 0 });
             t.SetField(TiffTag.GEOTIFF_MODELTIEPOINTTAG, 6, new double[] { 0, 0, 0, x0, y0, 0 });
@@ -92,8 +92,8 @@ static class Support
             {
                 var row = new float[width];
                 for (int c = 0; c < width; c++) row[c] = value(r, c);
-                var bytes = new byte[width * 4];
-                Buffer.BlockCopy(row, 0, bytes, 0, bytes.Length);
+                var bytes = new byte[width * bits / 8];
+                if (bits == 8) for (int c = 0; c < width; c++) bytes[c] = (byte)row[c]; else Buffer.BlockCopy(row, 0, bytes, 0, bytes.Length);
                 t.WriteScanline(bytes, r);
             }
         }
