@@ -8,7 +8,6 @@ using static Support;
 
 public class J09_FieldsRoadsAreasTests
 {
-    static double[] Box(List<Coordinate> c) => new[] { c.Min(p => p.X), c.Min(p => p.Y), c.Max(p => p.X), c.Max(p => p.Y) }.Select(v => Math.Round(v, 3)).ToArray();
     static List<MultiPolygon> Square() => AGENGINE.AE_MPOLYGONS(new List<List<Coordinate>> { Rect(0, 0, 100, 100) });
 
     [Fact]

@@ -8,7 +8,6 @@ using static Support;
 
 public class J10_HeadlandsTests
 {
-    static double[] Box(List<Coordinate> c) => new[] { c.Min(p => p.X), c.Min(p => p.Y), c.Max(p => p.X), c.Max(p => p.Y) }.Select(v => Math.Round(v, 3)).ToArray();
     static double[] Edges(List<List<Coordinate>> rings) => rings.Select(r => Box(r)[0]).ToArray();
     static List<List<Coordinate>> Square() => new List<List<Coordinate>> { Rect(0, 0, 100, 100) };
 

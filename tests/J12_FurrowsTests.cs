@@ -8,7 +8,6 @@ using static Support;
 
 public class J12_FurrowsTests
 {
-    static double[] Box(List<Coordinate> c) => new[] { c.Min(p => p.X), c.Min(p => p.Y), c.Max(p => p.X), c.Max(p => p.Y) }.Select(v => Math.Round(v, 3)).ToArray();
     static List<List<Coordinate>> Field() => new List<List<Coordinate>> { Rect(100, 100, 200, 200) };
     static readonly Coordinate PT = new Coordinate(150, 190);
 

@@ -13,6 +13,13 @@ using Xunit;
 
 static class Support
 {
+    static Support()
+    {
+        // Mono's file dialogs start in the folder they last showed, kept in this file; a folder since
+        // removed makes them refuse every name.
+        File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".mono", "mwf_config"));
+    }
+
     /// <summary>Coordinates from x,y pairs.</summary>
     public static List<Coordinate> Pts(params double[] xy)
     {
@@ -27,6 +34,9 @@ static class Support
     /// <summary>The coordinates rounded to 6 decimals, for exact comparison.</summary>
     public static List<Coordinate> Rd(IEnumerable<Coordinate> l) => l.Select(c => new Coordinate(Math.Round(c.X, 6), Math.Round(c.Y, 6))).ToList();
 
+    /// <summary>The bounding box (min x, min y, max x, max y) rounded to 3 decimals.</summary>
+    public static double[] Box(List<Coordinate> c) => new[] { c.Min(p => p.X), c.Min(p => p.Y), c.Max(p => p.X), c.Max(p => p.Y) }.Select(v => Math.Round(v, 3)).ToArray();
+
     /// <summary>A closed axis-aligned rectangle, counter-clockwise from (x0, y0).</summary>
     public static List<Coordinate> Rect(double x0, double y0, double x1, double y1) => Pts(x0, y0, x1, y0, x1, y1, x0, y1, x0, y0);
 
@@ -36,8 +46,10 @@ static class Support
         var timer = new Timer { Interval = 100 };
         timer.Tick += (s, e) =>
         {
+            timer.Stop(); // an answer may open another dialog, which other timers answer meanwhile
             foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-                if (f.Visible && answer(f)) { timer.Stop(); timer.Dispose(); return; }
+                if (f.Visible && answer(f)) { timer.Dispose(); return; }
+            timer.Start();
         };
         timer.Start();
     }
