@@ -332,10 +332,13 @@ namespace AGE
         /// Finds the point on edge V1-V2 at height ELEV by linear interpolation along the
         /// horizontal distance. V1.Z must differ from V2.Z, because equal heights give a zero slope
         /// and a non-finite distance. Example: V1 (0,0,10), V2 (4,3,20) and ELEV 15 give length 5,
-        /// slope 2 and distance 2.5 along the V1-to-V2 bearing.
+        /// slope 2 and distance 2.5 along the V1-to-V2 bearing. The walk starts from the end at
+        /// ELEV, else from the lower X (then Y), so a side shared by two triangles gives the same
+        /// point from both.
         /// </summary>
         public static CoordinateZ Ponto_na_Cota(CoordinateZ V1, CoordinateZ V2, double ELEV)
         {
+            if (V2.Z == ELEV || (V1.Z != ELEV && (V1.X > V2.X || (V1.X == V2.X && V1.Y > V2.Y)))) { var V0 = V1; V1 = V2; V2 = V0; }
             double distV1V2 = Math.Sqrt(Math.Pow(V1.X - V2.X, 2) + Math.Pow(V1.Y - V2.Y, 2));
             double um_rad = Math.Atan2(V2.Y - V1.Y, V2.X - V1.X);
             double III_guide = (V2.Z - V1.Z) / distV1V2;

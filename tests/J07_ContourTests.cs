@@ -61,4 +61,27 @@ public class J07_ContourTests
         Assert.Equal(1.5, p.Y, 9);
         Assert.Equal(15, p.Z);
     }
+
+    // A hill at (60,40): crossings of a side shared by two triangles must meet, so that each
+    // level comes back as one line. Level 50 passes through the vertex (0,0).
+    static List<CoordinateZ> Hill() => new List<CoordinateZ> {
+        new CoordinateZ(0, 0, 50), new CoordinateZ(120, 0, 56), new CoordinateZ(120, 90, 47),
+        new CoordinateZ(0, 90, 41), new CoordinateZ(60, 40, 62), new CoordinateZ(200, 45, 58) };
+
+    static void AssertOneLineEachLevel(List<AGENGINE.CNIVEL> contours)
+    {
+        Assert.Equal(new double[] { 45, 50, 55, 60 }, contours.Select(c => c.COTA));
+        Assert.Equal(new[] { 3, 5, 6 }, contours.Take(3).Select(c => c.COORDS.Count));
+        var ring = contours[3].COORDS;
+        Assert.True(ring[0].Equals2D(ring.Last()));
+        Assert.Equal(4, ring.Distinct().Count());
+    }
+
+    [Fact]
+    public void EachLevelOfAHillIsOneLine()
+    {
+        AGENGINE.AGE_TERRAIN_POINTS = Hill();
+        AssertOneLineEachLevel(AGENGINE.AGE_DTM_CONTOURS(AGENGINE.AGE_DTM_CREATE(false), 5));
+        AssertOneLineEachLevel(AGENGINE.AGE_CREATE_CONTOURS(Hill(), 5, 1000));
+    }
 }
