@@ -55,7 +55,7 @@ namespace AGE
 
                 client.PutObject(request);
             }
-            return $"https://s3.amazonaws.com/{bucket}/{key}";
+            return (serviceURL == "" ? "https://s3.amazonaws.com" : serviceURL.TrimEnd('/')) + $"/{bucket}/{key}";
         }
         #endregion
 
@@ -787,10 +787,12 @@ namespace AGE
             // example, 12.5125 gives 45045 s, which is 12d 30' 45", and 0.99999 becomes 1d 0' 0".
             int TOTALSECONDS = (int)Math.Round(DEC_ANGLE * 3600);
             int GRAUS = TOTALSECONDS / 3600;
+            // Between -1 and 0 degrees the whole degrees are 0, so the sign is written apart.
+            string SINAL = (TOTALSECONDS < 0 && GRAUS == 0) ? "-" : "";
             TOTALSECONDS = Math.Abs(TOTALSECONDS % 3600);
             int MIN = TOTALSECONDS / 60;
             int SEC = TOTALSECONDS % 60;
-            return GRAUS.ToString("0") + "d " + MIN.ToString() + "' " + SEC.ToString() + "\"";
+            return SINAL + GRAUS.ToString("0") + "d " + MIN.ToString() + "' " + SEC.ToString() + "\"";
         }
 
         /// <summary>
@@ -864,6 +866,7 @@ namespace AGE
                 LIN.Insert(LIN.Count, NEND);
             }
 
+            LRESULT.AddRange(LIN);
             return LRESULT;
         }
 

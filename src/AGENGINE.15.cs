@@ -195,7 +195,7 @@ namespace AGE
             }
 
             // Each line is lengthened by 0.25 past both ends along its end segments. Nearest
-            // points that land exactly on these added ends are then discarded as end effects.
+            // points that land on these added ends (within 1e-6) are then discarded as end effects.
             Double ANGULO = angpts(COORDS1[1], COORDS1[0]);
             var PNEW = PolarPoint(COORDS1[0], ANGULO, .25);
             ANGULO = angpts(COORDS1[COORDS1.Count - 2], COORDS1[COORDS1.Count - 1]);
@@ -229,9 +229,9 @@ namespace AGE
                     var NPNT = DIST1.NearestPoints();
                     if (DIST1.Distance() < MAXDIS)
                     {
-                        if ((NPNT[0] != COORDS1[0]) && (NPNT[0] != COORDS1.Last()))
+                        if ((!NPNT[0].Equals2D(COORDS1[0], 1e-6)) && (!NPNT[0].Equals2D(COORDS1.Last(), 1e-6)))
                         {
-                            if ((NPNT[1] != COORDS1[0]) && (NPNT[1] != COORDS1.Last()))
+                            if ((!NPNT[1].Equals2D(COORDS1[0], 1e-6)) && (!NPNT[1].Equals2D(COORDS1.Last(), 1e-6)))
                             {
                                 var PINT = new NetTopologySuite.Geometries.Coordinate((NPNT[0].X + NPNT[1].X) / 2, (NPNT[0].Y + NPNT[1].Y) / 2);
                                 LCOORD.Add(PINT);
@@ -249,9 +249,9 @@ namespace AGE
                     var PINT2 = new NetTopologySuite.Geometries.Coordinate((NPNT2[0].X + NPNT2[1].X) / 2, (NPNT2[0].Y + NPNT2[1].Y) / 2);
                     if (DIST2.Distance() < MAXDIS)
                     {
-                        if ((NPNT2[0] != COORDS2[0]) && (NPNT2[0] != COORDS2.Last()))
+                        if ((!NPNT2[0].Equals2D(COORDS2[0], 1e-6)) && (!NPNT2[0].Equals2D(COORDS2.Last(), 1e-6)))
                         {
-                            if ((NPNT2[1] != COORDS2[0]) && (NPNT2[1] != COORDS2.Last()))
+                            if ((!NPNT2[1].Equals2D(COORDS2[0], 1e-6)) && (!NPNT2[1].Equals2D(COORDS2.Last(), 1e-6)))
                             {
                                 // LCOORD[0] throws if the first pass produced nothing. The catch
                                 // below then returns the list as built so far.

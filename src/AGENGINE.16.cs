@@ -200,10 +200,10 @@ namespace AGE
             List<List<string>> SAIDATABELA = new List<List<string>>();
             List<List<string>> SAIDAPONTOS = new List<List<string>>();
 
-            // The orientation is read from the first three vertices, so COORDS needs at least
-            // three. A result of 1 means "A" and anything else "H". SEN_D is compared
+            // The orientation is read from the whole ring's signed area, so COORDS needs at least
+            // three vertices. Clockwise (1) means "A" and anything else "H". SEN_D is compared
             // case-insensitively.
-            int C_Ori = AGE_ORIENTATION(COORDS[0], COORDS[1], COORDS[2]);
+            int C_Ori = NetTopologySuite.Algorithm.Area.OfRingSigned(COORDS.Append(COORDS[0]).ToArray()) > 0 ? 1 : 2;
             string Ori = "H";
               
             if(C_Ori == 1)

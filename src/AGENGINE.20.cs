@@ -37,9 +37,8 @@ namespace AGE
             }
         public static Coordinate AGE_POINTATDIST(List<Coordinate> COORDS, double DIST)
         {
-            // (0,0) is the not-found result. It is returned for fewer than two points, for DIST
-            // beyond the path length, and for DIST exactly equal to it, since the test below is
-            // strict. Callers check X != 0.
+            // (0,0) is the not-found result. It is returned for fewer than two points and for DIST
+            // beyond the path length. Callers check X != 0.
             Coordinate PC= new Coordinate(0, 0);
             if(COORDS.Count>1 && new LineString(COORDS.ToArray()).Length>= DIST )
             {
@@ -48,8 +47,8 @@ namespace AGE
                 {
                     double newdis = COORDS[i-1].Distance(COORDS[i]);
                     // Strict comparison: a distance landing on a vertex is measured from that
-                    // vertex along the next segment.
-                    if (dis + newdis > DIST)
+                    // vertex along the next segment. The last segment holds the path's end.
+                    if (dis + newdis > DIST || i == COORDS.Count - 1)
                     {
                         double ang = angpts(COORDS[i - 1], COORDS[i]);
                         PC = PolarPoint(COORDS[i - 1], ang, DIST - dis);

@@ -323,7 +323,7 @@ namespace AGE {
 				for (int j = i + 1; j < CPOLS.Count; j++) {
 					// Each overlapping pair is added separately, so a spot under three polygons
 					// counts once per pair.
-					if (CPOLS[i].Overlaps(CPOLS[j])) {
+					if (CPOLS[i].Overlaps(CPOLS[j]) || CPOLS[i].Contains(CPOLS[j]) || CPOLS[j].Contains(CPOLS[i])) {
 						try {
 							DotSpatial.Topology.IGeometry OVERLAP = (((DotSpatial.Topology.IOverlay)CPOLS[i].Intersection(CPOLS[j]))).Intersection(FIELD.Buffer(0));
 							if (OVERLAP != null) {

@@ -200,10 +200,10 @@ namespace AGE
                     while (true)
                     {
                         candPt = GetPointAtDist(ptColl, dist + maxDist);
-                        if (dist + maxDist > PLINELEN) 
+                        if (dist + maxDist >= PLINELEN) 
                         { 
-                            // Pushing dist past the length ends the outer loop. The input's last
-                            // point is then added after it.
+                            // A section reaching the end pushes dist past the length, which ends
+                            // the outer loop. The input's last point is then added after it.
                             dist = PLINELEN + 1;
                             sectionDone = true;
                             break;

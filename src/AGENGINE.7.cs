@@ -206,8 +206,9 @@ namespace AGE
             return (LINES_RESULT, RESULT_HANDLES);
         }
         /// <summary>
-        /// Each neighbouring pair yields points at t = 0 and 0.5, so 4 input points give 6 output
-        /// points. Output has X and Y only, and fewer than two inputs give an empty list.
+        /// Each neighbouring pair yields points at t = 0 and 0.5, and the last input point ends the
+        /// list, so 4 input points give 7 output points. Output has X and Y only, and fewer than
+        /// two inputs give an empty list.
         /// </summary>
         public static List<Coordinate> AGK_SPL_BY_POINTS(List<Coordinate> PONTOS)
         {
@@ -248,6 +249,7 @@ namespace AGE
                         LPTS.Add(new Coordinate(x, y));
                     }
                     //add point end                
+                    if (p2 == PONTOS.Count - 1) LPTS.Add(new Coordinate(PONTOS[p2].X, PONTOS[p2].Y));
                 }
                 catch (Exception ex)
                 {

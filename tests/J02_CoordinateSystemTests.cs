@@ -66,5 +66,6 @@ public class J02_CoordinateSystemTests
         Assert.Equal("12d 30' 45\"", AGENGINE.AGE_DECIMAL_DMS(12.5125));
         Assert.Equal("-12d 30' 45\"", AGENGINE.AGE_DECIMAL_DMS(-12.5125));
         Assert.Equal("1d 0' 0\"", AGENGINE.AGE_DECIMAL_DMS(0.99999));
+        Assert.Equal("-0d 30' 0\"", AGENGINE.AGE_DECIMAL_DMS(-0.5));
     }
 }

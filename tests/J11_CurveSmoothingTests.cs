@@ -38,6 +38,8 @@ public class J11_CurveSmoothingTests
         Assert.Equal(100, pts.Last().X, 6);
         for (int i = 1; i < pts.Count; i++)
             Assert.InRange(pts[i].Distance(pts[i - 1]), 0.1, 10 + 1e-6);
+        // A line a whole number of steps long ends on its end point once.
+        Assert.Equal(new double[] { 90, 95, 100 }, Xs(AGENGINE.AddPlineSuave(Pts(0, 0, 100, 0), 5, 5, 170)).Skip(18));
     }
 
     [Fact]
@@ -69,7 +71,7 @@ public class J11_CurveSmoothingTests
         var pts = AGENGINE.AGE_BEZIER_CURVE(Pts(0, 0, 10, 0), 1, true, 3);
         Assert.Equal(new double[] { 0, 2.5, 5, 7.5, 10 }, Xs(pts));
         Assert.All(pts, p => Assert.Equal(0, p.Y, 6));
-        Assert.Equal(new[] { 0, 0.375, 1, 1.5, 2, 2.625 }, Xs(AGENGINE.AGK_SPL_BY_POINTS(Pts(0, 0, 1, 0, 2, 0, 3, 0))));
+        Assert.Equal(new[] { 0, 0.375, 1, 1.5, 2, 2.625, 3 }, Xs(AGENGINE.AGK_SPL_BY_POINTS(Pts(0, 0, 1, 0, 2, 0, 3, 0))));
     }
 
     [Fact]

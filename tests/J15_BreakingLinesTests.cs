@@ -36,6 +36,8 @@ public class J15_BreakingLinesTests
         Assert.Equal(3, cuts.Count);
         Assert.All(cuts, c => Assert.Equal(25 / 3.0, new LineString(c.ToArray()).Length, 0.003));
         Assert.Single(AGENGINE.AGE_BREAK_BYDIST(Pts(0, 0, 5, 0), 10));
+        // The last cut falls on the line's end, not on the origin the line passes through.
+        Assert.Equal(new double[] { -20, -11, -2, 7, 16 }, AGENGINE.AGE_BREAK_BYDIST(Pts(-20, 0, 25, 0), 10).Select(c => System.Math.Round(c[0].X, 2)));
     }
 
     [Fact]
@@ -43,7 +45,7 @@ public class J15_BreakingLinesTests
     {
         var (shortSeg, longSeg, angle, radius) = AGENGINE.AGE_EVAL_CURVE(Pts(0, 0, 1, 0, 11, 0, 11, 10), 2, 5, 120, 10);
         Assert.Equal(new[] { Pts(0, 0, 1, 0) }, shortSeg);
-        Assert.Equal(new[] { Pts(1, 0, 11, 0) }, longSeg);
+        Assert.Equal(new[] { Pts(1, 0, 11, 0), Pts(11, 0, 11, 10) }, longSeg);
         Assert.Equal(Pts(11, 0), angle);
         Assert.Equal(Pts(11, 0), radius);
         Assert.True(AGENGINE.AGE_IS_LINE_SHORT(Pts(0, 0, 10, 0), 10));

@@ -12,6 +12,8 @@ public class J18_PlannedExecutedTests
     {
         Assert.Equal(Pts(0, 5, 50, 5, 100, 5), Rd(AGENGINE.AGE_MIDLIN(Pts(0, 0, 100, 0), Pts(0, 10, 100, 10), 20)));
         Assert.Empty(AGENGINE.AGE_MIDLIN(Pts(0, 0, 100, 0), Pts(0, 10, 100, 10), 5));
+        // The 0.25 m end extensions are dropped: the midline of two 100 m axes runs 100 m.
+        Assert.Equal(100, new LineString(AGENGINE.AGE_MIDLIN(Pts(0, 0, 80, 60), Pts(-9.6, 12.8, 70.4, 72.8), 20).ToArray()).Length, 6);
 
         Assert.Equal((true, new Coordinate(5, 5)), AGENGINE.AGE_LINES_INTERSECTION(new Coordinate(0, 0), new Coordinate(10, 10), new Coordinate(0, 10), new Coordinate(10, 0)));
         Assert.Equal((false, new Coordinate(0, 0)), AGENGINE.AGE_LINES_INTERSECTION(new Coordinate(0, 0), new Coordinate(10, 0), new Coordinate(0, 1), new Coordinate(10, 1)));

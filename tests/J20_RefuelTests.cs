@@ -45,4 +45,10 @@ public class J20_RefuelTests
         var route = Lines(Pts(100, 0, 100, 2500), Pts(200, 2500, 200, 2200), Pts(300, 2200, 300, 200));
         Stops(AGENGINE.AGE_REFUELPTS(route, Lines(), 1000, 80), 100, 0, 100, 1000, 100, 2000, 300, 2000, 300, 1000);
     }
+
+    [Fact]
+    public void StopDueAtALinesEndIsKept()
+    {
+        Stops(AGENGINE.AGE_REFUELPTS(Lines(Pts(100, 0, 100, 1200), Pts(200, 1200, 200, 0)), Lines(), 600, 80), 100, 0, 100, 600, 100, 1200, 200, 600, 200, 0);
+    }
 }

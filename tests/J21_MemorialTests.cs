@@ -92,6 +92,17 @@ public class J21_MemorialTests
     }
 
     [Fact]
+    public void SenseIsTheWholeRingsNotItsFirstCorners()
+    {
+        // A counter-clockwise L whose second vertex is the reflex corner: "H" keeps it as it is.
+        var ring = Support.Pts(520, 7400510, 510, 7400510, 510, 7400520, 500, 7400520, 500, 7400500, 520, 7400500);
+        var (coords, _, _) = AGE_VERTICES_TABLE(ring.ToList(), new Coordinate(520, 7400510), "H");
+        Assert.Equal(ring, coords);
+        (coords, _, _) = AGE_VERTICES_TABLE(ring.ToList(), new Coordinate(520, 7400510), "A");
+        Assert.Equal(new Coordinate(520, 7400500), coords[1]);
+    }
+
+    [Fact]
     public void MemorialFillsTheTemplateOnlyWhenItExists()
     {
         File.Delete(@"C:\tecgraf\agrocad\config\j21.docx");

@@ -83,6 +83,7 @@ public class J22_LineEditingTests
         Assert.Equal(Pts(-5, 0, 0, 0, 10, 0), Rd(AGENGINE.AGE_EXTEND_CURVE(Pts(0, 0, 10, 0), 5, new Coordinate(-1, 1))));
         Assert.Equal(Pts(-5, 0, 0, 0, 10, 0, 15, 0), Rd(AGENGINE.AGE_EXTEND_CURVE(Pts(0, 0, 10, 0), 5, new Coordinate(0, 0))));
         Assert.Equal(Pts(3, 0, 7, 0), Rd(AGENGINE.AGE_EXTEND_CURVE(Pts(0, 0, 10, 0), -3, new Coordinate(0, 0))));
+        Assert.Equal(Pts(10, 10, 20, 10, 20, 35), Rd(AGENGINE.AGE_STRETCH_LINE(Pts(10, 10, 20, 10, 20, 30), 5, new Coordinate(20, 40))));
         Assert.Equal(Pts(0, 50, 10, 50, 90, 50, 100, 50), Rd(AGENGINE.AGE_STRETCH_CUT(Pts(10, 50, 90, 50), Pts(0, 0, 100, 0, 100, 100, 0, 100))));
     }
 

@@ -33,7 +33,9 @@ public class J24_MapsPublishTests
                 Assert.True(Publish(field, simplify));
                 string key = Directory.GetFiles(Path.Combine(storage, "resources.example", "AG_UPLOADS")).Select(Path.GetFileName).Except(pages).Single();
                 pages.Add(key);
-                string page = new WebClient().DownloadString("http://127.0.0.1:18724/resources.example/AG_UPLOADS/" + key);
+                // The link on the clipboard names the service that holds the page.
+                Assert.Equal("http://127.0.0.1:18724/resources.example/AG_UPLOADS/" + key, System.Windows.Forms.Clipboard.GetText());
+                string page = new WebClient().DownloadString(System.Windows.Forms.Clipboard.GetText());
                 Coordinate corner = AGENGINE.AGE_GET_LL(Pts(500100, 7800100), 32723)[0];
                 Assert.Contains("{ lat: " + corner.Y.ToString("0.000000000000", CultureInfo.InvariantCulture) + ", lng: " + corner.X.ToString("0.000000000000", CultureInfo.InvariantCulture) + " },", page);
                 Assert.Equal(simplify ? 5 : 6, Regex.Matches(page, @"^\s+\{ lat: ", RegexOptions.Multiline).Count);

@@ -34,6 +34,16 @@ public class J33_CoverageTests
     }
 
     [Fact]
+    public void PassInsideAnotherOrRecordedTwiceIsOverlap()
+    {
+        var field = new List<List<DS.Coordinate>> { D(0, 0, 100, 0, 100, 40, 0, 40, 0, 0) };
+        var pass = D(0, 0, 100, 0, 100, 20, 0, 20, 0, 0);
+        Assert.Equal(0.04, AGENGINE.AGE_COVEREDAREA(field, new List<List<DS.Coordinate>> { pass, D(30, 5, 70, 5, 70, 15, 30, 15, 30, 5) }).Item4, 9);
+        Assert.Equal(400, ShpArea("Sobreposta"), 6);
+        Assert.Equal(0.2, AGENGINE.AGE_COVEREDAREA(field, new List<List<DS.Coordinate>> { pass, pass }).Item4, 9);
+    }
+
+    [Fact]
     public void AnimationQuadsAndGaps()
     {
         var (quads, gaps, area) = AGENGINE.AGE_ANIMATION(new List<List<Coordinate>> { Support.Pts(0, 10, 100, 10) }, Support.Pts(0, 0, 100, 0, 100, 20, 0, 20), 10, 10, true, true);

@@ -57,6 +57,7 @@ namespace DotSpatial.Topology
         bool IsEmpty { get; }
         IGeometry Buffer(double distance);
         bool Overlaps(IGeometry other);
+        bool Contains(IGeometry other);
         IGeometry GetGeometryN(int index);
     }
 
@@ -103,6 +104,7 @@ namespace DotSpatial.Topology
         public IBasicGeometry GetBasicGeometryN(int index) => Wrap(Inner.GetGeometryN(index));
         public IGeometry Buffer(double distance) => Wrap(Inner.Buffer(distance));
         public bool Overlaps(IGeometry other) => Inner.Overlaps(ToNts(other));
+        public bool Contains(IGeometry other) => Inner.Contains(ToNts(other));
         public IGeometry Intersection(IGeometry other) => Wrap(Inner.Intersection(ToNts(other)));
         public IGeometry Difference(IGeometry other) => Wrap(Inner.Difference(ToNts(other)));
 
