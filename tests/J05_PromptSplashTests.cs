@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using AGE;
 using AGENGINE_DISTRIBUTION;
@@ -41,15 +43,37 @@ public class J05_PromptSplashTests
     [Fact]
     public void SplashShowsAndClosesItself()
     {
-        AGENGINE.AGE_SPLASH();
-        Assert.Contains(Application.OpenForms.Cast<Form>(), f => f is SPLASH && f.Visible);
-        var clock = Stopwatch.StartNew();
-        while (Application.OpenForms.OfType<SPLASH>().Any() && clock.Elapsed.TotalSeconds < 30)
+        // The host calls AGE_SPLASH on its UI thread, so the close comes back to that thread.
+        // Mono's WinForms context posts to the first thread that used it instead, so this loop
+        // stands in for the UI thread's context, and showing the form must not replace it.
+        var old = SynchronizationContext.Current;
+        var loop = new LoopContext();
+        SynchronizationContext.SetSynchronizationContext(loop);
+        WindowsFormsSynchronizationContext.AutoInstall = false;
+        try
         {
-            Application.DoEvents();
-            System.Threading.Thread.Sleep(20);
+            AGENGINE.AGE_SPLASH();
+            Assert.Contains(Application.OpenForms.Cast<Form>(), f => f is SPLASH && f.Visible);
+            var clock = Stopwatch.StartNew();
+            while (Application.OpenForms.OfType<SPLASH>().Any() && clock.Elapsed.TotalSeconds < 30)
+            {
+                while (loop.Posted.TryDequeue(out var post)) post.Item1(post.Item2);
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            Assert.Empty(Application.OpenForms.OfType<SPLASH>());
+            Assert.InRange(clock.Elapsed.TotalSeconds, 2.5, 30); // a loaded machine may be late
         }
-        Assert.Empty(Application.OpenForms.OfType<SPLASH>());
-        Assert.InRange(clock.Elapsed.TotalSeconds, 2.5, 30); // a loaded machine may be late
+        finally
+        {
+            SynchronizationContext.SetSynchronizationContext(old);
+            WindowsFormsSynchronizationContext.AutoInstall = true;
+        }
+    }
+
+    class LoopContext : SynchronizationContext
+    {
+        public readonly ConcurrentQueue<(SendOrPostCallback, object)> Posted = new ConcurrentQueue<(SendOrPostCallback, object)>();
+        public override void Post(SendOrPostCallback d, object state) => Posted.Enqueue((d, state));
     }
 }
