@@ -264,8 +264,8 @@ namespace AGE
                             break;
                         // All three edges match when the level passes through a vertex, so that
                         // vertex is found twice and the repeat, compared within 1e-6, is skipped.
-                        // Example: V1 at 10, V2
-                        // at 5, V3 at 15 and level 10 give V1 once plus the crossing on V2-V3.
+                        // Example: V1 at 10, V2 at 5, V3 at 15 and level 10 give V1 once plus the
+                        // crossing on V2-V3.
                         case 7:
                             curr_pt1 = Ponto_na_Cota(V1, V2, _elev);
                             xsects.Add(curr_pt1);
