@@ -188,20 +188,20 @@ namespace AGE
                 double circumY = 0;
                 double r2 = 0;
                 // Each pass measures the segment from C1 to C2, and the last pass also C2 to C3.
-                for (int j = i - 2; j < i - 1 || (j < i && i == COORDS.Count - 1); j++)
+                for (int j = i - 2; j < (i == COORDS.Count - 1 ? i : i - 1); j++)
                 {
-                var DIST = COORDS[j].Distance(COORDS[j + 1]);
+                    var DIST = COORDS[j].Distance(COORDS[j + 1]);
 
-                if (DIST < EspMin)
-                {
-                    VIOLES.Add(new List<Coordinate> { COORDS[j], COORDS[j + 1] });
+                    if (DIST < EspMin)
+                    {
+                        VIOLES.Add(new List<Coordinate> { COORDS[j], COORDS[j + 1] });
 
-                }
+                    }
 
-                if (DIST > EspMax)
-                {
-                    VIOLEG.Add(new List<Coordinate> { COORDS[j], COORDS[j + 1] });
-                }
+                    if (DIST > EspMax)
+                    {
+                        VIOLEG.Add(new List<Coordinate> { COORDS[j], COORDS[j + 1] });
+                    }
                 }
 
                 if (included_angle(C1, C2, C3) < AngInc)
