@@ -426,7 +426,7 @@ namespace AGE
             return PARALELAS;
         }
 
-        public static (List<List<NetTopologySuite.Geometries.Coordinate>> INTERSECCOES, double COMPRIMENTO_TOTAL, double AREA_TOTAL_CORREDOR) AGE_OVERLAP_APP(List<List<NetTopologySuite.Geometries.Coordinate>> AREAS)
+        public static (List<List<NetTopologySuite.Geometries.Coordinate>> INTERSECCOES, double AREA_TOTAL_CORREDOR, double COMPRIMENTO_TOTAL) AGE_OVERLAP_APP(List<List<NetTopologySuite.Geometries.Coordinate>> AREAS)
         {
             var GINTER = new List<List<NetTopologySuite.Geometries.Coordinate>> { };
             double TOTCOMPRIMENTO = 0;

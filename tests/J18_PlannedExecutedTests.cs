@@ -76,4 +76,12 @@ public class J18_PlannedExecutedTests
         Assert.InRange(Assert.Single(cut[0]).Last().X, 46, 46.1);
         Assert.Equal(Pts(50, 3, 100, 3), Assert.Single(cut[1]));
     }
+
+    [Fact]
+    public void OverlapAppNamesEachTotal()
+    {
+        var r = AGENGINE.AGE_OVERLAP_APP(Lines(Rect(0, 0, 10, 10), Rect(5, 0, 15, 10)));
+        Assert.Equal(200, r.AREA_TOTAL_CORREDOR, 9);
+        Assert.Equal(50, r.COMPRIMENTO_TOTAL, 9);
+    }
 }
