@@ -501,7 +501,7 @@ namespace AGE
                     }
                     MultiPolygon polys = new MultiPolygon(lplo.ToArray());
 
-                    if (SUL.Intersects(gl1))
+                    if (gl1 != null && SUL.Intersects(gl1))
                     {
 
 

@@ -56,4 +56,12 @@ public class J19_ObstaclesTests
         Assert.Empty(miss.CORDSSAIDA);
         Assert.Empty(miss.PONTOS);
     }
+
+    [Fact]
+    public void LineIsKeptWhenNoObstacleIsLeftToCut()
+    {
+        var open = new List<List<Coordinate>> { Pts(40, -5, 60, -5, 60, 5, 40, 5) };
+        Assert.Equal(Line(), AGENGINE.AGE_OBSTACLES(new List<List<Coordinate>>(), Line(), null, 2, 3, true, false, new Coordinate(0, 0)).Item1);
+        Assert.Equal(Line(), AGENGINE.AGE_OBSTACLES(open, Line(), null, 2, 3, true, false, new Coordinate(0, 0)).Item1);
+    }
 }
