@@ -139,14 +139,15 @@ namespace AGE
                     for (double DC = C; DC <= DD; DC += DIS)
                     {
                         int TID = -1;
+                        double DUE = DC + LASTDIST;
                         for(int KHC=KLREFUEL; KHC<LREFUELS[K].Count;KHC++)
                         {
-                            if (LREFUELS[K][KHC].DIST>=DC+LASTDIST)
+                            if (LREFUELS[K][KHC].DIST>=DUE)
                                 break;
                             // Worked window: DIS=1000, PCTMIN=80, stop due at 5000 from the route
                             // start, so crossings in [4000, 5000) qualify. The last one wins and
                             // DC moves back to it, so the spacing restarts from that crossing.
-                            if(LREFUELS[K][KHC].DIST>=( DC +LASTDIST) *(PCTMIN/100.0))
+                            if(LREFUELS[K][KHC].DIST>=DUE *(PCTMIN/100.0))
                             {
                                 TID = KHC;                                
                                 DC = (double)LREFUELS[K][KHC].DIST- LASTDIST;

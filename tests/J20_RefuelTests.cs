@@ -51,4 +51,12 @@ public class J20_RefuelTests
     {
         Stops(AGENGINE.AGE_REFUELPTS(Lines(Pts(100, 0, 100, 1200), Pts(200, 1200, 200, 0)), Lines(), 600, 80), 100, 0, 100, 600, 100, 1200, 200, 600, 200, 0);
     }
+
+    [Fact]
+    public void LastCrossingWithinTheWindowTakesTheStop()
+    {
+        // Crossings at 850 and 950 both lie in [800, 1000): the later one takes the stop.
+        var limits = Lines(Pts(0, 850, 200, 850), Pts(0, 950, 200, 950));
+        Stops(AGENGINE.AGE_REFUELPTS(Lines(Pts(100, 0, 100, 2500)), limits, 1000, 80), 100, 0, 100, 950, 100, 1950);
+    }
 }
