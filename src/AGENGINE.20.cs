@@ -266,6 +266,7 @@ namespace AGE
                             
                            
                         }
+                        System.IO.File.Delete(System.IO.Path.GetTempPath() + docguid);
                     }
                 }
             }
