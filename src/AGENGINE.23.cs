@@ -30,7 +30,12 @@ namespace AGE {
 			}
 			if (p_sectPoly != null) {
 				for (int i = 0; i < p_sectPoly.NumGeometries; i++) {
-					p_otherPolys.Add(p_sectPoly.GetGeometryN(i).Coordinates.ToList<Coordinate>());
+					// Each piece's outer ring and each of its holes are separate outlines.
+					Polygon p_piece = (Polygon)p_sectPoly.GetGeometryN(i);
+					p_otherPolys.Add(p_piece.Shell.Coordinates.ToList<Coordinate>());
+					foreach (LinearRing p_hole in p_piece.Holes) {
+						p_otherPolys.Add(p_hole.Coordinates.ToList<Coordinate>());
+					}
 				}
 			}
 			List<Coordinate> p_outter2 = AGE_CIRCLE(CEN, INTRAD + (LSPC * RECUO), VSPC); p_outter2.Add(p_outter2.First());

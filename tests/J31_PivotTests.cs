@@ -26,7 +26,8 @@ public class J31_PivotTests
         Assert.Equal(33, lines.Count);
         Assert.All(lines, l => Assert.True(l.All(c => Math.Abs(c.Y - l[0].Y) < 1e-6 && c.Distance(O) <= 500.001)));
         Assert.Equal(17, lines.Select(l => Math.Round(Math.Abs(l[0].Y))).Distinct().Count());
-        Assert.Single(ring);
+        // With no road the ring keeps its hole: the outer circle and the inner one, each on its own.
+        Assert.Equal(new[] { 500.0, 50 }, ring.Select(r => Math.Round(r.Max(c => c.Distance(O)), 3)));
 
         var (mixed, _) = AGENGINE.AGE_PIVOT("M", O, 500, 50, 30, 5, 0, false, 90, 6, 2);
         Assert.Equal(Enumerable.Range(0, 12).Select(i => 140.0 + 30 * i), mixed.Take(12).Select(c => Math.Round(c[0].Distance(O), 6)));
