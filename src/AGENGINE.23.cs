@@ -335,6 +335,7 @@ namespace AGE {
 								AOL += (OVERLAP.Area / 10000);
 								for (int t = 0; t < OVERLAP.NumGeometries; t++) {
 									covOLA.AddFeature(OVERLAP.GetBasicGeometryN(t));
+									COL.Add(OVERLAP.GetGeometryN(t).Coordinates.ToList());
 								}
 							}
 						}
@@ -351,16 +352,19 @@ namespace AGE {
 			AICOST += (FIELDICOVERAGED.Area / 10000);
 			for (int i = 0; i < FIELDICOVERAGED.NumGeometries; i++) {
 				covICOST.AddFeature(FIELDICOVERAGED.GetBasicGeometryN(i));
+				CICOST.Add(FIELDICOVERAGED.GetGeometryN(i).Coordinates.ToList());
 			}
 			DotSpatial.Topology.IGeometry FIELDECOVERAGED = ((DotSpatial.Topology.IOverlay)FIELDFULLCOVERAGED).Difference(FIELD.Buffer(0));
 			AECOST += (FIELDECOVERAGED.Area / 10000);
 			for (int i = 0; i < FIELDECOVERAGED.NumGeometries; i++) {
 				covECOST.AddFeature(FIELDECOVERAGED.GetBasicGeometryN(i));
+				CECOST.Add(FIELDECOVERAGED.GetGeometryN(i).Coordinates.ToList());
 			}
 			DotSpatial.Topology.IGeometry FIELDE = (((DotSpatial.Topology.IOverlay)FIELD.Buffer(0)).Difference(FIELDFULLCOVERAGED));
 			AEO += FIELDE.Area / 10000;
 			for (int i = 0; i < FIELDE.NumGeometries; i++) {
 				covOC.AddFeature(FIELDE.GetBasicGeometryN(i));
+				CEO.Add(FIELDE.GetGeometryN(i).Coordinates.ToList());
 			}
 			// Shapefiles are overwritten on every call.
 			covICOST.SaveAs(@"c:\geolab\agrocad\data\Aplicada.shp", true);

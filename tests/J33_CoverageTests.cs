@@ -83,4 +83,14 @@ public class J33_CoverageTests
         var covers = new List<List<Coordinate>> { Support.Rect(0, 0, 10, 10), Support.Pts(0, 0, 10, 0, 10, 10), Support.Rect(20, 0, 30, 10) };
         Assert.Equal(new[] { false, true }, AGENGINE.AGE_INDEX_EMPTY_COVERED(Support.Pts(5, 5, 50, 50), covers));
     }
+
+    [Fact]
+    public void CoveredAreaReturnsThePiecesOfEachArea()
+    {
+        var field = new List<List<DS.Coordinate>> { D(0, 0, 100, 0, 100, 20, 0, 20, 0, 0) };
+        var cover = new List<List<DS.Coordinate>> { D(0, 0, 60, 0, 60, 10, 0, 10, 0, 0), D(50, 0, 110, 0, 110, 10, 50, 10, 50, 0) };
+        var r = AGENGINE.AGE_COVEREDAREA(field, cover);
+        double Area(List<List<DS.Coordinate>> l) => new Polygon(new LinearRing(Assert.Single(l).Select(c => new Coordinate(c.X, c.Y)).ToArray())).Area;
+        Assert.Equal(new[] { 1000.0, 100, 1000, 100 }, new[] { Area(r.Item1), Area(r.Item3), Area(r.Item5), Area(r.Item7) });
+    }
 }
