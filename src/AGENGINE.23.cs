@@ -302,6 +302,7 @@ namespace AGE {
 			for (int i = 0; i < LCVG.Count; i++) {
 				try {
 					DotSpatial.Topology.Polygon POL = new DotSpatial.Topology.Polygon(new DotSpatial.Topology.LinearRing(LCVG[i].ToArray()));
+					CPOLS.Add(POL);
 					// Only coverage that crosses the field boundary is split here, but every valid
 					// polygon joins CPOLS.
 					if (POL.Overlaps(FIELD.Buffer(0))) {
@@ -318,7 +319,6 @@ namespace AGE {
 							}
 						}
 					}
-					CPOLS.Add(POL);
 				}
 				catch {
 					continue;
