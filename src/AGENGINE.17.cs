@@ -88,8 +88,8 @@ namespace AGE
             List<Coordinate> LCS = new List<Coordinate>();
             // Changes the caller's lists. Each line needs at least two points. A vertex is added
             // 0.25 in from each end.
-            if (COORDS1[0].Distance(COORDS1[1]) > 0.25) { COORDS1.Insert(0, PolarPoint(COORDS1[0], angpts(COORDS1[0], COORDS1[1]), 0.25)); }
-            if (COORDS2[0].Distance(COORDS2[1]) > 0.25) { COORDS2.Insert(0, PolarPoint(COORDS2[0], angpts(COORDS2[0], COORDS2[1]), 0.25)); }
+            if (COORDS1[0].Distance(COORDS1[1]) > 0.25) { COORDS1.Insert(1, PolarPoint(COORDS1[0], angpts(COORDS1[0], COORDS1[1]), 0.25)); }
+            if (COORDS2[0].Distance(COORDS2[1]) > 0.25) { COORDS2.Insert(1, PolarPoint(COORDS2[0], angpts(COORDS2[0], COORDS2[1]), 0.25)); }
             // Insert at Count - 1 puts the new point 0.25 back from the last vertex, before it
             // rather than after it.
             if (COORDS1.Last().Distance(COORDS1[COORDS1.Count - 2]) > 0.25) { COORDS1.Insert(COORDS1.Count - 1, PolarPoint(COORDS1.Last(), angpts(COORDS1.Last(), COORDS1[COORDS1.Count - 2]), 0.25)); }
@@ -107,8 +107,8 @@ namespace AGE
                     DistanceOp distOp = new DistanceOp(LIN1, p1);
                     Coordinate[] ptPair = distOp.NearestPoints();
                     // Keeps the midpoint between a vertex and its nearest point on the other line
-                    // when that distance is below 2 and no end vertex is involved.
-                    if ((distOp.Distance() < 2) && ptPair[0] != COORDS1[0] && ptPair[0] != COORDS1.Last() && ptPair[1] != COORDS1[0] && ptPair[1] != COORDS1.Last())
+                    // when that distance is below 2 and no end vertex is involved (within 0.001).
+                    if ((distOp.Distance() < 2) && !ptPair[0].Equals2D(COORDS1[0], 0.001) && !ptPair[0].Equals2D(COORDS1.Last(), 0.001) && !ptPair[1].Equals2D(COORDS1[0], 0.001) && !ptPair[1].Equals2D(COORDS1.Last(), 0.001))
                     {
                         Coordinate c = new Coordinate((ptPair[0].X + ptPair[1].X) / 2, (ptPair[0].Y + ptPair[1].Y) / 2);
                         LCS.Add(c);
@@ -127,7 +127,7 @@ namespace AGE
                     Coordinate c2 = new Coordinate((ptPair[0].X + ptPair[1].X) / 2, (ptPair[0].Y + ptPair[1].Y) / 2);
                     // The pair's distance must be below MAXDIS * 1.33333, e.g. MAXDIS 3 allows up
                     // to about 4.
-                    if (distOp.Distance() < MAXDIS * 1.33333 && ptPair[0] != COORDS2[0] && ptPair[0] != COORDS2.Last() && ptPair[1] != COORDS2[0] && ptPair[1] != COORDS2.Last())
+                    if (distOp.Distance() < MAXDIS * 1.33333 && !ptPair[0].Equals2D(COORDS2[0], 0.001) && !ptPair[0].Equals2D(COORDS2.Last(), 0.001) && !ptPair[1].Equals2D(COORDS2[0], 0.001) && !ptPair[1].Equals2D(COORDS2.Last(), 0.001))
                     {
                         // If the first pass found no midpoints, LCS[0] throws here and the catch
                         // returns the empty list.

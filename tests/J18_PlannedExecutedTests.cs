@@ -57,8 +57,8 @@ public class J18_PlannedExecutedTests
 
         var centre = AGENGINE.AGE_PARALLELISM(Pts(0, 0, 100, 0), Pts(0, 1, 100, 1), 0, 0, 3);
         Assert.All(centre, p => Assert.Equal(0.5, p.Y, 9));
-        Assert.Equal(0, centre[0].X, 9);
-        Assert.Equal(100, centre.Last().X, 9);
+        Assert.Equal(0.25, centre[0].X, 9);
+        Assert.Equal(99.75, centre.Last().X, 9);
     }
 
     [Fact]
@@ -75,5 +75,13 @@ public class J18_PlannedExecutedTests
         var cut = AGENGINE.AGE_CUT_TOO_CLOSE(Input(), 5);
         Assert.InRange(Assert.Single(cut[0]).Last().X, 46, 46.1);
         Assert.Equal(Pts(50, 3, 100, 3), Assert.Single(cut[1]));
+    }
+
+    [Fact]
+    public void ParallelismAddsItsInnerVerticesInsideTheEnds()
+    {
+        var a = Pts(0, 0, 100, 0);
+        AGENGINE.AGE_PARALLELISM(a, Pts(0, 1, 100, 1), 0, 0, 3);
+        Assert.Equal(Pts(0, 0, 0.25, 0, 99.75, 0, 100, 0), Rd(a));
     }
 }
