@@ -34,11 +34,11 @@ namespace AGE
             MIN_NS = Math.Min(C1.Y, C2.Y);
             ESPX_V.Add(MIN_EW);
             ESPY_H.Add(MIN_NS);
-            // The start value is snapped to a grid multiple and moved one step on, because the
-            // minimum edge is already in the list. For example, 1234.5 with ESPX 100 gives W1 =
-            // 1200, and the first interior line is 1300.
-            double W1 = Math.Truncate(MIN_EW / ESPX) * ESPX;
-            double N1 = Math.Truncate(MIN_NS / ESPY) * ESPY;
+            // The start value is snapped down to a grid multiple and moved one step on, because
+            // the minimum edge is already in the list. For example, 1234.5 with ESPX 100 gives W1
+            // = 1200, and the first interior line is 1300.
+            double W1 = Math.Floor(MIN_EW / ESPX) * ESPX;
+            double N1 = Math.Floor(MIN_NS / ESPY) * ESPY;
             MIN_EW = W1 + ESPX;
             MIN_NS = N1 + ESPY;
             MAX_EW = Math.Max(C1.X, C2.X);

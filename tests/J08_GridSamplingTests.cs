@@ -66,4 +66,12 @@ public class J08_GridSamplingTests
         Assert.Equal(new[] { 0.0, 3, 6, 9 }, AGENGINE.AGE_POINTS_SAMPLING_BYSTEP(pts, 3).Select(p => p.X));
         Assert.Empty(AGENGINE.AGE_POINTS_SAMPLING_BYSTEP(pts, 10));
     }
+
+    [Fact]
+    public void GridCoordsSnapDownBelowZero()
+    {
+        var g = AGENGINE.AGE_GRID_COORDS(new Coordinate(-1234.5, -150), new Coordinate(-1000, 0), 100, 100, 2, 6);
+        Assert.Equal(new[] { -1234.5, -1200, -1100, -1000 }, g.coordslv.Select(l => l[0].X));
+        Assert.Equal(new[] { -150.0, -100, 0 }, g.coordslh.Select(l => l[0].Y));
+    }
 }
