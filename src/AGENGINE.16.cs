@@ -135,15 +135,14 @@ namespace AGE
                 foreach (var pt in pts)
                 {
                     var t2 = lengthIndex.Project(pt);
-                    // SortedList.Add throws on a repeated key. Two points projecting to the same
-                    // length, or a point projecting onto the start (0) or the end (the line
-                    // length, added below), drops into the catch. The method then returns an empty
-                    // list, because saida is filled only after this loop.
-                    list.Add(t2, locmap.GetLocation(t2));
+                    // Two points projecting to the same length, or a point projecting onto the
+                    // start (0) or the end (the line length, set below), share one entry, so no
+                    // empty piece is made.
+                    list[t2] = locmap.GetLocation(t2);
                 }
                 end = new NetTopologySuite.LinearReferencing.LinearLocation();
                 end.SetToEnd(linha);
-                list.Add(linha.Length, end);
+                list[linha.Length] = end;
 
                 start = null;
                 foreach (var location in list.Values)

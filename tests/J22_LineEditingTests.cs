@@ -106,4 +106,11 @@ public class J22_LineEditingTests
         Assert.Equal(2, pieces.Count);
         Assert.Equal(new[] { 40.0, 60 }, areas.Select(a => System.Math.Round(a, 3)).OrderBy(a => a));
     }
+
+    [Fact]
+    public void SplitPointsOnTheEndsOrRepeatedStillSplit()
+    {
+        var pieces = AGENGINE.AGE_SPLIT_LS_BYPOINTS(Pts(0, 0, 10, 0, 20, 0), new[] { new Coordinate(0, 0), new Coordinate(10, 1), new Coordinate(10, -1), new Coordinate(20, 0) });
+        Assert.Equal(Lines(Pts(0, 0, 10, 0), Pts(10, 0, 20, 0)), pieces);
+    }
 }
