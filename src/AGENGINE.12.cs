@@ -19,9 +19,9 @@ namespace AGE
 
             List<List<Coordinate>> CUTS = new List<List<Coordinate>>();
 
-            // NUMVERT must be at least 2, or the step would be 0. Outside this range an empty list
-            // is returned.
-            if (NUMVERT > 1 && NUMVERT < LIN.Count - 1)
+            // NUMVERT must be at least 2, or the step would be 0; below that an empty list is
+            // returned. A NUMVERT of the coordinate count or more gives the whole line as one piece.
+            if (NUMVERT > 1)
             {
                 // Stepping by NUMVERT - 1 makes each piece start on the last vertex of the
                 // previous one, so pieces share endpoints. With 10 coordinates and NUMVERT 4 the

@@ -16,7 +16,8 @@ public class J15_BreakingLinesTests
     {
         var cuts = AGENGINE.AGE_BREAK_BYVERTICES(Ten(), 4);
         Assert.Equal(new[] { new double[] { 0, 1, 2, 3 }, new double[] { 3, 4, 5, 6 }, new double[] { 6, 7, 8, 9 } }, cuts.Select(Xs));
-        Assert.Empty(AGENGINE.AGE_BREAK_BYVERTICES(Ten(), 9));
+        Assert.Equal(new[] { new double[] { 0, 1, 2, 3, 4, 5, 6, 7, 8 }, new double[] { 8, 9 } }, AGENGINE.AGE_BREAK_BYVERTICES(Ten(), 9).Select(Xs));
+        Assert.Equal(new[] { Xs(Ten()) }, AGENGINE.AGE_BREAK_BYVERTICES(Ten(), 10).Select(Xs));
         Assert.Empty(AGENGINE.AGE_BREAK_BYVERTICES(Ten(), 1));
     }
 
