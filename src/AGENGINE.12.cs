@@ -250,14 +250,13 @@ namespace AGE
 
             var INTS = BFR.Intersection(L1);
 
-            if (INTS != null && INTS.NumGeometries > 0)
+            if (INTS != null && !INTS.IsEmpty)
             {
-                for (int i = 0; i < INTS.NumGeometries; i++)
-                {
-                    // The coordinates of all parts go into one list, so separate pieces come back
-                    // joined.
-                    OUT.AddRange(INTS.GetGeometryN(i).Coordinates.ToList());
-                }
+                // The line is kept from where it first enters the shrunk polygon to where it last
+                // leaves it, so separate pieces come back joined along the line itself.
+                var LIL = new NetTopologySuite.LinearReferencing.LengthIndexedLine(L1);
+                var IDX = INTS.Coordinates.Select(c => LIL.Project(c)).ToList();
+                OUT.AddRange(LIL.ExtractLine(IDX.Min(), IDX.Max()).Coordinates);
             }
 
 

@@ -60,4 +60,12 @@ public class J15_BreakingLinesTests
         Assert.Equal(new double[] { 5, 95 }, Xs(cut));
         Assert.Empty(AGENGINE.AGE_CUT_BYBUFFER(Pts(-10, 50, 110, 50), Rect(0, 0, 100, 100), 60));
     }
+
+    [Fact]
+    public void CutByBufferJoinsPiecesAlongTheLineItself()
+    {
+        // A bent line through both arms of a U: the stretch between the arms keeps its bend.
+        var u = Pts(0, 0, 40, 0, 40, 80, 60, 80, 60, 0, 100, 0, 100, 100, 0, 100, 0, 0);
+        Assert.Equal(Pts(5, 42.5, 50, 20, 95, 42.5), Rd(AGENGINE.AGE_CUT_BYBUFFER(Pts(-10, 50, 50, 20, 110, 50), u, 5)));
+    }
 }
