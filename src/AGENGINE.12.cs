@@ -124,7 +124,8 @@ namespace AGE
 
 
 
-            for (int i = 1; i <= NS; i++)
+            // The cuts lie between the pieces; the line's end is not one.
+            for (int i = 1; i < NS; i++)
             {
                 var POST = AGE_POINTATDIST(LIN, SEGLEN * i);
                 Point P = new Point(POST);
@@ -152,6 +153,10 @@ namespace AGE
                 {
                     CUTS.Add(DIF.GetGeometryN(k).Coordinates.ToList());
                 }
+            }
+            else
+            {
+                CUTS.Add(L.Coordinates.ToList());
             }
             return CUTS;
         }

@@ -37,7 +37,7 @@ public class J15_BreakingLinesTests
         Assert.Equal(3, cuts.Count);
         Assert.All(cuts, c => Assert.Equal(25 / 3.0, new LineString(c.ToArray()).Length, 0.003));
         Assert.Single(AGENGINE.AGE_BREAK_BYDIST(Pts(0, 0, 5, 0), 10));
-        // The last cut falls on the line's end, not on the origin the line passes through.
+        // The cuts fall between the pieces, not on the origin the line passes through.
         Assert.Equal(new double[] { -20, -11, -2, 7, 16 }, AGENGINE.AGE_BREAK_BYDIST(Pts(-20, 0, 25, 0), 10).Select(c => System.Math.Round(c[0].X, 2)));
     }
 
