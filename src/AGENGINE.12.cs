@@ -20,7 +20,7 @@ namespace AGE
             List<List<Coordinate>> CUTS = new List<List<Coordinate>>();
 
             // NUMVERT must be at least 2, or the step would be 0; below that an empty list is
-            // returned. A NUMVERT of the coordinate count or more gives the whole line as one piece.
+            // returned. A NUMVERT of the coordinate count or more gives the whole line back.
             if (NUMVERT > 1)
             {
                 // Stepping by NUMVERT - 1 makes each piece start on the last vertex of the
