@@ -19,9 +19,9 @@ namespace AGE
 
             List<List<Coordinate>> CUTS = new List<List<Coordinate>>();
 
-            // NUMVERT must be at least 2, or the step would be 0. Outside this range an empty list
-            // is returned.
-            if (NUMVERT > 1 && NUMVERT < LIN.Count - 1)
+            // NUMVERT must be at least 2, or the step would be 0; below that an empty list is
+            // returned. A NUMVERT of the coordinate count or more gives the whole line back.
+            if (NUMVERT > 1)
             {
                 // Stepping by NUMVERT - 1 makes each piece start on the last vertex of the
                 // previous one, so pieces share endpoints. With 10 coordinates and NUMVERT 4 the
@@ -124,7 +124,8 @@ namespace AGE
 
 
 
-            for (int i = 1; i <= NS; i++)
+            // The cuts lie between the pieces; the line's end is not one.
+            for (int i = 1; i < NS; i++)
             {
                 var POST = AGE_POINTATDIST(LIN, SEGLEN * i);
                 Point P = new Point(POST);
@@ -152,6 +153,10 @@ namespace AGE
                 {
                     CUTS.Add(DIF.GetGeometryN(k).Coordinates.ToList());
                 }
+            }
+            else
+            {
+                CUTS.Add(L.Coordinates.ToList());
             }
             return CUTS;
         }
@@ -250,14 +255,13 @@ namespace AGE
 
             var INTS = BFR.Intersection(L1);
 
-            if (INTS != null && INTS.NumGeometries > 0)
+            if (INTS != null && !INTS.IsEmpty)
             {
-                for (int i = 0; i < INTS.NumGeometries; i++)
-                {
-                    // The coordinates of all parts go into one list, so separate pieces come back
-                    // joined.
-                    OUT.AddRange(INTS.GetGeometryN(i).Coordinates.ToList());
-                }
+                // The line is kept from where it first enters the shrunk polygon to where it last
+                // leaves it, so separate pieces come back joined along the line itself.
+                var LIL = new NetTopologySuite.LinearReferencing.LengthIndexedLine(L1);
+                var IDX = INTS.Coordinates.Select(c => LIL.Project(c)).ToList();
+                OUT.AddRange(LIL.ExtractLine(IDX.Min(), IDX.Max()).Coordinates);
             }
 
 

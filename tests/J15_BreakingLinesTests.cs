@@ -16,7 +16,8 @@ public class J15_BreakingLinesTests
     {
         var cuts = AGENGINE.AGE_BREAK_BYVERTICES(Ten(), 4);
         Assert.Equal(new[] { new double[] { 0, 1, 2, 3 }, new double[] { 3, 4, 5, 6 }, new double[] { 6, 7, 8, 9 } }, cuts.Select(Xs));
-        Assert.Empty(AGENGINE.AGE_BREAK_BYVERTICES(Ten(), 9));
+        Assert.Equal(new[] { new double[] { 0, 1, 2, 3, 4, 5, 6, 7, 8 }, new double[] { 8, 9 } }, AGENGINE.AGE_BREAK_BYVERTICES(Ten(), 9).Select(Xs));
+        Assert.Equal(new[] { Xs(Ten()) }, AGENGINE.AGE_BREAK_BYVERTICES(Ten(), 10).Select(Xs));
         Assert.Empty(AGENGINE.AGE_BREAK_BYVERTICES(Ten(), 1));
     }
 
@@ -36,7 +37,7 @@ public class J15_BreakingLinesTests
         Assert.Equal(3, cuts.Count);
         Assert.All(cuts, c => Assert.Equal(25 / 3.0, new LineString(c.ToArray()).Length, 0.003));
         Assert.Single(AGENGINE.AGE_BREAK_BYDIST(Pts(0, 0, 5, 0), 10));
-        // The last cut falls on the line's end, not on the origin the line passes through.
+        // The cuts fall between the pieces, not on the origin the line passes through.
         Assert.Equal(new double[] { -20, -11, -2, 7, 16 }, AGENGINE.AGE_BREAK_BYDIST(Pts(-20, 0, 25, 0), 10).Select(c => System.Math.Round(c[0].X, 2)));
     }
 
@@ -58,5 +59,13 @@ public class J15_BreakingLinesTests
         var cut = AGENGINE.AGE_CUT_BYBUFFER(Pts(-10, 50, 110, 50), Pts(0, 0, 100, 0, 100, 100, 0, 100), 5);
         Assert.Equal(new double[] { 5, 95 }, Xs(cut));
         Assert.Empty(AGENGINE.AGE_CUT_BYBUFFER(Pts(-10, 50, 110, 50), Rect(0, 0, 100, 100), 60));
+    }
+
+    [Fact]
+    public void CutByBufferJoinsPiecesAlongTheLineItself()
+    {
+        // A bent line through both arms of a U: the stretch between the arms keeps its bend.
+        var u = Pts(0, 0, 40, 0, 40, 80, 60, 80, 60, 0, 100, 0, 100, 100, 0, 100, 0, 0);
+        Assert.Equal(Pts(5, 42.5, 50, 20, 95, 42.5), Rd(AGENGINE.AGE_CUT_BYBUFFER(Pts(-10, 50, 50, 20, 110, 50), u, 5)));
     }
 }

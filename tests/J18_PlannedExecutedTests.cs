@@ -57,8 +57,8 @@ public class J18_PlannedExecutedTests
 
         var centre = AGENGINE.AGE_PARALLELISM(Pts(0, 0, 100, 0), Pts(0, 1, 100, 1), 0, 0, 3);
         Assert.All(centre, p => Assert.Equal(0.5, p.Y, 9));
-        Assert.Equal(0, centre[0].X, 9);
-        Assert.Equal(100, centre.Last().X, 9);
+        Assert.Equal(0.25, centre[0].X, 9);
+        Assert.Equal(99.75, centre.Last().X, 9);
     }
 
     [Fact]
@@ -83,5 +83,13 @@ public class J18_PlannedExecutedTests
         var r = AGENGINE.AGE_OVERLAP_APP(Lines(Rect(0, 0, 10, 10), Rect(5, 0, 15, 10)));
         Assert.Equal(200, r.AREA_TOTAL_CORREDOR, 9);
         Assert.Equal(50, r.COMPRIMENTO_TOTAL, 9);
+    }
+
+    [Fact]
+    public void ParallelismAddsItsInnerVerticesInsideTheEnds()
+    {
+        var a = Pts(0, 0, 100, 0);
+        AGENGINE.AGE_PARALLELISM(a, Pts(0, 1, 100, 1), 0, 0, 3);
+        Assert.Equal(Pts(0, 0, 0.25, 0, 99.75, 0, 100, 0), Rd(a));
     }
 }
