@@ -10,7 +10,8 @@ namespace AGE
     {
         /// <summary>
         /// Joins pieces into one line, treating ends closer than 0.01 as touching. LLCOORDS must
-        /// hold at least one list and is emptied. Its first list is extended in place and returned.
+        /// hold at least one list and is emptied, except for pieces that never touch the line,
+        /// which stay in it. Its first list is extended in place and returned.
         /// </summary>
         public static List<Coordinate> AGK_EASY_JOIN(List<List<Coordinate>> LLCOORDS)
         {
@@ -18,6 +19,7 @@ namespace AGE
             LLCOORDS.RemoveAt(0);
             while (LLCOORDS.Count > 0)
             {
+                int COUNT = LLCOORDS.Count;
                 for (int i = 0; i < LLCOORDS.Count; i++)
                 {
                     if (LLCOORDS[i].First().Distance(RESULT.First()) < 0.01)
@@ -56,6 +58,7 @@ namespace AGE
                         break;
                     }
                 }
+                if (LLCOORDS.Count == COUNT) break;
             }
             return RESULT;
         }
@@ -137,7 +140,7 @@ namespace AGE
 
                 // Both end nodes of a line share this code, so the search below never bridges a
                 // line to its own other end.
-                var CODE = tmpSeg.GetHashCode();
+                var CODE = i + 1;
                 var COORD = tmpSeg.Coordinates[0];
                 var COORD_END = tmpSeg.Coordinates.Last();
                 NODES.Add(new NODES
