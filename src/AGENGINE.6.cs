@@ -247,6 +247,7 @@ namespace AGE
 
                     //draw a line from p1 to p2 at R, G, B
                     g.DrawLine(pen, X1, Y1, X2, Y2);
+                    pen.Dispose();
 
                     //reset the starting point
                     X1 = X2;
