@@ -229,9 +229,11 @@ namespace AGE
                 double _curr_elev = Math.Truncate(minz / DV) * DV;
                 if (_curr_elev < minz)
                 {
-                    _curr_elev = _curr_elev + DV;
+                    _curr_elev = (Math.Truncate(minz / DV) + 1) * DV;
                 }
-                for (double _elev = _curr_elev; _elev <= maxz; _elev = _elev + DV)
+                // Each level is a whole multiple of DV, computed afresh rather than summed, so
+                // every triangle gives the same value for it and the grouping below keeps it whole.
+                for (double _elev = _curr_elev; _elev <= maxz; _elev = (Math.Round(_elev / DV) + 1) * DV)
                 {
                     // Bit 1 marks edge V1-V2, bit 2 edge V2-V3 and bit 4 edge V3-V1 when the level
                     // lies within that edge's height range, ends included. Two crossed edges give
@@ -330,8 +332,9 @@ namespace AGE
 
         /// <summary>
         /// Finds the point on edge V1-V2 at height ELEV by linear interpolation along the
-        /// horizontal distance. V1.Z must differ from V2.Z, because equal heights give a zero slope
-        /// and a non-finite distance. Example: V1 (0,0,10), V2 (4,3,20) and ELEV 15 give length 5,
+        /// horizontal distance. An end at ELEV comes back as it is, even when both ends are at ELEV.
+        /// Otherwise V1.Z must differ from V2.Z, because equal heights give a zero slope and a
+        /// non-finite distance. Example: V1 (0,0,10), V2 (4,3,20) and ELEV 15 give length 5,
         /// slope 2 and distance 2.5 along the V1-to-V2 bearing. The walk starts from the end at
         /// ELEV, else from the lower X (then Y), so a side shared by two triangles gives the same
         /// point from both.
@@ -342,7 +345,7 @@ namespace AGE
             double distV1V2 = Math.Sqrt(Math.Pow(V1.X - V2.X, 2) + Math.Pow(V1.Y - V2.Y, 2));
             double um_rad = Math.Atan2(V2.Y - V1.Y, V2.X - V1.X);
             double III_guide = (V2.Z - V1.Z) / distV1V2;
-            double dist_comp = (ELEV - V1.Z) / III_guide;
+            double dist_comp = V1.Z == ELEV ? 0 : (ELEV - V1.Z) / III_guide;
             Coordinate ___ = PolarPoints(new Coordinate(V1.X, V1.Y), um_rad, dist_comp);
             return (new CoordinateZ(___.X, ___.Y, ELEV));
         }

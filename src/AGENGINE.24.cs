@@ -96,9 +96,11 @@ namespace AGE
                 double CINI = Math.Truncate(MINCOTA / DV) * DV;
                 if (CINI < MINCOTA)
                 {
-                    CINI = CINI + DV;
+                    CINI = (Math.Truncate(MINCOTA / DV) + 1) * DV;
                 }
-                for (double i = CINI; i <= MAXCOTA; i += DV)
+                // Levels are whole multiples of DV, not running sums, so one level has the same
+                // value in every triangle.
+                for (double i = CINI; i <= MAXCOTA; i = (Math.Round(i / DV) + 1) * DV)
                 {
                     // Bit flags: 1 for edge P1–P2, 2 for P2–P3, 4 for P3–P1. A level inside the
                     // triangle sets two of them; 7 means the level passes through a vertex.
