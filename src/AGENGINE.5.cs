@@ -148,11 +148,11 @@ namespace AGE
                             // buffer.
                             Geometry gm1 = bfLinhaAtual.GetResultGeometry(((k * spc_atual) - spc2) * sinal);
 
-                            List<Coordinate> coo_linha1 = new List<Coordinate>();
                             if (gm1 != null)
                             {
                                 for (int j = 0; j < gm1.NumGeometries; j++)
                                 {
+                                    List<Coordinate> coo_linha1 = new List<Coordinate>();
                                     foreach (Coordinate coo in gm1.GetGeometryN(j).Coordinates)
                                     {
                                         // A single-sided buffer is a polygon whose ring also runs
@@ -272,13 +272,13 @@ namespace AGE
                         //a - paralela 1
                         for (int b = 0; b < Math.Truncate(NLINES / (double)2.0); b++)
                         {
-                            List<Coordinate> coo_linha1 = new List<Coordinate>();
                             // This uses the same half-spacing shift as the open case. multfc is 1
                             // on the first pass and -1 on the second, so both sides of the closed
                             // curve get NLINES/2 rows.
                             Geometry gm1 = bfLinhaAtual.GetResultGeometry(((spc_atual * (b + 1)) - spc2) * multfc);
                             for (int j = 0; j < gm1.NumGeometries; j++)
                             {
+                                List<Coordinate> coo_linha1 = new List<Coordinate>();
                                 foreach (Coordinate coo in gm1.GetGeometryN(j).Coordinates)
                                 {
                                     coo_linha1.Add(coo);
@@ -329,7 +329,8 @@ namespace AGE
                 List<Coordinate> l = LLPTS[i];
                 bool uu = false;
 
-                for (int j = 0; j < LLPTS.Count; j++)
+                // Partners come from later in the list, since earlier lines are already output.
+                for (int j = i + 1; j < LLPTS.Count; j++)
                 {
                     List<Coordinate> l2 = LLPTS[j];
                     if (l != l2)
