@@ -1,5 +1,6 @@
 using NetTopologySuite.Algorithm;
 using NetTopologySuite.Geometries;
+using NetTopologySuite.Geometries.Utilities;
 using NetTopologySuite.Operation.Distance;
 using System;
 using System.Collections.Generic;
@@ -147,6 +148,7 @@ namespace AGE
                     for (var fs = 0; fs <= FORTIMES; fs++)
                     {
                         var _curve = CURVE;
+                        Geometry _rings = null;
 
                         if (!closed)
                         {
@@ -155,8 +157,10 @@ namespace AGE
                         }
                         else
                         {
+                            // Each ring of the offset stays a line of its own, as an inward
+                            // offset of a concave curve can split into several parts.
                             if (fs > 0)
-                                _curve = plCross.Buffer((SPC * fs) * TRAVA_GIRACAO).Coordinates.ToList();
+                                _rings = plCross.Buffer((SPC * fs) * TRAVA_GIRACAO).Boundary;
                         }
 
                         var is_fs_label = false;
@@ -172,7 +176,7 @@ namespace AGE
                                 is_fs_label = true;
                         }
 
-                        var plCL = new LineString(_curve.ToArray());
+                        var plCL = _rings ?? new LineString(_curve.ToArray());
 
                         foreach (var field in LFIELDS)
                         {
@@ -183,8 +187,9 @@ namespace AGE
                             {
                                 var plCover = new Polygon(new LinearRing(area.ToArray()));
 
-                                // An exception here skips the rest of that cover's processing
-                                // silently, leaving the field unchanged if Difference failed.
+                                // An exception here is shown and skips the rest of that
+                                // cover's processing, leaving the field unchanged if Difference
+                                // failed.
                                 try
                                 {
                                     if (plCover.Intersects(plSearchField))
@@ -200,9 +205,9 @@ namespace AGE
                                         LPLCOVER.Add(plCover);
                                     }
                                 }
-                                catch (Exception)
+                                catch (Exception err)
                                 {
-
+                                    MessageBox.Show(err.Message);
                                 }
                             }
 
@@ -247,9 +252,9 @@ namespace AGE
                                             }
                                         }
                             }
-                            catch (Exception)
+                            catch (Exception err)
                             {
-
+                                MessageBox.Show(err.Message);
                             }
                         }
 
@@ -298,21 +303,21 @@ namespace AGE
 
                                 if (Math.Truncate(QTDCROP / 2) * 2 < QTDCROP)
                                 {
-                                    _anyvariation.Add(plCross.Buffer(((SPC * fs) - gapToSep) * TRAVA_GIRACAO).Coordinates.ToList());
+                                    _anyvariation.AddRange(LinearComponentExtracter.GetLines(plCross.Buffer(((SPC * fs) - gapToSep) * TRAVA_GIRACAO)).Select(l => l.Coordinates.ToList()));
                                 }
                                 if (TRAVA_GIRACAO > 0 || fs > 0)
                                 {
                                     for (var i = 1; i <= Math.Truncate(QTDCROP / 2); i++)
-                                        _anyvariation.Add(plCross.Buffer(
+                                        _anyvariation.AddRange(LinearComponentExtracter.GetLines(plCross.Buffer(
                                             (SPC * fs) * TRAVA_GIRACAO + (i * SPCCROP - gapToSep)
-                                          ).Coordinates.ToList());
+                                          )).Select(l => l.Coordinates.ToList()));
                                 }
                                 if (TRAVA_GIRACAO < 0 || fs > 0)
                                 {
                                     for (var i = 1; i <= Math.Truncate(QTDCROP / 2); i++)
-                                        _anyvariation.Add(plCross.Buffer(
+                                        _anyvariation.AddRange(LinearComponentExtracter.GetLines(plCross.Buffer(
                                             (SPC * fs) * TRAVA_GIRACAO - (i * SPCCROP - gapToSep)
-                                          ).Coordinates.ToList());
+                                          )).Select(l => l.Coordinates.ToList()));
                                 }
                             }
 
