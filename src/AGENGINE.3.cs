@@ -1,4 +1,5 @@
 using NetTopologySuite.Geometries;
+using NetTopologySuite.Geometries.Utilities;
 using NetTopologySuite.Operation.Buffer;
 using System;
 using System.Collections.Generic;
@@ -72,7 +73,9 @@ namespace AGE
             MINANG = MINANG / 180.0 * Math.PI;
             while (aux < PLINELEN)
             {
-                Coordinate secondpt = new(0, 0);
+                // The angle is measured from the previous vertex, or for the first step from a
+                // point behind the start.
+                Coordinate secondpt = PLINECOORDS.Count > 1 ? PLINECOORDS[PLINECOORDS.Count - 2] : new Coordinate(0, 0);
                 Coordinate PONTOSELECIONADO;
                 double espacamentoSelecionado, angleSelected;
                 Coordinate pontoSelecionadoAngulo;
@@ -296,7 +299,7 @@ namespace AGE
 
             List<List<Coordinate>> exteriorRings = new();
 
-            foreach (Geometry gom in generatedPolyColl)
+            foreach (Geometry gom in generatedPolyColl.SelectMany(g => LinearComponentExtracter.GetLines(g)))
             {
                 Coordinate[] arrOCoords = gom.Coordinates;
                 List<Coordinate> bnd = new();
@@ -361,10 +364,9 @@ namespace AGE
                 }
                 else geomColl.Add(Area);
                                
-                foreach (Geometry gom in geomColl)
+                // Each ring of a part, a hole's too, becomes a list of its own.
+                foreach (Geometry gom in geomColl.SelectMany(g => LinearComponentExtracter.GetLines(g)))
                 {
-                    // Coordinates lists every vertex of the part, hole rings included, in one
-                    // list.
                     Coordinate[] arrOCoords = gom.Coordinates;
                     List<Coordinate> bnd = new();
                     foreach (var coord in arrOCoords)
@@ -419,7 +421,7 @@ namespace AGE
             }
             // create a list of arrays to return
             exteriorRings = new();
-            foreach (Geometry gom in geomColl)
+            foreach (Geometry gom in geomColl.SelectMany(g => LinearComponentExtracter.GetLines(g)))
             {
 
                 Coordinate[] arrOCoords = gom.Coordinates;
@@ -472,7 +474,7 @@ namespace AGE
             }
             // create a list of arrays to return
             List<List<Coordinate>> exteriorRings = new();
-            foreach (Geometry gom in geomColl)
+            foreach (Geometry gom in geomColl.SelectMany(g => LinearComponentExtracter.GetLines(g)))
             {
 
                 Coordinate[] arrOCoords = gom.Coordinates;
@@ -570,12 +572,13 @@ namespace AGE
                                     arrCleanCoords.Add(arrOCoords[k]);
                                 }
                             }
-                            // Only pass NLINES + 1 goes to the PFA lists, and it never gets crop
-                            // rows. With NLINES 0 the single pass is that last one, at SPC / 2.
+                            // Only pass NLINES + 1 goes to the PFA lists, to the crop one when
+                            // WITHCROP is set, and it never gets crop rows. With NLINES 0 the
+                            // single pass is that last one, at SPC / 2.
                             if (iHead != (NLINES + 1))
                             { 
                                 multipolyAreaColl.Add(arrCleanCoords); 
-                            } else if (SPC > 0) {
+                            } else if (WITHCROP) {
                                 multipolyPFACropColl.Add(arrCleanCoords);
                             }
                             else { multipolyPFAColl.Add(arrCleanCoords); }
@@ -606,20 +609,29 @@ namespace AGE
                                             if (shift && m == 0) d = SPCCROP / 2;
                                             else d += SPCCROP;
                                             Geometry opResultCrop = op.GetResultGeometry(((dDist * dGrow) + (d*dirCrop)));
-                                            for (int j1 = 0; j1 < opResultCrop.GetGeometryN(j).Coordinates.Count(); j1++)
+                                            // The crop offset can merge or split the parts of the
+                                            // pass, so each of its parts goes with the first part
+                                            // of the pass that it meets.
+                                            for (int j2 = 0; j2 < opResultCrop.NumGeometries; j2++)
                                             {
-                                                arrOCoords.Add(opResultCrop.GetGeometryN(j).Coordinates[j1]);
-                                            }
-                                            arrOCoords.Add(opResultCrop.GetGeometryN(j).Coordinates[0]);
-                                            arrCleanCoords = new();
-                                            for (int k1 = 0; k1 < arrOCoords.Count(); k1++)
-                                            {
-                                                if (!bnd.Contains(arrOCoords[k1]))
+                                                Geometry partCrop = opResultCrop.GetGeometryN(j2);
+                                                if (!opResult.GetGeometryN(j).Intersects(partCrop) || Enumerable.Range(0, j).Any(j3 => opResult.GetGeometryN(j3).Intersects(partCrop))) continue;
+                                                arrOCoords = new();
+                                                for (int j1 = 0; j1 < partCrop.Coordinates.Count(); j1++)
                                                 {
-                                                    arrCleanCoords.Add(arrOCoords[k1]);
+                                                    arrOCoords.Add(partCrop.Coordinates[j1]);
                                                 }
+                                                arrOCoords.Add(partCrop.Coordinates[0]);
+                                                arrCleanCoords = new();
+                                                for (int k1 = 0; k1 < arrOCoords.Count(); k1++)
+                                                {
+                                                    if (!bnd.Contains(arrOCoords[k1]))
+                                                    {
+                                                        arrCleanCoords.Add(arrOCoords[k1]);
+                                                    }
+                                                }
+                                                multipolyCropColl.Add(arrCleanCoords);
                                             }
-                                            multipolyCropColl.Add(arrCleanCoords);
                                         }
                                         dirCrop *=-1;
                                     }
