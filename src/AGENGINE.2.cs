@@ -267,8 +267,11 @@ namespace AGE
                         // All three edges match when the level passes through a vertex, so that
                         // vertex is found twice and the repeat, compared within 1e-6, is skipped.
                         // Example: V1 at 10, V2 at 5, V3 at 15 and level 10 give V1 once plus the
-                        // crossing on V2-V3.
+                        // crossing on V2-V3. A side lying on the level also matches all three,
+                        // and only the triangle below it keeps it, so it is drawn once: V1 and V2
+                        // at 10 with V3 at 0 give V1-V2, and with V3 at 20 nothing.
                         case 7:
+                            if (minz == _elev) break;
                             curr_pt1 = Ponto_na_Cota(V1, V2, _elev);
                             xsects.Add(curr_pt1);
                             curr_pt1 = Ponto_na_Cota(V2, V3, _elev);

@@ -140,6 +140,9 @@ namespace AGE
                             TPTOS.Add(PT_CONT);
                             break;
                         case 7:
+                            // A side lying on the level is kept from the triangle below it
+                            // only, so that it is drawn once.
+                            if (MINCOTA == i) break;
                             PT_CONT = Ponto_na_Cota(PT01, PT02, i);
                             TPTOS.Add(PT_CONT);
                             PT_CONT = Ponto_na_Cota(PT02, PT03, i);
