@@ -551,7 +551,8 @@ namespace AGE
                     // dGrow é usado no caso do headland se mover para dentro da area externa.
                     Geometry opResult = op.GetResultGeometry(dDist * dGrow);
                     
-                    if (opResult != null)
+                    // A pass past the middle of the field is empty and adds nothing.
+                    if (opResult != null && !opResult.IsEmpty)
                     {
                         // se a area grande não eh conexa, ela vai gerar um multi poligono
                         for (int j = 0; j < opResult.NumGeometries; j++)
