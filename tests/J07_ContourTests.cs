@@ -84,4 +84,29 @@ public class J07_ContourTests
         AssertOneLineEachLevel(AGENGINE.AGE_DTM_CONTOURS(AGENGINE.AGE_DTM_CREATE(false), 5));
         AssertOneLineEachLevel(AGENGINE.AGE_CREATE_CONTOURS(Hill(), 5, 1000));
     }
+
+    // Integer heights: the side (0,0)-(100,0) lies on level 10, between a triangle above and one below.
+    static List<CoordinateZ> LevelSide() => new List<CoordinateZ> {
+        new CoordinateZ(0, 0, 10), new CoordinateZ(100, 0, 10), new CoordinateZ(50, 80, 20), new CoordinateZ(50, -80, 0) };
+
+    [Fact]
+    public void ASideOnALevelIsThatLevelsLineOnce()
+    {
+        AGENGINE.AGE_TERRAIN_POINTS = LevelSide();
+        AssertLine(AGENGINE.AGE_DTM_CONTOURS(AGENGINE.AGE_DTM_CREATE(false), 5), 10, 0, 0, 100, 0);
+        AssertLine(AGENGINE.AGE_CREATE_CONTOURS(LevelSide(), 5, 0), 10, 0, 0, 100, 0);
+    }
+
+    [Fact]
+    public void EachLevelATenthApartIsOneLine()
+    {
+        // The plane of Points() with heights divided by ten, contoured every 0.1.
+        var pts = Points().Select(p => new CoordinateZ(p.X, p.Y, p.Z / 10)).ToList();
+        AGENGINE.AGE_TERRAIN_POINTS = pts;
+        foreach (var contours in new[] { AGENGINE.AGE_DTM_CONTOURS(AGENGINE.AGE_DTM_CREATE(false), 0.1), AGENGINE.AGE_CREATE_CONTOURS(pts, 0.1, 0) })
+        {
+            Assert.Equal(29, contours.Count);
+            Assert.Equal(29, contours.Select(c => System.Math.Round(c.COTA, 6)).Distinct().Count());
+        }
+    }
 }

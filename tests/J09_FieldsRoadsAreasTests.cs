@@ -66,4 +66,12 @@ public class J09_FieldsRoadsAreasTests
         Assert.Equal(9850, left, 6);
         Assert.Equal(150, removed, 6);
     }
+
+    [Fact]
+    public void RoadInsideTheFieldComesBackAsARingOfItsOwn()
+    {
+        var (parts, _) = AGENGINE.AGE_ROAD(Square(), new List<LineString> { AGENGINE.AGE_LINESTRING(Pts(30, 50, 70, 50)) }, 6);
+        Assert.Equal(new[] { new double[] { 0, 0, 100, 100 }, new double[] { 27, 47, 73, 53 } }, parts.Select(Box));
+        Assert.All(parts, p => Assert.True(p[0].Equals2D(p.Last())));
+    }
 }

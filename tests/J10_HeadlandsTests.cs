@@ -62,4 +62,33 @@ public class J10_HeadlandsTests
         Assert.Equal(59.95, seg.Last().X, 0.01);
         Assert.All(seg, c => Assert.Equal(0, c.Y, 6));
     }
+
+    [Fact]
+    public void PfaGoesToTheCropListOnlyWithCrop()
+    {
+        var (_, _, pfa, pfaCrop) = AGENGINE.AGE_HEADLANDS(Square(), 1, 4, false, 0, 0, false);
+        Assert.Equal(new double[] { -4 }, Edges(pfa));
+        Assert.Empty(pfaCrop);
+    }
+
+    // Two 40 m squares joined by a 6 m neck.
+    static List<List<Coordinate>> Dumbbell() => new List<List<Coordinate>> { Pts(0, 0, 40, 0, 40, 17, 60, 17, 60, 0, 100, 0, 100, 40, 60, 40, 60, 23, 40, 23, 40, 40, 0, 40, 0, 0) };
+
+    [Fact]
+    public void CropRowsFollowTheFieldWhereTheirOffsetSplitsOrJoinsIt()
+    {
+        // The pass 2 m in is one piece; the row 3 m in splits in two.
+        Assert.Equal(new double[] { 2, 1, 3, 60 }, Edges(AGENGINE.AGE_HEADLANDS(Dumbbell(), 1, -4, true, 3, 1, false).Item2));
+        // The pass 4 m in splits; the row 2 m in is one piece and comes once.
+        Assert.Equal(new double[] { 4, 2, 6, 62.619, 65.167 }, Edges(AGENGINE.AGE_HEADLANDS(Dumbbell(), 1, -8, true, 3, 2, false).Item2));
+    }
+
+    [Fact]
+    public void PassesBeyondTheMiddleOfTheFieldAreLeftOut()
+    {
+        // Passes 4, 12, ..., 44 m in fit in the 100 m square; 52 and 60 m in do not.
+        var (passes, _, pfa, _) = AGENGINE.AGE_HEADLANDS(Square(), 8, -8, false, 0, 0, false);
+        Assert.Equal(new double[] { 4, 12, 20, 28, 36, 44 }, Edges(passes));
+        Assert.Empty(pfa);
+    }
 }

@@ -86,4 +86,13 @@ public class J11_CurveSmoothingTests
         Assert.True(new Coordinate(5, 7.5).Equals2D(AGENGINE.GetPoint(0.5, new Coordinate(0, 0), new Coordinate(0, 10), new Coordinate(10, 10), new Coordinate(10, 0)), 1e-9));
         Assert.Equal(90, AGENGINE.RG2ANG(5, 10), 9);
     }
+
+    [Fact]
+    public void SampleCurveMeasuresEachTurnFromThePreviousVertex()
+    {
+        // On a straight line every step meets the angle, so each takes the shortest length.
+        var sample = typeof(AGENGINE).GetMethod("AGKSampleCurve", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+        var pts = (List<Coordinate>)sample.Invoke(null, new object[] { Pts(100, 100, 200, 100), 2.0, 5.0, 170.0, 0.9 });
+        Assert.Equal(new double[] { 100, 102, 104, 106 }, Xs(pts.GetRange(0, 4)).Select(x => Math.Round(x, 1)));
+    }
 }

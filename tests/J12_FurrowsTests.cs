@@ -61,4 +61,15 @@ public class J12_FurrowsTests
         var lines = AGENGINE.AGK_FURROWS(cover, Field(), PT);
         Assert.Equal(Enumerable.Range(1, 9).Select(k => new double[] { 100, 95 + 10 * k, 200, 95 + 10 * k }), lines.Select(Box).OrderBy(b => b[1]));
     }
+
+    [Fact]
+    public void ClosedCurveFurrowsKeepEachPartOfASplitOffsetApart()
+    {
+        // Two 40 m squares joined by a 6 m neck: from 5 m in, each offset is two rings.
+        var dumbbell = Pts(0, 0, 40, 0, 40, 17, 60, 17, 60, 0, 100, 0, 100, 40, 60, 40, 60, 23, 40, 23, 40, 40, 0, 40, 0, 0);
+        var r = AGENGINE.AGE_FURROWS(new List<List<Coordinate>> { Rect(-10, -10, 110, 50) }, new List<List<Coordinate>>(), dumbbell, new Coordinate(20, 20), 5, true, 1, 1, 1, false, 0, 0);
+        Assert.Equal(7, r.Item1.Count);
+        Assert.Single(r.Item1, l => Box(l)[0] < 50 && Box(l)[2] > 50);
+        Assert.Single(r.Item2, l => Box(l)[0] < 50 && Box(l)[2] > 50);
+    }
 }

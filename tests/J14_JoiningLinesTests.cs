@@ -59,4 +59,21 @@ public class J14_JoiningLinesTests
         var easy = AGENGINE.AGK_EASY_JOIN(L(Pts(0, 0, 10, 0), Pts(20, 0, 10.005, 0), Pts(-10, 0, 0, 0)));
         Assert.Equal(new double[] { 20, 10, 0, -10 }, easy.Select(c => c.X));
     }
+
+    [Fact]
+    public void EasyJoinStopsWhenAPieceTouchesNeitherEnd()
+    {
+        var pieces = L(Pts(0, 0, 10, 0), Pts(10, 0, 20, 0), Pts(50, 0, 60, 0));
+        var join = System.Threading.Tasks.Task.Run(() => AGENGINE.AGK_EASY_JOIN(pieces));
+        Assert.True(join.Wait(10000));
+        Assert.Equal(new double[] { 0, 10, 20 }, join.Result.Select(c => c.X));
+        Assert.Equal(50, Assert.Single(pieces)[0].X);
+    }
+
+    [Fact]
+    public void OldConnectKeepsEveryLineOnceWhenAChainOfThreeIsFollowedByAnother()
+    {
+        var res = AGENGINE.AGE_CONNECT_OLD(L(Pts(0, 0, 10, 0), Pts(10.5, 0, 20, 0), Pts(20.5, 0, 30, 0), Pts(0, 50, 10, 50)), 1, Math.PI / 2);
+        Assert.Equal(new[] { 20.0, 9.5, 10 }, res.Select(l => Math.Round(Len(l), 6)));
+    }
 }
