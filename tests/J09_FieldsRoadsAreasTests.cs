@@ -74,4 +74,15 @@ public class J09_FieldsRoadsAreasTests
         Assert.Equal(new[] { new double[] { 0, 0, 100, 100 }, new double[] { 27, 47, 73, 53 } }, parts.Select(Box));
         Assert.All(parts, p => Assert.True(p[0].Equals2D(p.Last())));
     }
+
+    [Fact]
+    public void FieldsAroundAYardJoinIntoAnOutlineAndTheYardsRing()
+    {
+        var fields = AGENGINE.AE_MPOLYGONS(new List<List<Coordinate>> { Rect(0, 0, 100, 30), Rect(0, 70, 100, 100), Rect(0, 32, 30, 68), Rect(70, 32, 100, 68) });
+        var union = AGENGINE.AGE_UNION(fields, 5).Item1;
+        Assert.Equal(2, union.Count);
+        Assert.Equal(new double[] { 30, 30, 70, 70 }, Box(union[1]));
+        var loops = new List<List<Coordinate>> { Rect(0, 0, 100, 100), Rect(4, 4, 96, 96) };
+        Assert.Equal(new[] { new double[] { 0, 0, 100, 100 }, new double[] { 4, 4, 96, 96 } }, AGENGINE.AGE_MERGE(loops, 3).Select(Box));
+    }
 }
