@@ -238,7 +238,7 @@ namespace AGE
             {
                 error = false;
 
-                if (POL_CONST != null)
+                if (POL_CONST != null && !POL_CONST.IsEmpty)
                 {
 
                     List<Coordinate> shell_coords = POL_CONST.GetGeometryN(0).Coordinates.ToList();
@@ -269,12 +269,12 @@ namespace AGE
                          
                             // Candidates for the arc centre are where the inset shell meets the
                             // outline of CV2 grown by RGiro. Of these, w is the one nearest the
-                            // end of C1. If there are none, only C2[0] is returned.
+                            // end of C1. If there are none, the path comes back empty.
                             Geometry IOI = shell.Intersection(
                                  new LineString(new LineString(CV2.ToArray()).Buffer(RGiro).Coordinates)
                                 );
 
-                            if (IOI != null)
+                            if (IOI != null && !IOI.IsEmpty)
                             {
                                 Coordinate w = IOI.Coordinates[0];
                                 double mind = double.MaxValue;
@@ -432,7 +432,7 @@ namespace AGE
 
                                         Geometry iflnorte = lnorte.Intersection(LL1);
                                         
-                                        if (iflnorte != null)
+                                        if (iflnorte != null && !iflnorte.IsEmpty)
                                         {
                                             // The gap between radius RGiro and where the last
                                             // probe heading meets the extended pass is spread
@@ -538,7 +538,7 @@ namespace AGE
                                         LineString lnorte = new LineString(new List<Coordinate>() { comcvd, PolarPoint(comcvd, kPH, 1000) }.ToArray());
 
                                         Geometry iflnorte = lnorte.Intersection(LL1);
-                                        if (iflnorte != null)
+                                        if (iflnorte != null && !iflnorte.IsEmpty)
                                         {
                                             double SP_dist = comcvd.Distance(iflnorte.Coordinate)-RGiro;
                                       
@@ -602,7 +602,7 @@ namespace AGE
                                 new LineString(new LineString(CV1.ToArray()).Buffer(RGiro).Coordinates)
                                 );
 
-                            if (IOI != null)
+                            if (IOI != null && !IOI.IsEmpty)
                             {
                                 Coordinate w = IOI.Coordinates[0];
                                 double mind = double.MaxValue;
@@ -641,7 +641,7 @@ namespace AGE
 
                                 Coordinate com = c;
 
-                                if (c.Distance(C1[C1.Count - 1]) < cc.Distance(C1[C1.Count - 1])) com = cc;
+                                if (c.Distance(C2[0]) < cc.Distance(C2[0])) com = cc;
 
 
                                 double angwcom = angpts(w, com);
@@ -748,7 +748,7 @@ namespace AGE
                                         LineString lnorte = new LineString(new List<Coordinate>() { comcvd, PolarPoint(comcvd, kPH, 1000) }.ToArray());
 
                                         Geometry iflnorte = lnorte.Intersection(LL2);
-                                        if (iflnorte != null)
+                                        if (iflnorte != null && !iflnorte.IsEmpty)
                                         {
                                             double SP_dist = comcvd.Distance(iflnorte.Coordinate)-RGiro;
                                        
@@ -843,7 +843,7 @@ namespace AGE
                                         LineString lnorte = new LineString(new List<Coordinate>() { comcvd, PolarPoint(comcvd, kPH, 1000) }.ToArray());
 
                                         Geometry iflnorte = lnorte.Intersection(LL2);
-                                        if (iflnorte != null)
+                                        if (iflnorte != null && !iflnorte.IsEmpty)
                                         {
                                             double SP_dist = comcvd.Distance(iflnorte.Coordinate)-RGiro;
                                        

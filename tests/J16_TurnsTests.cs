@@ -104,4 +104,38 @@ public class J16_TurnsTests
         Assert.InRange(parts[1][0].Y, 100.05, 100.2);
         Assert.Equal(Pts(0, 100, 6, 106, 12, 100), parts[2]);
     }
+
+    [Fact]
+    public void TurnFromTheProbeOfTheNextPassArcsOverTheTopInsideTheField()
+    {
+        // Passes 10 apart, C2 starting 5 below the end of C1: the arc side is chosen against C2[0].
+        var (path, error, _) = AGENGINE.AGE_TURN(Pts(0, 0, 0, 120), Pts(10, 120, 10, 0), Pts(0, 0, 0, 100), Pts(10, 95, 10, 0), Rect(-19, 0, 29, 120), 6);
+        Assert.False(error);
+        Near(0, 100, path[0]);
+        Assert.Equal(120, path.Max(p => p.Y), 6);
+    }
+
+    [Fact]
+    public void TurnWithNoInsetFieldOrNoArcCentreIsEmpty()
+    {
+        // A field narrower than two radii; then passes whose grown outlines never reach the inset field.
+        var (path, error, _) = AGENGINE.AGE_TURN(Pts(0, 0, 0, 120), Pts(10, 120, 10, 0), Pts(0, 0, 0, 100), Pts(10, 100, 10, 0), Rect(-1, 0, 11, 120), 7);
+        Assert.False(error);
+        Assert.Empty(path);
+        foreach (double start in new[] { 100.0, 90 })
+        {
+            (path, error, _) = AGENGINE.AGE_TURN(Pts(0, 20, 0, 100), Pts(12, start, 12, 20), Pts(0, 20, 0, 100), Pts(12, start, 12, 20), Rect(-19, 0, 31, 120), 6);
+            Assert.False(error);
+            Assert.Empty(path);
+        }
+    }
+
+    [Fact]
+    public void TurnWhoseSpiralRayMissesThePassKeepsItsProbePoints()
+    {
+        var (path, error, _) = AGENGINE.AGE_TURN(Pts(0, 0, 0, 120), Pts(-3, 120, -15, 0), Pts(0, 0, 0, 86), Pts(-6.1, 89, -15, 0), Rect(-17, 0, 24, 120), 6);
+        Assert.False(error);
+        Near(-6.1, 89, path[0]);
+        Near(0, 86, path.Last());
+    }
 }
