@@ -409,14 +409,9 @@ namespace AGE
 
                 Vias_New = VIAS_New1;
 
-                CONTJOIN = false;
                 for (int v = 0; v < Vias_New.Count; v++)
                 {
                     List<Coordinate> Via = Vias_New[v];
-                    if (CONTJOIN == true)
-                    {
-                        break;
-                    }
 
                     for (int i = 0; i < VIAS.Count; i++)
                     {
@@ -429,7 +424,7 @@ namespace AGE
                                 Via.RemoveAt(0);
                                 VIA.AddRange(Via);
                                 Vias_New[v] = VIA;
-                                CONTJOIN = true;
+                                INDEXJOIN.Add(i);
                                 break;
                             }
 
@@ -439,7 +434,7 @@ namespace AGE
                                 Via.RemoveAt(0);
                                 VIA.AddRange(Via);
                                 Vias_New[v] = VIA;
-                                CONTJOIN = true;
+                                INDEXJOIN.Add(i);
                                 break;
                             }
 
@@ -449,7 +444,7 @@ namespace AGE
                                 Via.RemoveAt(0);
                                 VIA.AddRange(Via);
                                 Vias_New[v] = VIA;
-                                CONTJOIN = true;
+                                INDEXJOIN.Add(i);
                                 break;
                             }
 
@@ -460,7 +455,7 @@ namespace AGE
                                 Via.RemoveAt(0);
                                 VIA.AddRange(Via);
                                 Vias_New[v] = VIA;
-                                CONTJOIN = true;
+                                INDEXJOIN.Add(i);
                                 break;
                             }
                         }

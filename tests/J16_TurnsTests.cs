@@ -138,4 +138,15 @@ public class J16_TurnsTests
         Near(-6.1, 89, path[0]);
         Near(0, 86, path.Last());
     }
+
+    [Fact]
+    public void ConnectTurnsGivesEachRouteItsAdjoiningPass()
+    {
+        var turns = new List<List<Coordinate>> { Pts(0, 100, 6, 106, 12, 100), Pts(100, 100, 106, 106, 112, 100) };
+        var passes = new List<List<Coordinate>> { Pts(0, 0, 0, 100), Pts(12, 0, 12, 100), Pts(100, 0, 100, 100), Pts(112, 0, 112, 100) };
+        var routes = AGENGINE.AGE_CONNECT_TURNS(turns, passes, new Coordinate(0, 0), true);
+        Assert.Equal(2, routes.Count);
+        Assert.Equal(Pts(0, 0, 0, 100, 6, 106, 12, 100, 12, 0), routes[0]);
+        Assert.Equal(Pts(100, 0, 100, 100, 106, 106, 112, 100, 112, 0), routes[1]);
+    }
 }
