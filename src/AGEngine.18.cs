@@ -217,8 +217,12 @@ namespace AGE
                             // After sorting, the smallest and largest distances give the two join
                             // points; with DIST = [3.2, 7.5], the first is 3.2 along the piece and
                             // the second 7.5. A single circle makes both points the same. With no
-                            // circle, First throws InvalidOperationException.
+                            // circle, both outputs come back empty.
                             DIST.Sort();
+                            if (DIST.Count == 0)
+                            {
+                                return (CORTESSAIDA, POINTS);
+                            }
 
                             var Pontoess = AGE_POINTATDIST(CORTESOBS[0], DIST.First());
                             var Pontoess2 = AGE_POINTATDIST(CORTESOBS[0], DIST.Last());

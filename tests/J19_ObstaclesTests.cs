@@ -56,4 +56,13 @@ public class J19_ObstaclesTests
         Assert.Empty(miss.CORDSSAIDA);
         Assert.Empty(miss.PONTOS);
     }
+
+    [Fact]
+    public void ExtraPathIsEmptyWhenNoCircleMeetsTheKeptPiece()
+    {
+        // The line dips into the obstacle through its top side, with the reference point above it.
+        var (paths, points) = AGENGINE.AGE_OBSTACLES_EXTRA(Rect(40, -5, 60, 5), Pts(45, 20, 50, 0, 55, 20), 3, new Coordinate(50, 20));
+        Assert.Empty(paths);
+        Assert.Empty(points);
+    }
 }
