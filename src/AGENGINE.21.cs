@@ -97,8 +97,7 @@ namespace AGE
                 try
                 {
                     // An open or too short headland list makes LinearRing throw, and lpts_heainner
-                    // stays empty. Pass 0 then finds no centre and the loop ends without trying
-                    // the outer outline, so both points come back as (0,0).
+                    // stays empty. Pass 0 then finds no centre and pass 1 tries the outer outline.
                     Polygon plHEA = new Polygon(new LinearRing(LPTS_HEA.ToArray()));
                     lpts_heainner = plHEA.Buffer(-RAIO).Coordinates.ToList();
                 }
@@ -117,7 +116,7 @@ namespace AGE
 
                 // Pass 0 looks for the first centre on the inner headland outline, pass 1 on the
                 // outline around the extended curve. Setting k1 = 2 ends the loop after a finished
-                // pass. An exception, or a missed cut on pass 0, moves on to pass 1.
+                // pass. An exception, no centre or a missed cut on pass 0 moves on to pass 1.
                 for (int k1 = 0; k1 < 2; k1++)//Process twice, second time with differente line break point
                 {
                     if (geoPOSA != null)
@@ -335,6 +334,17 @@ namespace AGE
 
                                 llArcs.Add(lpts_fin2);
                                 llArcs.Add(ls_aux2);
+                            }
+                            else if (k1 == 0)
+                            {
+                                geoPOSA = new LineString(lpts_heaouter.ToArray()).Intersection(lnHEADBUFF);
+                                continue;
+                            }
+                            else
+                            {
+                                // No centre on pass 1 either: both turn points come back as (0,0).
+                                lnprebOut = new Coordinate(0, 0);
+                                lnprebIn = new Coordinate(0, 0);
                             }
 
                             k1 = 2;

@@ -149,4 +149,23 @@ public class J16_TurnsTests
         Assert.Equal(Pts(0, 0, 0, 100, 6, 106, 12, 100, 12, 0), routes[0]);
         Assert.Equal(Pts(100, 0, 100, 100, 106, 106, 112, 100, 112, 0), routes[1]);
     }
+
+    [Fact]
+    public void RoundTurnTriesTheCurveOutlineWhenTheHeadlandGivesNoCentre()
+    {
+        // Passes 12 apart in a 20-wide strip, R 10: a full turn. The open headland list gives no
+        // centre, so the outline around the curve gives the same one as the closed headland.
+        (List<List<Coordinate>>, List<List<Coordinate>>, Coordinate, Coordinate) Round(List<Coordinate> head, List<Coordinate> curve, List<Coordinate> line2) =>
+            AGENGINE.AGE_ROUND_GEOMETRY(Rect(-4, 0, 16, 120), 10, curve, head, Pts(0, 0, 0, 100), line2);
+        var closed = Round(Rect(-30, -30, 42, 110), Pts(-4, 110, 16, 110), Pts(12, 100, 12, 0));
+        var open = Round(Pts(-30, -30, 42, -30, 42, 110, -30, 110), Pts(-4, 110, 16, 110), Pts(12, 100, 12, 0));
+        Near(0, 100, open.Item3);
+        Near(12, 84, open.Item4);
+        Assert.Equal(closed.Item2.Count, open.Item2.Count);
+
+        // Pass 0 misses the short next line and pass 1 finds no centre: no turn points.
+        var none = Round(Rect(-30, -30, 42, 110), Pts(-4, 300, 16, 300), Pts(12, 100, 12, 90));
+        Near(0, 0, none.Item3);
+        Near(0, 0, none.Item4);
+    }
 }
