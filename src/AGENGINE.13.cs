@@ -34,8 +34,8 @@ namespace AGE
         /// radius RGiro. The item order is path, error flag, then a list of lists that is returned
         /// with no entries. Error is true only when no turn fits and the path follows the boundary
         /// instead. An empty path with error false comes back when the inset boundary yields no
-        /// shell or neither perpendicular probe meets the other pass. CV1 and CV2 are used only to
-        /// place the arc centre w.
+        /// shell, holds no arc centre or no stretch of a pass, or neither perpendicular probe meets
+        /// the other pass. CV1 and CV2 are used only to place the arc centre w.
         /// </summary>
         public static (List<Coordinate>, bool, List<List<Coordinate>>) AGE_TURN(List<Coordinate> CV1, List<Coordinate> CV2, List<Coordinate> C1, List<Coordinate> C2, List<Coordinate> CB, double RGiro)
         {
@@ -184,10 +184,12 @@ namespace AGE
                 // When the passes are more than two radii apart but their in-field buffers meet,
                 // the radius is widened to fit the gap. For example, minDist 30 and RGiro 10 gives
                 // 16.5, so 2 * RGiro = 33 exceeds the gap and the check below keeps CAN true.
-                // Every later buffer, arc and inset uses this new radius.
+                // Every later buffer, arc and inset uses this new radius. A pass with no stretch
+                // left inside the field inset by the new diameter gives an empty path.
                 RGiro = (minDist / 2) * 1.1;
                 var copy = C1;
                 C1 = AGE_CUT_BYBUFFER(C1, CB, RGiro * 2);
+                if (C1.Count < 2) return (SOLCURVE, error, solution2);
 
                 // Keeps the cut pass in its original direction: if the cut list's end is nearer
                 // the old start than its first point is, it is flipped.
@@ -201,6 +203,7 @@ namespace AGE
 
                 copy = C2;
                 C2 = AGE_CUT_BYBUFFER(C2, CB, RGiro * 2);
+                if (C2.Count < 2) return (SOLCURVE, error, solution2);
 
                 if (C2.Last().Distance(copy[0]) < C2[0].Distance(copy[0]))
                 {

@@ -128,6 +128,11 @@ public class J16_TurnsTests
             Assert.False(error);
             Assert.Empty(path);
         }
+        // Passes 26 apart with R 2: the radius widened to the gap leaves no stretch of C1 inside the
+        // field inset by its diameter.
+        (path, error, _) = AGENGINE.AGE_TURN(Pts(0, 0, 0, 100), Pts(26, 100, 26, 0), Pts(0, 0, 0, 80), Pts(26, 80, 26, 0), Rect(-9, 0, 35, 100), 2);
+        Assert.False(error);
+        Assert.Empty(path);
     }
 
     [Fact]
