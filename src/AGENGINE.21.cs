@@ -352,6 +352,9 @@ namespace AGE
                         }
                         catch
                         {
+                            // A pass that fails part way leaves no turn points behind.
+                            lnprebOut = new Coordinate(0, 0);
+                            lnprebIn = new Coordinate(0, 0);
                             geoPOSA = new LineString(lpts_heaouter.ToArray()).Intersection(lnHEADBUFF);
                         }
                     }

@@ -168,9 +168,13 @@ public class J16_TurnsTests
         Near(12, 84, open.Item4);
         Assert.Equal(closed.Item2.Count, open.Item2.Count);
 
-        // Pass 0 misses the short next line and pass 1 finds no centre: no turn points.
-        var none = Round(Rect(-30, -30, 42, 110), Pts(-4, 300, 16, 300), Pts(12, 100, 12, 90));
-        Near(0, 0, none.Item3);
-        Near(0, 0, none.Item4);
+        // Pass 0 misses the short next line and pass 1 finds no centre; or the lines are more than
+        // two radii apart, so both passes fail: no turn points.
+        foreach (var none in new[] { Round(Rect(-30, -30, 42, 110), Pts(-4, 300, 16, 300), Pts(12, 100, 12, 90)),
+            Round(Rect(-30, -30, 42, 110), Pts(-4, 110, 16, 110), Pts(30, 100, 30, 0)) })
+        {
+            Near(0, 0, none.Item3);
+            Near(0, 0, none.Item4);
+        }
     }
 }
