@@ -104,4 +104,77 @@ public class J16_TurnsTests
         Assert.InRange(parts[1][0].Y, 100.05, 100.2);
         Assert.Equal(Pts(0, 100, 6, 106, 12, 100), parts[2]);
     }
+
+    [Fact]
+    public void TurnFromTheProbeOfTheNextPassArcsOverTheTopInsideTheField()
+    {
+        // Passes 10 apart, C2 starting 5 below the end of C1: the arc side is chosen against C2[0].
+        var (path, error, _) = AGENGINE.AGE_TURN(Pts(0, 0, 0, 120), Pts(10, 120, 10, 0), Pts(0, 0, 0, 100), Pts(10, 95, 10, 0), Rect(-19, 0, 29, 120), 6);
+        Assert.False(error);
+        Near(0, 100, path[0]);
+        Assert.Equal(120, path.Max(p => p.Y), 6);
+    }
+
+    [Fact]
+    public void TurnWithNoInsetFieldOrNoArcCentreIsEmpty()
+    {
+        // A field narrower than two radii; then passes whose grown outlines never reach the inset field.
+        var (path, error, _) = AGENGINE.AGE_TURN(Pts(0, 0, 0, 120), Pts(10, 120, 10, 0), Pts(0, 0, 0, 100), Pts(10, 100, 10, 0), Rect(-1, 0, 11, 120), 7);
+        Assert.False(error);
+        Assert.Empty(path);
+        foreach (double start in new[] { 100.0, 90 })
+        {
+            (path, error, _) = AGENGINE.AGE_TURN(Pts(0, 20, 0, 100), Pts(12, start, 12, 20), Pts(0, 20, 0, 100), Pts(12, start, 12, 20), Rect(-19, 0, 31, 120), 6);
+            Assert.False(error);
+            Assert.Empty(path);
+        }
+        // Passes 26 apart with R 2: the radius widened to the gap leaves no stretch of C1 inside the
+        // field inset by its diameter.
+        (path, error, _) = AGENGINE.AGE_TURN(Pts(0, 0, 0, 100), Pts(26, 100, 26, 0), Pts(0, 0, 0, 80), Pts(26, 80, 26, 0), Rect(-9, 0, 35, 100), 2);
+        Assert.False(error);
+        Assert.Empty(path);
+    }
+
+    [Fact]
+    public void TurnWhoseSpiralRayMissesThePassKeepsItsProbePoints()
+    {
+        var (path, error, _) = AGENGINE.AGE_TURN(Pts(0, 0, 0, 120), Pts(-3, 120, -15, 0), Pts(0, 0, 0, 86), Pts(-6.1, 89, -15, 0), Rect(-17, 0, 24, 120), 6);
+        Assert.False(error);
+        Near(-6.1, 89, path[0]);
+        Near(0, 86, path.Last());
+    }
+
+    [Fact]
+    public void ConnectTurnsGivesEachRouteItsAdjoiningPass()
+    {
+        var turns = new List<List<Coordinate>> { Pts(0, 100, 6, 106, 12, 100), Pts(100, 100, 106, 106, 112, 100) };
+        var passes = new List<List<Coordinate>> { Pts(0, 0, 0, 100), Pts(12, 0, 12, 100), Pts(100, 0, 100, 100), Pts(112, 0, 112, 100) };
+        var routes = AGENGINE.AGE_CONNECT_TURNS(turns, passes, new Coordinate(0, 0), true);
+        Assert.Equal(2, routes.Count);
+        Assert.Equal(Pts(0, 0, 0, 100, 6, 106, 12, 100, 12, 0), routes[0]);
+        Assert.Equal(Pts(100, 0, 100, 100, 106, 106, 112, 100, 112, 0), routes[1]);
+    }
+
+    [Fact]
+    public void RoundTurnTriesTheCurveOutlineWhenTheHeadlandGivesNoCentre()
+    {
+        // Passes 12 apart in a 20-wide strip, R 10: a full turn. The open headland list gives no
+        // centre, so the outline around the curve gives the same one as the closed headland.
+        (List<List<Coordinate>>, List<List<Coordinate>>, Coordinate, Coordinate) Round(List<Coordinate> head, List<Coordinate> curve, List<Coordinate> line2) =>
+            AGENGINE.AGE_ROUND_GEOMETRY(Rect(-4, 0, 16, 120), 10, curve, head, Pts(0, 0, 0, 100), line2);
+        var closed = Round(Rect(-30, -30, 42, 110), Pts(-4, 110, 16, 110), Pts(12, 100, 12, 0));
+        var open = Round(Pts(-30, -30, 42, -30, 42, 110, -30, 110), Pts(-4, 110, 16, 110), Pts(12, 100, 12, 0));
+        Near(0, 100, open.Item3);
+        Near(12, 84, open.Item4);
+        Assert.Equal(closed.Item2.Count, open.Item2.Count);
+
+        // Pass 0 misses the short next line and pass 1 finds no centre; or the lines are more than
+        // two radii apart, so both passes fail: no turn points.
+        foreach (var none in new[] { Round(Rect(-30, -30, 42, 110), Pts(-4, 300, 16, 300), Pts(12, 100, 12, 90)),
+            Round(Rect(-30, -30, 42, 110), Pts(-4, 110, 16, 110), Pts(30, 100, 30, 0)) })
+        {
+            Near(0, 0, none.Item3);
+            Near(0, 0, none.Item4);
+        }
+    }
 }

@@ -64,4 +64,13 @@ public class J19_ObstaclesTests
         Assert.Equal(Line(), AGENGINE.AGE_OBSTACLES(new List<List<Coordinate>>(), Line(), null, 2, 3, true, false, new Coordinate(0, 0)).Item1);
         Assert.Equal(Line(), AGENGINE.AGE_OBSTACLES(open, Line(), null, 2, 3, true, false, new Coordinate(0, 0)).Item1);
     }
+
+    [Fact]
+    public void ExtraPathIsEmptyWhenNoCircleMeetsTheKeptPiece()
+    {
+        // The line dips into the obstacle through its top side, with the reference point above it.
+        var (paths, points) = AGENGINE.AGE_OBSTACLES_EXTRA(Rect(40, -5, 60, 5), Pts(45, 20, 50, 0, 55, 20), 3, new Coordinate(50, 20));
+        Assert.Empty(paths);
+        Assert.Empty(points);
+    }
 }
