@@ -542,8 +542,8 @@ namespace AGE
         static string AE_COMPRESS_AGX(string sourceFileName)
         {
             // The archive takes the source name with an .AGX extension and holds one entry named
-            // after the source file. ZipArchiveMode.Create fails if that archive already exists.
-            using (ZipArchive archive = ZipFile.Open(Path.ChangeExtension(sourceFileName, ".AGX"), ZipArchiveMode.Create))
+            // after the source file. An existing archive of that name is overwritten.
+            using (ZipArchive archive = new ZipArchive(File.Create(Path.ChangeExtension(sourceFileName, ".AGX")), ZipArchiveMode.Create))
             {
                 archive.CreateEntryFromFile(sourceFileName, Path.GetFileName(sourceFileName));
             }

@@ -33,11 +33,12 @@ public class J29_ProjectFileTests
     }
 
     [Fact]
-    public void ExistingArchiveIsKeptAndMissingArchiveThrows()
+    public void SavingAgainReplacesTheArchiveAndMissingArchiveThrows()
     {
         AGENGINE.AGE_WRITE_PROJECT("j29.agd", Records(1));
-        Assert.ThrowsAny<IOException>(() => AGENGINE.AGE_WRITE_PROJECT("j29.agd", Records(3)));
-        Assert.Single(AGENGINE.AE_EXTRACT_AGX("j29.AGX"));
+        AGENGINE.AGE_WRITE_PROJECT("j29.agd", Records(3));
+        Assert.False(File.Exists("j29.agd"));
+        Assert.Equal(3, AGENGINE.AE_EXTRACT_AGX("j29.AGX").Count);
         Assert.ThrowsAny<IOException>(() => AGENGINE.AE_EXTRACT_AGX("none29.AGX"));
     }
 }
