@@ -223,7 +223,7 @@ namespace AGE
             }
             catch
             {
-
+                return false;
             }
 
 
@@ -311,10 +311,11 @@ namespace AGE
             kmlfile.WriteLine("<name> " + NAME + " </name>");
             kmlfile.WriteLine("<Style>");
             kmlfile.WriteLine("<LineStyle>");
+            // KML reads this color as aabbggrr hex. The outline takes it here, and the fill below.
+            kmlfile.WriteLine("<color> " + System.Security.SecurityElement.Escape(COLORLINE) + " </color>");
             kmlfile.WriteLine("<width> " + WIDTH.ToString("0") + " </width>");
             kmlfile.WriteLine("</LineStyle>");
             kmlfile.WriteLine("<PolyStyle>");
-            // KML reads this color as aabbggrr hex.
             kmlfile.WriteLine("<color> " + System.Security.SecurityElement.Escape(COLORLINE) + " </color>");
             kmlfile.WriteLine("<width> " + WIDTH.ToString("0") + " </width>");
             kmlfile.WriteLine("<fill> " + System.Security.SecurityElement.Escape(COLORFILL) + " </fill>");
