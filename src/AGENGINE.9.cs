@@ -645,7 +645,7 @@ namespace AGE
             
             List<List<Coordinate>> LPOLS = new List<List<Coordinate>>();
 
-            XmlReader reader = XmlReader.Create(ARQUIVO);            
+            using XmlReader reader = XmlReader.Create(ARQUIVO);            
             while (reader.Read())
             {                
                 if (reader.IsStartElement() && reader.Name.ToString().Trim().ToUpper() == "COORDINATES")
