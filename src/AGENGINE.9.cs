@@ -194,15 +194,15 @@ namespace AGE
                 str = str + G + ";";
                 str = str + GC + ";";
                 str = str + C + ";";
-                str = str + nrEspCurvas.Value.ToString("0.0000") + ";";
-                str = str + nrLinhas.Value.ToString("0.00") + ";";
-                str = str + nrEspac.Value.ToString("0.0000") + ";";
-                str = str + nrPassadas.Value.ToString("0.00") + ";";
-                str = str + nrVertices.Value.ToString("0.00") + ";";
+                str = str + nrEspCurvas.Value.ToString("0.0000", INVARIANT) + ";";
+                str = str + nrLinhas.Value.ToString("0.00", INVARIANT) + ";";
+                str = str + nrEspac.Value.ToString("0.0000", INVARIANT) + ";";
+                str = str + nrPassadas.Value.ToString("0.00", INVARIANT) + ";";
+                str = str + nrVertices.Value.ToString("0.00", INVARIANT) + ";";
                 str = str + VERTICES  + ";";
                 str = str + ROUND + ";";
                 str = str + CARREADORES + ";";                
-                str = str + nrCarreadores.Value.ToString("0.00") + ";";
+                str = str + nrCarreadores.Value.ToString("0.00", INVARIANT) + ";";
                 str += HEADER;
 
                 using (StreamWriter sw = new StreamWriter(save.FileName))
@@ -260,15 +260,15 @@ namespace AGE
             str = str + G + ";";
             str = str + GC + ";";
             str = str + C + ";";
-            str = str + nrEspCurvas.Value.ToString("0.0000") + ";";
-            str = str + nrLinhas.Value.ToString("0.00") + ";";
-            str = str + nrEspac.Value.ToString("0.0000") + ";";
-            str = str + nrPassadas.Value.ToString("0.00") + ";";
-            str = str + nrVertices.Value.ToString("0.00") + ";";
+            str = str + nrEspCurvas.Value.ToString("0.0000", INVARIANT) + ";";
+            str = str + nrLinhas.Value.ToString("0.00", INVARIANT) + ";";
+            str = str + nrEspac.Value.ToString("0.0000", INVARIANT) + ";";
+            str = str + nrPassadas.Value.ToString("0.00", INVARIANT) + ";";
+            str = str + nrVertices.Value.ToString("0.00", INVARIANT) + ";";
             str = str + VERTICES + ";";
             str = str + ROUND + ";";
             str = str + CARREADORES + ";";            
-            str = str + nrCarreadores.Value.ToString("0.00") + ";";
+            str = str + nrCarreadores.Value.ToString("0.00", INVARIANT) + ";";
             str += HEADER;
 
             // This writes the same single-line format with no dialog and overwrites any existing

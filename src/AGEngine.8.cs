@@ -194,17 +194,17 @@ namespace AGE
             // Eleven ';'-separated values. The order must match the indices read in
             // AE_LOAD_STATISTICS.
             string txt="";
-            txt=txt+nrTempoManobra.Value.ToString("0.00")+";";
-            txt=txt+nrVelocidadeMedia.Value.ToString("0.00")+";";
-            txt=txt+nrConsumoMedio.Value.ToString("0.00")+";";
-            txt=txt+nrLarguraTerracos.Value.ToString("0.00")+";";
-            txt=txt+nrLargMaximaCar.Value.ToString("0.00")+";";
-            txt=txt+nrDensidadeDesejada.Value.ToString("0.00")+";";
-            txt=txt+nrPoderGerminativo.Value.ToString("0.00")+";";
-            txt=txt+nrEntreLinhas.Value.ToString("0.00")+";";
-            txt=txt+nrCapMaquina.Value.ToString("0.00")+";";
-            txt=txt+nrPesoPor1000.Value.ToString("0.00")+";";
-            txt=txt+nrTempoRecarga.Value.ToString("0.00");
+            txt=txt+nrTempoManobra.Value.ToString("0.00", INVARIANT)+";";
+            txt=txt+nrVelocidadeMedia.Value.ToString("0.00", INVARIANT)+";";
+            txt=txt+nrConsumoMedio.Value.ToString("0.00", INVARIANT)+";";
+            txt=txt+nrLarguraTerracos.Value.ToString("0.00", INVARIANT)+";";
+            txt=txt+nrLargMaximaCar.Value.ToString("0.00", INVARIANT)+";";
+            txt=txt+nrDensidadeDesejada.Value.ToString("0.00", INVARIANT)+";";
+            txt=txt+nrPoderGerminativo.Value.ToString("0.00", INVARIANT)+";";
+            txt=txt+nrEntreLinhas.Value.ToString("0.00", INVARIANT)+";";
+            txt=txt+nrCapMaquina.Value.ToString("0.00", INVARIANT)+";";
+            txt=txt+nrPesoPor1000.Value.ToString("0.00", INVARIANT)+";";
+            txt=txt+nrTempoRecarga.Value.ToString("0.00", INVARIANT);
 
             // Overwrites the fixed DEFAULT.STS each time. The message appears only after the write
             // succeeds.
@@ -228,17 +228,17 @@ namespace AGE
             if (SFD.ShowDialog()==DialogResult.OK)
             {
                 string txt="";
-                txt=txt+nrTempoManobra.Value.ToString("0.00")+";";
-                txt=txt+nrVelocidadeMedia.Value.ToString("0.00")+";";
-                txt=txt+nrConsumoMedio.Value.ToString("0.00")+";";
-                txt=txt+nrLarguraTerracos.Value.ToString("0.00")+";";
-                txt=txt+nrLargMaximaCar.Value.ToString("0.00")+";";
-                txt=txt+nrDensidadeDesejada.Value.ToString("0.00")+";";
-                txt=txt+nrPoderGerminativo.Value.ToString("0.00")+";";
-                txt=txt+nrEntreLinhas.Value.ToString("0.00")+";";
-                txt=txt+nrCapMaquina.Value.ToString("0.00")+";";
-                txt=txt+nrPesoPor1000.Value.ToString("0.00")+";";
-                txt=txt+nrTempoRecarga.Value.ToString("0.00");
+                txt=txt+nrTempoManobra.Value.ToString("0.00", INVARIANT)+";";
+                txt=txt+nrVelocidadeMedia.Value.ToString("0.00", INVARIANT)+";";
+                txt=txt+nrConsumoMedio.Value.ToString("0.00", INVARIANT)+";";
+                txt=txt+nrLarguraTerracos.Value.ToString("0.00", INVARIANT)+";";
+                txt=txt+nrLargMaximaCar.Value.ToString("0.00", INVARIANT)+";";
+                txt=txt+nrDensidadeDesejada.Value.ToString("0.00", INVARIANT)+";";
+                txt=txt+nrPoderGerminativo.Value.ToString("0.00", INVARIANT)+";";
+                txt=txt+nrEntreLinhas.Value.ToString("0.00", INVARIANT)+";";
+                txt=txt+nrCapMaquina.Value.ToString("0.00", INVARIANT)+";";
+                txt=txt+nrPesoPor1000.Value.ToString("0.00", INVARIANT)+";";
+                txt=txt+nrTempoRecarga.Value.ToString("0.00", INVARIANT);
 
                 // The line layout is the same as in AE_DEFAULT_STATISTICS. Nothing is written if
                 // the dialog is cancelled.
@@ -293,11 +293,11 @@ namespace AGE
         {
             // Five values and a 1/0 flag for chkApagar. The order must match AE_LOAD_SMOOTHING.
             string txt="";
-            txt=txt+nrSpcSamples.Value.ToString("0.00")+";";
-            txt=txt+nrEspMin.Value.ToString("0.00")+";";
-            txt=txt+nrEspMax.Value.ToString("0.00")+";";
-            txt=txt+nrAngInc.Value.ToString("0.00")+";";
-            txt=txt+nrRaio.Value.ToString("0.00")+";";
+            txt=txt+nrSpcSamples.Value.ToString("0.00", INVARIANT)+";";
+            txt=txt+nrEspMin.Value.ToString("0.00", INVARIANT)+";";
+            txt=txt+nrEspMax.Value.ToString("0.00", INVARIANT)+";";
+            txt=txt+nrAngInc.Value.ToString("0.00", INVARIANT)+";";
+            txt=txt+nrRaio.Value.ToString("0.00", INVARIANT)+";";
             if (chkApagar.Checked){
                 txt=txt+"1";
             } else {
@@ -325,11 +325,11 @@ namespace AGE
             if (SFD.ShowDialog()==DialogResult.OK)
             {
                 string txt="";
-                txt=txt+nrSpcSamples.Value.ToString("0.00")+";";
-                txt=txt+nrEspMin.Value.ToString("0.00")+";";
-                txt=txt+nrEspMax.Value.ToString("0.00")+";";
-                txt=txt+nrAngInc.Value.ToString("0.00")+";";
-                txt=txt+nrRaio.Value.ToString("0.00")+";";
+                txt=txt+nrSpcSamples.Value.ToString("0.00", INVARIANT)+";";
+                txt=txt+nrEspMin.Value.ToString("0.00", INVARIANT)+";";
+                txt=txt+nrEspMax.Value.ToString("0.00", INVARIANT)+";";
+                txt=txt+nrAngInc.Value.ToString("0.00", INVARIANT)+";";
+                txt=txt+nrRaio.Value.ToString("0.00", INVARIANT)+";";
                 if (chkApagar.Checked){
                     txt=txt+"1";
                 } else {
