@@ -204,8 +204,8 @@ namespace AGE
         {
             if ((ModifierKeys == Keys.None) && (keyData == Keys.Escape))
             {
-                // IMESTRAS and ARROWSZ go through Convert.ToInt32, which rounds half to even. An
-                // arrow size of 2.5 becomes 2, 2.75 becomes 3 and 3.5 becomes 4.
+                // IMESTRAS goes through Convert.ToInt32, which rounds half to even. ARROWSZ keeps
+                // its fraction, so an arrow size of 0.5 stays 0.5.
                 AGENGINE._dtmRet = new DTM_RET
                 {
                     LIMTRI = chkLimitarTri.Checked,
@@ -221,7 +221,7 @@ namespace AGE
                     SHOW_DEC = chkDeclividades.Checked,
                     SHOW_SET = chkSetas.Checked,
                     FIXARROWSZ = chkMedSetas.Checked,
-                    ARROWSZ = Convert.ToInt32(nrMedSetas.Value),
+                    ARROWSZ = Convert.ToDouble(nrMedSetas.Value),
                     RETURN = 0
                 };
                 DialogResult = DialogResult.Cancel;
@@ -247,7 +247,7 @@ namespace AGE
                 SHOW_DEC = chkDeclividades.Checked,
                 SHOW_SET = chkSetas.Checked,
                 FIXARROWSZ = chkMedSetas.Checked,
-                ARROWSZ = Convert.ToInt32(nrMedSetas.Value),
+                ARROWSZ = Convert.ToDouble(nrMedSetas.Value),
                 RETURN = 0
             };
             DialogResult = DialogResult.Cancel;
@@ -274,7 +274,7 @@ namespace AGE
                 SHOW_DEC = chkDeclividades.Checked,
                 SHOW_SET = chkSetas.Checked,
                 FIXARROWSZ = chkMedSetas.Checked,
-                ARROWSZ = Convert.ToInt32(nrMedSetas.Value),
+                ARROWSZ = Convert.ToDouble(nrMedSetas.Value),
                 RETURN = 3
             };
             // OK marks an action for the engine; only the plain exits return Cancel.
@@ -299,7 +299,7 @@ namespace AGE
                 SHOW_DEC = chkDeclividades.Checked,
                 SHOW_SET = chkSetas.Checked,
                 FIXARROWSZ = chkMedSetas.Checked,
-                ARROWSZ = Convert.ToInt32(nrMedSetas.Value),
+                ARROWSZ = Convert.ToDouble(nrMedSetas.Value),
                 RETURN = 4
             };
             DialogResult = DialogResult.OK;
@@ -363,7 +363,7 @@ namespace AGE
                     SHOW_DEC = chkDeclividades.Checked,
                     SHOW_SET = chkSetas.Checked,
                     FIXARROWSZ = chkMedSetas.Checked,
-                    ARROWSZ = Convert.ToInt32(nrMedSetas.Value),
+                    ARROWSZ = Convert.ToDouble(nrMedSetas.Value),
                     RETURN = 2
                 };
                 DialogResult = DialogResult.OK;
@@ -388,7 +388,7 @@ namespace AGE
                 SHOW_DEC = chkDeclividades.Checked,
                 SHOW_SET = chkSetas.Checked,
                 FIXARROWSZ = chkMedSetas.Checked,
-                ARROWSZ = Convert.ToInt32(nrMedSetas.Value),
+                ARROWSZ = Convert.ToDouble(nrMedSetas.Value),
                 RETURN = 1
             };
             DialogResult = DialogResult.OK;
@@ -412,7 +412,7 @@ namespace AGE
                 SHOW_DEC = chkDeclividades.Checked,
                 SHOW_SET = chkSetas.Checked,
                 FIXARROWSZ = chkMedSetas.Checked,
-                ARROWSZ = Convert.ToInt32(nrMedSetas.Value),
+                ARROWSZ = Convert.ToDouble(nrMedSetas.Value),
                 RETURN = 5
             };
             DialogResult = DialogResult.OK;

@@ -54,8 +54,8 @@ namespace AGE
    public class DTM_RET
    {
       public bool LIMTRI, SELLIM, SHOW_LIM, SHOW_TRI, SHOW_CUR, SHOW_PTS, SHOW_ELE, SHOW_DEC, SHOW_SET, FIXARROWSZ;
-      public double MAXTRI, DVCURVAS;
-      public int IMESTRAS, ARROWSZ, RETURN;
+      public double MAXTRI, DVCURVAS, ARROWSZ;
+      public int IMESTRAS, RETURN;
    }
 
    public class MEMORIAL_RET

@@ -99,4 +99,13 @@ public class J06_TerrainModelTests
         Assert.Equal(DialogResult.OK, new AGE.DTM().ShowDialog());
         Assert.Equal(2, AGENGINE._dtmRet.RETURN);
     }
+
+    [Fact]
+    public void FractionalArrowSizeIsKept()
+    {
+        AGE.DTM.AGE_DTM_PARAMETERS = new List<string> { "", "", "", "", "", "", "", "", "", "", "", "", "1", "1.25" };
+        Support.Press("Sair");
+        Assert.Equal(DialogResult.Cancel, new AGE.DTM().ShowDialog());
+        Assert.Equal(1.25, AGENGINE._dtmRet.ARROWSZ);
+    }
 }
