@@ -331,7 +331,7 @@ namespace AGE
 
             // LEITURA DO ARQUIVO TIFF PARA OBTER PROJECAO E NUVEM DE PONTOS COM ALTURA
             //********************************************************
-            Tiff IN = BitMiracle.LibTiff.Classic.Tiff.Open(ARQ, "r");
+            using Tiff IN = BitMiracle.LibTiff.Classic.Tiff.Open(ARQ, "r");
             // The names are swapped against the tags. WIDTH holds the image length (row count) and
             // HEIGHT the image width (column count), and every later use follows that swap.
             int WIDTH = IN.GetField(TiffTag.IMAGELENGTH)[0].ToInt();
@@ -374,7 +374,7 @@ namespace AGE
                 //VERTICAL AMOSTRAGEM DE PIXEL PARA CIMA OU PARA BAIXO
                 if (VSAMPLING <= 0) { VSAMPLING = 1; }
 
-                GeoTiff GTIFF = new GeoTiff(ARQ);
+                using GeoTiff GTIFF = new GeoTiff(ARQ);
 
                 IMGCSYSCODE = GTIFF.metadata.Properties.CoordinateSystemId;
 
@@ -578,8 +578,8 @@ namespace AGE
                             outputFile.Close();
                         }
                     }
-                    catch
-                    { }
+                    catch (Exception E)
+                    { MessageBox.Show(E.Message.ToString()); }
                 }
 
                 if (GSHP)
@@ -696,7 +696,7 @@ namespace AGE
         /// </summary>
         public static void AGE_READ_IMAGE_INFO(string ARQ)
         {
-            GeoTiff gt = new GeoTiff(ARQ);
+            using GeoTiff gt = new GeoTiff(ARQ);
 
 
             string sampleFormat = gt.metadata.SampleFormat.ToString();

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using AGE;
@@ -70,5 +71,34 @@ public class J27_GeoTiffTests
         AGE_READ_IMAGE_INFO("j27n.tif");
         Assert.Equal(new[] { "32723", "EPSG 32723|", "Meter", "Projected", "IEEEFloatingPoint" }, IMGCSYSDATA);
         Assert.Equal(new[] { 100.0, 100, 100, 100, 1, -1, new FileInfo("j27n.tif").Length }, IMGBASICINFO);
+    }
+
+    static bool HeldOpen(string file)
+    {
+        var ls = Process.Start(new ProcessStartInfo("ls", "-l /proc/" + Process.GetCurrentProcess().Id + "/fd") { UseShellExecute = false, RedirectStandardOutput = true });
+        string fds = ls.StandardOutput.ReadToEnd();
+        ls.WaitForExit();
+        return fds.Contains(Path.GetFullPath(file));
+    }
+
+    [Fact]
+    public void ProcessingLetsGoOfTheImage()
+    {
+        COORDINATES.AE_EPSG_CODE = "32723";
+        WriteTif("j27h.tif", Ramp(), "-9999");
+        Assert.Equal(100, AGE_IMAGE_PROCESSING("j27h.tif", false, false, false, true, 10, 50, "JPG").Item8.Item2.Count);
+        Assert.False(HeldOpen("j27h.tif"));
+    }
+
+    [Fact]
+    public void ACsvThatCannotBeWrittenIsReported()
+    {
+        COORDINATES.AE_EPSG_CODE = "32723";
+        WriteTif("j27e.tif", Ramp(), "-9999");
+        Directory.CreateDirectory(@"\j27e_OUT.CSV");   // a folder holds the CSV's name
+        bool reported = false;
+        Support.Answer(f => reported = Support.Click(f, "OK"));
+        AGE_IMAGE_PROCESSING("j27e.tif", true, false, false, false, 10, 50, "JPG");
+        Assert.True(reported);
     }
 }
