@@ -606,10 +606,10 @@ namespace AGE
                 }
                 
             }
-            catch (IOException e)
+            catch (Exception e) when (e is IOException || e is WebException)
             {
-                // Only IOException is handled here. It shows the message and closes the whole
-                // application.
+                // Only IOException and WebException (a network or HTTP failure) are handled here.
+                // It shows the message and closes the whole application.
                 MessageBox.Show("Impossible to read URL: " + e.Message);
                 Application.Exit();
             }

@@ -31,4 +31,16 @@ public class J25_ElevationTests
             server.Kill();
         }
     }
+
+    [Fact]
+    public void AFailedDownloadIsReported()
+    {
+        AGENGINE.AGE_SETKEY("ELEVATION_URL", "http://127.0.0.1:1/maps/api/elevation/xml");   // nothing listens there
+        bool reported = false;
+        Answer(f => reported = Click(f, "OK"));
+        try { Assert.Empty(AGENGINE.AE_READ_MAPS(new Coordinate(500000, 7800000), new Coordinate(500300, 7800150), 32723)); }
+        finally { AGENGINE.AGE_SETKEY("ELEVATION_URL", "https://maps.google.com/maps/api/elevation/xml"); }
+        System.Windows.Forms.Application.DoEvents();   // takes the quit message of the handler's Application.Exit, which the next dialog would get
+        Assert.True(reported);
+    }
 }
