@@ -421,10 +421,10 @@ namespace AGE
          public static void AGE_READ_CLASSIFICATION()
          {
             // A missing file starts an empty set; an existing one replaces the whole in-memory
-            // set.
+            // set. It is read in the ANSI code page that AGE_WRITE_CLASSIFICATION writes.
             if (File.Exists(AGE_CLA_FILENAME))
             {
-               _CLA_DATA = JsonConvert.DeserializeObject<CLASSIFICATION_DATA>(File.ReadAllText(AGE_CLA_FILENAME));
+               _CLA_DATA = JsonConvert.DeserializeObject<CLASSIFICATION_DATA>(File.ReadAllText(AGE_CLA_FILENAME, System.Text.Encoding.Default));
             }
             else
             {
