@@ -486,12 +486,12 @@ namespace AGE
                     // percent becomes 2.0.
                     using (StreamWriter outputFile = new StreamWriter(ARQ3))
                     {
-                        outputFile.WriteLine((res_x * (100 / SCALING)).ToString());
+                        outputFile.WriteLine((res_x * (100 / SCALING)).ToString(INVARIANT));
                         outputFile.WriteLine("0.0");
                         outputFile.WriteLine("0.0");
-                        outputFile.WriteLine((res_y * (100 / SCALING)).ToString());
-                        outputFile.WriteLine(minY.ToString());
-                        outputFile.WriteLine(minX.ToString());
+                        outputFile.WriteLine((res_y * (100 / SCALING)).ToString(INVARIANT));
+                        outputFile.WriteLine(minY.ToString(INVARIANT));
+                        outputFile.WriteLine(minX.ToString(INVARIANT));
                         outputFile.Close();
                     }
 

@@ -101,4 +101,16 @@ public class J27_GeoTiffTests
         AGE_IMAGE_PROCESSING("j27e.tif", true, false, false, false, 10, 50, "JPG");
         Assert.True(reported);
     }
+
+    [Fact]
+    public void WorldFileKeepsDecimalPointsUnderADecimalCommaCulture()
+    {
+        COORDINATES.AE_EPSG_CODE = "32723";
+        WriteTif("j27w.tif", Grid((r, c) => 2 * r), null, 8);
+        var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+        System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("pt-BR");
+        try { AGE_IMAGE_PROCESSING("j27w.tif", false, false, true, false, 10, 40, "JPG"); }
+        finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+        Assert.Equal(new[] { "2.5", "0.0", "0.0", "-2.5", "500000", "7800000" }, File.ReadAllLines(@"\j27w_OUT.jgw"));
+    }
 }
