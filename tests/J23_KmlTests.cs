@@ -99,19 +99,11 @@ public class J23_KmlTests
         Assert.False(AE_WRITE_KMZ("no_such_folder/j23.kml", 32723, L(Support.Rect(500000, 7800000, 500100, 7800100)), L(), L(), L(), L(), new List<List<object>>(), L(), C(1), C(0), C(0), C(0), C(0), C(0), false));
     }
 
-    static bool HeldOpen(string file)
-    {
-        var ls = Process.Start(new ProcessStartInfo("ls", "-l /proc/" + Process.GetCurrentProcess().Id + "/fd") { UseShellExecute = false, RedirectStandardOutput = true });
-        string fds = ls.StandardOutput.ReadToEnd();
-        ls.WaitForExit();
-        return fds.Contains(Path.GetFullPath(file));
-    }
-
     [Fact]
     public void ReadingLetsGoOfTheFile()
     {
         File.WriteAllText("j23r.kml", "<kml><coordinates>-45,-20 -44.99,-20</coordinates></kml>");
         Assert.Single(AE_READ_KML("j23r.kml", 32723));
-        Assert.False(HeldOpen("j23r.kml"));
+        Assert.False(Support.HeldOpen("j23r.kml"));
     }
 }

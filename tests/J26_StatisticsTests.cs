@@ -44,8 +44,8 @@ public class J26_StatisticsTests
         Assert.Contains("NaN m", l);
     }
 
-    [Fact]
-    public void StatisticsAndSmoothingPresetsSaveAndLoad()
+    [Theory, InlineData(""), InlineData("pt-BR")]
+    public void StatisticsAndSmoothingPresetsSaveAndLoad(string culture) => Under(culture, () =>
     {
         var a = N(11, 1.5m);
         var b = N(11, 0);
@@ -71,10 +71,10 @@ public class J26_StatisticsTests
         AE_LOAD_SMOOTHING(b[0], b[1], b[2], b[3], b[4], chk2);
         Assert.Equal(a.Skip(5).Take(5).Select(n => n.Value), b.Take(5).Select(n => n.Value));
         Assert.True(chk2.Checked);
-    }
+    });
 
-    [Fact]
-    public void LinePresetsSaveLoadAndEnableTheirFields()
+    [Theory, InlineData(""), InlineData("pt-BR")]
+    public void LinePresetsSaveLoadAndEnableTheirFields(string culture) => Under(culture, () =>
     {
         var r = Enumerable.Range(0, 6).Select(i => new RadioButton { Checked = i == 1 || i == 5 }).ToArray();
         var n = N(6, 2.5m);
@@ -101,60 +101,14 @@ public class J26_StatisticsTests
         Load();
         Assert.Equal(new[] { true, false, false, false, false, true }, r2.Select(x => x.Checked));
         Assert.Equal(new[] { false, true, true, false, true }, new[] { c2[0].Checked, c2[1].Checked, c2[2].Checked, n2[4].Enabled, n2[5].Enabled });
-    }
+    });
 
-    // A system whose culture writes decimal commas.
-    static void UnderDecimalComma(System.Action run)
+    // Presets written under a culture with decimal commas (pt-BR) load back the same.
+    static void Under(string culture, System.Action run)
     {
-        var culture = Thread.CurrentThread.CurrentCulture;
-        Thread.CurrentThread.CurrentCulture = new CultureInfo("pt-BR");
+        var old = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo(culture);
         try { run(); }
-        finally { Thread.CurrentThread.CurrentCulture = culture; }
+        finally { Thread.CurrentThread.CurrentCulture = old; }
     }
-
-    [Fact]
-    public void StatisticsAndSmoothingPresetsLoadBackUnderADecimalCommaCulture() => UnderDecimalComma(() =>
-    {
-        var a = N(11, 1.5m);
-        var b = N(11, 0);
-        var chk = new CheckBox();
-        string sts = Path.GetFullPath("j26c.STS"), smo = Path.GetFullPath("j26c.SMO");
-        File.Delete(sts); File.Delete(smo);
-        Support.Press("OK");
-        AE_DEFAULT_STATISTICS(a[0], a[1], a[2], a[3], a[4], a[5], a[6], a[7], a[8], a[9], a[10]);
-        Assert.Equal("1.50;2.50;3.50;4.50;5.50;6.50;7.50;8.50;9.50;10.50;11.50", File.ReadAllText(@"c:\teltano\agengine\config\sts\DEFAULT.STS").Trim());
-        FileDialog(sts, "Save");
-        AE_SAVE_STATISTICS(a[0], a[1], a[2], a[3], a[4], a[5], a[6], a[7], a[8], a[9], a[10]);
-        FileDialog(sts, "Open");
-        AE_LOAD_STATISTICS(b[0], b[1], b[2], b[3], b[4], b[5], b[6], b[7], b[8], b[9], b[10]);
-        Assert.Equal(a.Select(n => n.Value), b.Select(n => n.Value));
-
-        Support.Press("OK");
-        AE_DEFAULT_SMOOTHING(a[0], a[1], a[2], a[3], a[4], chk);
-        Assert.Equal("1.50;2.50;3.50;4.50;5.50;0", File.ReadAllText(@"c:\teltano\agengine\config\smo\DEFAULT.SMO").Trim());
-        FileDialog(smo, "Save");
-        AE_SAVE_SMOOTHING(a[5], a[6], a[7], a[8], a[9], chk);
-        FileDialog(smo, "Open");
-        AE_LOAD_SMOOTHING(b[0], b[1], b[2], b[3], b[4], chk);
-        Assert.Equal(a.Skip(5).Take(5).Select(n => n.Value), b.Take(5).Select(n => n.Value));
-    });
-
-    [Fact]
-    public void LinePresetsLoadBackUnderADecimalCommaCulture() => UnderDecimalComma(() =>
-    {
-        var r = Enumerable.Range(0, 6).Select(i => new RadioButton { Checked = i == 0 || i == 3 }).ToArray();
-        var n = N(6, 2.5m);
-        var n2 = N(6, 0);
-        var c = Enumerable.Range(0, 3).Select(i => new CheckBox()).ToArray();
-        string file = Path.GetFullPath("j26c.LIN");
-        File.Delete(file);
-        Support.Press("OK");
-        AE_DEFAULT_LINES(r[0], r[1], r[2], n[0], n[1], n[2], n[3], n[4], c[0], c[1], n[5], c[2], r[3], r[4], r[5]);
-        Assert.Equal("1;0;0;2.5000;3.50;4.5000;5.50;6.50;0;0;0;7.50;0", File.ReadAllText(@"c:\teltano\agengine\config\lin\DEFAULT.LIN").Trim());
-        FileDialog(file, "Save");
-        AE_SAVE_LINES(r[0], r[1], r[2], n[0], n[1], n[2], n[3], n[4], c[0], c[1], n[5], c[2], r[3], r[4], r[5]);
-        FileDialog(file, "Open");
-        AE_LOAD_LINES(r[0], r[1], r[2], n2[0], n2[1], n2[2], n2[3], n2[4], c[0], c[1], n2[5], c[2], r[3], r[4], r[5]);
-        Assert.Equal(n.Select(x => x.Value), n2.Select(x => x.Value));
-    });
 }

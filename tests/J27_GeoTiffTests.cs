@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using AGE;
@@ -73,21 +72,13 @@ public class J27_GeoTiffTests
         Assert.Equal(new[] { 100.0, 100, 100, 100, 1, -1, new FileInfo("j27n.tif").Length }, IMGBASICINFO);
     }
 
-    static bool HeldOpen(string file)
-    {
-        var ls = Process.Start(new ProcessStartInfo("ls", "-l /proc/" + Process.GetCurrentProcess().Id + "/fd") { UseShellExecute = false, RedirectStandardOutput = true });
-        string fds = ls.StandardOutput.ReadToEnd();
-        ls.WaitForExit();
-        return fds.Contains(Path.GetFullPath(file));
-    }
-
     [Fact]
     public void ProcessingLetsGoOfTheImage()
     {
         COORDINATES.AE_EPSG_CODE = "32723";
         WriteTif("j27h.tif", Ramp(), "-9999");
         Assert.Equal(100, AGE_IMAGE_PROCESSING("j27h.tif", false, false, false, true, 10, 50, "JPG").Item8.Item2.Count);
-        Assert.False(HeldOpen("j27h.tif"));
+        Assert.False(Support.HeldOpen("j27h.tif"));
     }
 
     [Fact]

@@ -66,6 +66,15 @@ static class Support
 
     public static IEnumerable<Control> Controls(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Controls(x)));
 
+    /// <summary>Whether this process still holds FILE open.</summary>
+    public static bool HeldOpen(string file)
+    {
+        var ls = Process.Start(new ProcessStartInfo("ls", "-l /proc/" + Process.GetCurrentProcess().Id + "/fd") { UseShellExecute = false, RedirectStandardOutput = true });
+        string fds = ls.StandardOutput.ReadToEnd();
+        ls.WaitForExit();
+        return fds.Contains(Path.GetFullPath(file));
+    }
+
     /// <summary>Puts the shipped config/ file where the engine reads it, a plain file name in the working folder.</summary>
     public static void ShipCoordinateSystems()
     {
