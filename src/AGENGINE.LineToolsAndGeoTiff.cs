@@ -332,10 +332,8 @@ namespace AGE
             // LEITURA DO ARQUIVO TIFF PARA OBTER PROJECAO E NUVEM DE PONTOS COM ALTURA
             //********************************************************
             using Tiff IN = BitMiracle.LibTiff.Classic.Tiff.Open(ARQ, "r");
-            // The names are swapped against the tags. WIDTH holds the image length (row count) and
-            // HEIGHT the image width (column count), and every later use follows that swap.
-            int WIDTH = IN.GetField(TiffTag.IMAGELENGTH)[0].ToInt();
-            int HEIGHT = IN.GetField(TiffTag.IMAGEWIDTH)[0].ToInt();
+            int HEIGHT = IN.GetField(TiffTag.IMAGELENGTH)[0].ToInt();
+            int WIDTH = IN.GetField(TiffTag.IMAGEWIDTH)[0].ToInt();
 
             // Offset 0 is the X pixel size and offset 8 the Y size. The Y size is negated so that
             // stepping down the rows lowers Y.
@@ -344,20 +342,18 @@ namespace AGE
             double res_y = BitConverter.ToDouble(modelPixel, 8) * -1; //VERTICAL PIXEL RESOLUTION 
 
             // The tie point tag holds the doubles I, J, K, X, Y, Z, and element 1 of GetField is
-            // its raw bytes. Offset 24 is therefore the model X, kept in minY, and offset 32 the
-            // model Y, kept in minX.
+            // its raw bytes. Offset 24 is therefore the model X and offset 32 the model Y.
             byte[] modelRaster = IN.GetField(TiffTag.GEOTIFF_MODELTIEPOINTTAG)[1].GetBytes();
-            double minY = BitConverter.ToDouble(modelRaster, 24);
-            double minX = BitConverter.ToDouble(modelRaster, 32);
+            double minX = BitConverter.ToDouble(modelRaster, 24);
+            double minY = BitConverter.ToDouble(modelRaster, 32);
 
-            // Half a pixel is added so samples sit on pixel centres. originx is a Y value and
-            // originy an X value, matching the swapped names above.
-            double originx = minX + res_y / 2;
-            double originy = minY + res_x / 2;
+            // Half a pixel is added so samples sit on pixel centres.
+            double originy = minY + res_y / 2;
+            double originx = minX + res_x / 2;
 
             byte[] raster2 = new byte[(IN.ScanlineSize())];
-            double longitude = originx;
             double latitude = originy;
+            double longitude = originx;
             PROGRESS FRM = new PROGRESS();
             FRM.Show();
 
@@ -395,17 +391,17 @@ namespace AGE
                     int PX_CAL_YET = 0;
                     double noDataValue = GTIFF.metadata.NoDataValueFloat;
 
-                    // i walks the columns and moves latitude along X, while j walks the rows and
-                    // moves longitude down Y. Each stored row is therefore X, Y, elevation in the
+                    // i walks the columns and moves longitude along X, while j walks the rows and
+                    // moves latitude down Y. Each stored row is therefore X, Y, elevation in the
                     // image's units before reprojection.
-                    for (int i = 0; i < HEIGHT; i++)
+                    for (int i = 0; i < WIDTH; i++)
                     {
-                        latitude = originy + i * res_x;
+                        longitude = originx + i * res_x;
 
-                        for (int j = 0; j < WIDTH; j++)
+                        for (int j = 0; j < HEIGHT; j++)
                         {
-                            longitude = originx + j * res_y;
-                            float result = GTIFF.GetElevationAtLatLon(longitude, latitude);
+                            latitude = originy + j * res_y;
+                            float result = GTIFF.GetElevationAtLatLon(latitude, longitude);
                             // Each sample counts for the whole block it stands for, so the total
                             // can pass WIDTH * HEIGHT when the steps do not divide the image size.
                             PX_CAL_YET = PX_CAL_YET + (HSAMPLING * VSAMPLING);
@@ -415,8 +411,8 @@ namespace AGE
                             {
                                 List<double> LINE = new List<double>()
                                 {
-                                    latitude,
                                     longitude,
+                                    latitude,
                                     Convert.ToDouble(result)
                                 };
                                 COORDPTS.Add(LINE);
@@ -458,15 +454,15 @@ namespace AGE
                     string WLDEXT = ".jgw";
                     string ARQ2 = Path.GetDirectoryName(ARQ) + '\\' + Path.GetFileNameWithoutExtension(ARQ) + "_OUT" + OUTEXTEN;
                     string ARQ3 = Path.GetDirectoryName(ARQ) + '\\' + Path.GetFileNameWithoutExtension(ARQ) + "_OUT" + WLDEXT;
-                    int SIZEX = Convert.ToInt32(Math.Truncate(HEIGHT * (SCALING / 100)));
-                    int SIZEY = Convert.ToInt32(Math.Truncate(WIDTH * (SCALING / 100)));
+                    int SIZEX = Convert.ToInt32(Math.Truncate(WIDTH * (SCALING / 100)));
+                    int SIZEY = Convert.ToInt32(Math.Truncate(HEIGHT * (SCALING / 100)));
                     ARQOUT = ARQ2;
 
-                    ICORNER = new List<double> { minY, minX, 0 };
+                    ICORNER = new List<double> { minX, minY, 0 };
                     RAW = Convert.ToUInt32(SIZEX);
                     COL = Convert.ToUInt32(SIZEY);
                     // This is the ground extent: output pixels times the rescaled pixel size. For
-                    // example, HEIGHT 2000 at SCALING 25 gives SIZEX 500, and 500 × (0.5 × 4) =
+                    // example, WIDTH 2000 at SCALING 25 gives SIZEX 500, and 500 × (0.5 × 4) =
                     // 1000, the source extent.
                     PXSIZEO = SIZEX * (res_x * (100 / SCALING));
                     PYSIZEO = SIZEY * Math.Abs(res_y * (100 / SCALING));
@@ -490,8 +486,8 @@ namespace AGE
                         outputFile.WriteLine("0.0");
                         outputFile.WriteLine("0.0");
                         outputFile.WriteLine((res_y * (100 / SCALING)).ToString(INVARIANT));
-                        outputFile.WriteLine(minY.ToString(INVARIANT));
                         outputFile.WriteLine(minX.ToString(INVARIANT));
+                        outputFile.WriteLine(minY.ToString(INVARIANT));
                         outputFile.Close();
                     }
 
@@ -501,7 +497,7 @@ namespace AGE
 
                     // When LibTiff cannot decode to RGBA, Magick.NET resizes the file by the same
                     // percentage instead.
-                    if (!IN.ReadRGBAImage(HEIGHT, WIDTH, raster3))
+                    if (!IN.ReadRGBAImage(WIDTH, HEIGHT, raster3))
                     {
                         FRM.txtAndamento.Text = "AJUSTANDO A IMAGEM, AGUARDE...";
                         FRM.txtAndamento.Refresh();
@@ -517,8 +513,8 @@ namespace AGE
                     {
                         // Each output pixel copies one source pixel every stepsx columns and
                         // stepsy rows. For example, 2000 columns at 25 percent give a step of 4.
-                        int stepsx = HEIGHT / SIZEX;
-                        int stepsy = WIDTH / SIZEY;
+                        int stepsx = WIDTH / SIZEX;
+                        int stepsy = HEIGHT / SIZEY;
                         using (Bitmap myBitmap = new Bitmap(SIZEX, SIZEY))
                         {
                             FRM.andamento.Maximum = SIZEX;
@@ -529,7 +525,7 @@ namespace AGE
                                 FRM.andamento.Value = x + 1;
                                 for (int y = 0; y < myBitmap.Height; y++)
                                 {
-                                    myBitmap.SetPixel(x, y, getSample(x * stepsx, y * stepsy, raster3, HEIGHT, WIDTH));
+                                    myBitmap.SetPixel(x, y, getSample(x * stepsx, y * stepsy, raster3, WIDTH, HEIGHT));
                                 }
                             }
                             //////// INSERIDO CONFIGURACAO DE QUALIDADE DE IMAGEM
