@@ -264,11 +264,11 @@ namespace AGE
 
                 if (OFD.ShowDialog()==DialogResult.OK)
                 {
-                    using (StreamReader sw=new StreamReader(OFD.FileName))
+                    using (StreamReader sr=new StreamReader(OFD.FileName))
                     {
                         // Only the first line is read. An empty file gives null and Split throws.
                         // Fewer than eleven fields throw at the first missing index.
-                        string[] texto=sw.ReadLine().Split(new char[]{';'});
+                        string[] texto=sr.ReadLine().Split(new char[]{';'});
                         // Setting Value outside the control's Minimum..Maximum throws. In that
                         // case the controls set before it keep their new values.
                         nrTempoManobra.Value=Convert.ToDecimal(Convert.ToDouble(texto[0], INVARIANT));
@@ -282,7 +282,7 @@ namespace AGE
                         nrCapMaquina.Value=Convert.ToDecimal(Convert.ToDouble(texto[8], INVARIANT));
                         nrPesoPor1000.Value=Convert.ToDecimal(Convert.ToDouble(texto[9], INVARIANT));
                         nrTempoRecarga.Value=Convert.ToDecimal(Convert.ToDouble(texto[10], INVARIANT));
-                        sw.Close();
+                        sr.Close();
                     }
                 }
             }
@@ -357,10 +357,10 @@ namespace AGE
 
                 if (OFD.ShowDialog()==DialogResult.OK)
                 {
-                    using (StreamReader sw=new StreamReader(OFD.FileName))
+                    using (StreamReader sr=new StreamReader(OFD.FileName))
                     {
                         // Needs at least six fields. An empty file gives null and Split throws.
-                        string[] texto=sw.ReadLine().Split(new char[]{';'});
+                        string[] texto=sr.ReadLine().Split(new char[]{';'});
                         nrSpcSamples.Value=Convert.ToDecimal(Convert.ToDouble(texto[0], INVARIANT));
                         nrEspMin.Value=Convert.ToDecimal(Convert.ToDouble(texto[1], INVARIANT));
                         nrEspMax.Value=Convert.ToDecimal(Convert.ToDouble(texto[2], INVARIANT));
@@ -373,7 +373,7 @@ namespace AGE
                         } else {
                             chkApagar.Checked=false;
                         }
-                        sw.Close();
+                        sr.Close();
                     }
                 }
             }
