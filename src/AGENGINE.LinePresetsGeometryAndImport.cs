@@ -667,7 +667,7 @@ namespace AGE
                         COORDS.AddRange((STRCOORDS[i].Split(',').ToList()));
                     }
 
-                    List<Coordinate> AUX = new List<Coordinate>();
+                    List<Coordinate> LCOORDS = new List<Coordinate>();
                     // The loop walks the flat list in strides of the tuple width. For "10,20,0
                     // 11,21,0" the width is 3, COORDS holds 6 items, and items 0 and 3 start the
                     // two points. X is longitude and Y is latitude.
@@ -675,10 +675,10 @@ namespace AGE
                     {
                         // A tuple that fails to parse, or a trailing tuple too short to hold a
                         // second value, is dropped without notice.
-                        try {AUX.Add(new Coordinate(Convert.ToDouble(COORDS[i], INVARIANT), Convert.ToDouble(COORDS[i + 1], INVARIANT)));} catch { }
+                        try {LCOORDS.Add(new Coordinate(Convert.ToDouble(COORDS[i], INVARIANT), Convert.ToDouble(COORDS[i + 1], INVARIANT)));} catch { }
                     }
 
-                    LPOLS.Add(AUX);
+                    LPOLS.Add(LCOORDS);
                 }
             }
 
@@ -696,8 +696,8 @@ namespace AGE
             foreach(var LCO in LPOLS)
             {                
                 // KML coordinates are always WGS84 longitude/latitude, hence source code 4326.
-                List<Coordinate> AUX = Tecgraf.GeoAPI.CS_Convertion.Reproject(LCO, 4326, Convert.ToInt32(COORDINATES.AE_EPSG_CODE));
-                NLCO.Add(AUX);
+                List<Coordinate> LREPROJ = Tecgraf.GeoAPI.CS_Convertion.Reproject(LCO, 4326, Convert.ToInt32(COORDINATES.AE_EPSG_CODE));
+                NLCO.Add(LREPROJ);
             }                        
 
             return NLCO;
