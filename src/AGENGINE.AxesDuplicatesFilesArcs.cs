@@ -580,7 +580,7 @@ namespace AGE
             List<Coordinate> ARC_SEG = new List<Coordinate> { };
             // ANGSTEP is the whole number of steps that fit, and A is the equal step, never
             // smaller than STEPANG. Example: STEPANG 0.5 gives 12 steps of 0.5236.
-            double ANGSTEP = Convert.ToDouble(Math.Truncate((double)(2 * Math.PI / STEPANG)));
+            double ANGSTEP = Math.Truncate(2 * Math.PI / STEPANG);
             double A = 2 * Math.PI / ANGSTEP;
             // Whether the closing point at 2π, equal to the first, is added depends on floating
             // rounding of the summed steps.
@@ -598,7 +598,7 @@ namespace AGE
             Coordinate PANG1 = PolarPoint(GEOM.CENTRO, GEOM.ANGINI, Math.Abs(GEOM.RAIO));
             Coordinate PANG2 = PolarPoint(GEOM.CENTRO, GEOM.ANGFIN, Math.Abs(GEOM.RAIO));
             double INCAND = included_angle(PANG1, GEOM.CENTRO, PANG2);
-            double ANGSTEP = Convert.ToDouble(Math.Truncate(INCAND / STEPANG));
+            double ANGSTEP = Math.Truncate(INCAND / STEPANG);
 
             double A = INCAND / ANGSTEP; // diferenca de angulo entre os segmentos
             if (!GEOM.CCW)
@@ -613,7 +613,7 @@ namespace AGE
             Coordinate CHECK = PolarPoints(GEOM.CENTRO, GEOM.ANGINI + ANGSTEP * A, Math.Abs(GEOM.RAIO));
             if (CHECK.Distance(PANG2) > 0.01)
             {
-                ANGSTEP = Convert.ToDouble(Math.Truncate((2 * Math.PI - INCAND) / STEPANG));
+                ANGSTEP = Math.Truncate((2 * Math.PI - INCAND) / STEPANG);
                 A = (2 * Math.PI - INCAND) / ANGSTEP; // diferenca de angulo entre os segmentos
                 if (!GEOM.CCW)
                 {

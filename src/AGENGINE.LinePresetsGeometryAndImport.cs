@@ -347,10 +347,10 @@ namespace AGE
         /// </summary>
         public static Coordinate GetPoint(double t, Coordinate p0, Coordinate p1, Coordinate p2, Coordinate p3)
         {
-            double aF = (double)3.0 * (p1.X - p0.X);
-            double bF = (double)3.0 * (p1.Y - p0.Y);
-            double cF = (double)3.0 * (p2.X - p1.X) - aF;
-            double dF = (double)3.0 * (p2.Y - p1.Y) - bF;
+            double aF = 3.0 * (p1.X - p0.X);
+            double bF = 3.0 * (p1.Y - p0.Y);
+            double cF = 3.0 * (p2.X - p1.X) - aF;
+            double dF = 3.0 * (p2.Y - p1.Y) - bF;
             double eF = p3.X - p0.X - aF - cF;
             double fF = p3.Y - p0.Y - bF - dF;
             double t_cube = t * t * t;

@@ -740,7 +740,7 @@ namespace AGE
             double TOTALLEN = WT.Length;
 
             // FAZ UMA DIVISAO SIMPLES PARA CALCULAR A PLDS Principalmente QUANTOS SEGMENTOS VAI GERAR
-            double CONF_PLDS = Convert.ToDouble(Math.Truncate(TOTALLEN / SEGLEN));
+            double CONF_PLDS = Math.Truncate(TOTALLEN / SEGLEN);
             // With the count truncated, the spacing grows so a whole number of equal segments
             // fits. For example, length 100 with SEGLEN 30 gives 3 segments of 33.33.
             SEGLEN = TOTALLEN / CONF_PLDS;
