@@ -534,7 +534,7 @@ namespace AGE
             // The plain JSON file is removed once zipped; only the .AGX archive remains.
             if (File.Exists(ARQ))
             {
-                string COMPRESSED_FILENAME = AE_COMPRESS_AGX(ARQ);
+                AE_COMPRESS_AGX(ARQ);
                 File.Delete(ARQ);
             }
         }

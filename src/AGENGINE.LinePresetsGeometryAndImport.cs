@@ -357,8 +357,7 @@ namespace AGE
             double t_square = t * t;
             double x = eF * t_cube + cF * t_square + aF * t + p0.X;
             double y = fF * t_cube + dF * t_square + bF * t + p0.Y;
-            Coordinate CF = new Coordinate(x, y);
-            return CF;
+            return new Coordinate(x, y);
         }
 
         /// <summary>
@@ -375,7 +374,7 @@ namespace AGE
                 if ((ACUMDIST + dist) >= DIS)
                 {
                     double ang = angpts(LPTS[i - 1], LPTS[i]);
-                    return PX = PolarPoint(LPTS[i - 1], ang, (DIS - ACUMDIST));
+                    return PolarPoint(LPTS[i - 1], ang, (DIS - ACUMDIST));
                 }
                 ACUMDIST += dist;
             }
@@ -445,8 +444,7 @@ namespace AGE
             param.IsSingleSided = true;
             OffsetCurveBuilder build = new OffsetCurveBuilder(geom.Factory.PrecisionModel, param);
             Coordinate[] pts = build.GetLineCurve(geom.Coordinates, distance);
-            LineString res = geom.Factory.CreateLineString(pts);
-            return res;
+            return geom.Factory.CreateLineString(pts);
         }
 
         // CALCULO DE CIRCUNCENTRO

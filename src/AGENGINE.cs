@@ -101,8 +101,7 @@ namespace AGE
             byte red = Convert.ToByte(rgb[0]);
             byte green = Convert.ToByte(rgb[1]);
             byte blue = Convert.ToByte(rgb[2]);
-            Color RESULT = Color.FromArgb(red, green, blue);
-            return RESULT;
+            return Color.FromArgb(red, green, blue);
          }
          /// <summary>
          /// This returns every allowed limit of at least three points that contains the point. A

@@ -587,9 +587,7 @@ namespace AGE
         /// </summary>
         private double GMS2DEC(double G, double M, double S)
         {
-            double DEC = 0;
-            DEC = G + M / 60 + S / 3600;
-            return DEC;
+            return G + M / 60 + S / 3600;
         }        
 
         private void dgMemo_CellContentClick(object sender, DataGridViewCellEventArgs e)
