@@ -125,7 +125,7 @@ namespace AGE
         /// </summary>
         protected override bool ProcessDialogKey(Keys keyData)
         {
-            if ((ModifierKeys == 0) && (keyData == Keys.Escape))
+            if ((ModifierKeys == Keys.None) && (keyData == Keys.Escape))
             {
                 INFO_GRAVACAO();
                 AGENGINE._memorialRet = new MEMORIAL_RET { RETURN = 0 };
