@@ -352,7 +352,7 @@ namespace AGE
             }
             if (COORDG != zone.ToString("0") + h)
             {
-               bool ok2 = false;
+               bool found = false;
                string descr = "";
                string csys = "";
                foreach (List<string> ls in LLCS)
@@ -360,13 +360,13 @@ namespace AGE
                   // The first matching line wins.
                   if (zone.ToString("0") + h == ls[0])
                   {
-                     ok2 = true;
+                     found = true;
                      descr = ls[1];
                      csys = ls[2];
                      break;
                   }
                }
-               if (ok2)
+               if (found)
                {
                   switch (MessageBox.Show(I18n.TXT("@AGENGINE_001") + descr, I18n.TXT("@AGENGINE_002"), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question))
                   {
