@@ -617,7 +617,7 @@ namespace AGE
 
             // Only the image branch sets ARQOUT, ICORNER, RAW, COL, the sizes and AZIMUTH;
             // otherwise they stay "NULL" and zero. COORDPTS is empty unless points were requested.
-            return (ARQOUT, IMGCSYSCODE, ICORNER, RAW, COL, PXSIZEO, PYSIZEO, (AZIMUTH, COORDPTS)); ;
+            return (ARQOUT, IMGCSYSCODE, ICORNER, RAW, COL, PXSIZEO, PYSIZEO, (AZIMUTH, COORDPTS));
         }
         /// <summary>
         /// Returns null when no installed encoder handles the format.
