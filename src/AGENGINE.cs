@@ -101,8 +101,7 @@ namespace AGE
             byte red = Convert.ToByte(rgb[0]);
             byte green = Convert.ToByte(rgb[1]);
             byte blue = Convert.ToByte(rgb[2]);
-            Color RESULT = Color.FromArgb(red, green, blue);
-            return RESULT;
+            return Color.FromArgb(red, green, blue);
          }
          /// <summary>
          /// This returns every allowed limit of at least three points that contains the point. A
@@ -353,7 +352,7 @@ namespace AGE
             }
             if (COORDG != zone.ToString("0") + h)
             {
-               bool ok2 = false;
+               bool found = false;
                string descr = "";
                string csys = "";
                foreach (List<string> ls in LLCS)
@@ -361,13 +360,13 @@ namespace AGE
                   // The first matching line wins.
                   if (zone.ToString("0") + h == ls[0])
                   {
-                     ok2 = true;
+                     found = true;
                      descr = ls[1];
                      csys = ls[2];
                      break;
                   }
                }
-               if (ok2)
+               if (found)
                {
                   switch (MessageBox.Show(I18n.TXT("@AGENGINE_001") + descr, I18n.TXT("@AGENGINE_002"), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question))
                   {

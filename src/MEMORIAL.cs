@@ -125,7 +125,7 @@ namespace AGE
         /// </summary>
         protected override bool ProcessDialogKey(Keys keyData)
         {
-            if ((ModifierKeys == 0) && (keyData == Keys.Escape))
+            if ((ModifierKeys == Keys.None) && (keyData == Keys.Escape))
             {
                 INFO_GRAVACAO();
                 AGENGINE._memorialRet = new MEMORIAL_RET { RETURN = 0 };
@@ -587,9 +587,7 @@ namespace AGE
         /// </summary>
         private double GMS2DEC(double G, double M, double S)
         {
-            double DEC = 0;
-            DEC = G + M / 60 + S / 3600;
-            return DEC;
+            return G + M / 60 + S / 3600;
         }        
 
         private void dgMemo_CellContentClick(object sender, DataGridViewCellEventArgs e)

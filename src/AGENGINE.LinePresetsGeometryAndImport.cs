@@ -347,18 +347,17 @@ namespace AGE
         /// </summary>
         public static Coordinate GetPoint(double t, Coordinate p0, Coordinate p1, Coordinate p2, Coordinate p3)
         {
-            double aF = (double)3.0 * (p1.X - p0.X);
-            double bF = (double)3.0 * (p1.Y - p0.Y);
-            double cF = (double)3.0 * (p2.X - p1.X) - aF;
-            double dF = (double)3.0 * (p2.Y - p1.Y) - bF;
+            double aF = 3.0 * (p1.X - p0.X);
+            double bF = 3.0 * (p1.Y - p0.Y);
+            double cF = 3.0 * (p2.X - p1.X) - aF;
+            double dF = 3.0 * (p2.Y - p1.Y) - bF;
             double eF = p3.X - p0.X - aF - cF;
             double fF = p3.Y - p0.Y - bF - dF;
             double t_cube = t * t * t;
             double t_square = t * t;
             double x = eF * t_cube + cF * t_square + aF * t + p0.X;
             double y = fF * t_cube + dF * t_square + bF * t + p0.Y;
-            Coordinate CF = new Coordinate(x, y);
-            return CF;
+            return new Coordinate(x, y);
         }
 
         /// <summary>
@@ -375,7 +374,7 @@ namespace AGE
                 if ((ACUMDIST + dist) >= DIS)
                 {
                     double ang = angpts(LPTS[i - 1], LPTS[i]);
-                    return PX = PolarPoint(LPTS[i - 1], ang, (DIS - ACUMDIST));
+                    return PolarPoint(LPTS[i - 1], ang, (DIS - ACUMDIST));
                 }
                 ACUMDIST += dist;
             }
@@ -445,8 +444,7 @@ namespace AGE
             param.IsSingleSided = true;
             OffsetCurveBuilder build = new OffsetCurveBuilder(geom.Factory.PrecisionModel, param);
             Coordinate[] pts = build.GetLineCurve(geom.Coordinates, distance);
-            LineString res = geom.Factory.CreateLineString(pts);
-            return res;
+            return geom.Factory.CreateLineString(pts);
         }
 
         // CALCULO DE CIRCUNCENTRO
@@ -667,7 +665,7 @@ namespace AGE
                         COORDS.AddRange((STRCOORDS[i].Split(',').ToList()));
                     }
 
-                    List<Coordinate> AUX = new List<Coordinate>();
+                    List<Coordinate> LCOORDS = new List<Coordinate>();
                     // The loop walks the flat list in strides of the tuple width. For "10,20,0
                     // 11,21,0" the width is 3, COORDS holds 6 items, and items 0 and 3 start the
                     // two points. X is longitude and Y is latitude.
@@ -675,10 +673,10 @@ namespace AGE
                     {
                         // A tuple that fails to parse, or a trailing tuple too short to hold a
                         // second value, is dropped without notice.
-                        try {AUX.Add(new Coordinate(Convert.ToDouble(COORDS[i], INVARIANT), Convert.ToDouble(COORDS[i + 1], INVARIANT)));} catch { }
+                        try {LCOORDS.Add(new Coordinate(Convert.ToDouble(COORDS[i], INVARIANT), Convert.ToDouble(COORDS[i + 1], INVARIANT)));} catch { }
                     }
 
-                    LPOLS.Add(AUX);
+                    LPOLS.Add(LCOORDS);
                 }
             }
 
@@ -696,8 +694,8 @@ namespace AGE
             foreach(var LCO in LPOLS)
             {                
                 // KML coordinates are always WGS84 longitude/latitude, hence source code 4326.
-                List<Coordinate> AUX = Tecgraf.GeoAPI.CS_Convertion.Reproject(LCO, 4326, Convert.ToInt32(COORDINATES.AE_EPSG_CODE));
-                NLCO.Add(AUX);
+                List<Coordinate> LREPROJ = Tecgraf.GeoAPI.CS_Convertion.Reproject(LCO, 4326, Convert.ToInt32(COORDINATES.AE_EPSG_CODE));
+                NLCO.Add(LREPROJ);
             }                        
 
             return NLCO;
