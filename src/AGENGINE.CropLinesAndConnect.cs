@@ -94,13 +94,13 @@ namespace AGE
             // even count the guide curve is not a row itself, so every offset is pulled in by half
             // a spacing. NLINES=4, SPC=3 gives offsets ±1.5 and ±4.5. NLINES=5 keeps the curve and
             // adds ±3 and ±6.
-            int NLI = Convert.ToInt32(Math.Truncate(NLINES / (double)2.0));
-            if (NLI * (double)2.0 == NLINES) { FLG_PAR = true; }
+            int NLI = Convert.ToInt32(Math.Truncate(NLINES / 2.0));
+            if (NLI * 2.0 == NLINES) { FLG_PAR = true; }
 
             double spc2 = 0;
             if (FLG_PAR)
             {
-                spc2 = SPC / (double)2.0;
+                spc2 = SPC / 2.0;
             }
 
             //calc each buffered line
@@ -259,7 +259,7 @@ namespace AGE
                     int multfc = 1;
 
                     // An odd NLINES keeps the closed curve itself as the middle row.
-                    if (Math.Truncate(NLINES / (double)2.0) * (double)2.0 < NLINES)
+                    if (Math.Truncate(NLINES / 2.0) * 2.0 < NLINES)
                     {
                         LINHAS_OK_TOTAL.Add(LCURVES[i]);
                     }
@@ -270,7 +270,7 @@ namespace AGE
                     for (int yt = 0; yt < 2; yt++)
                     {
                         //a - paralela 1
-                        for (int b = 0; b < Math.Truncate(NLINES / (double)2.0); b++)
+                        for (int b = 0; b < Math.Truncate(NLINES / 2.0); b++)
                         {
                             // This uses the same half-spacing shift as the open case. multfc is 1
                             // on the first pass and -1 on the second, so both sides of the closed

@@ -199,7 +199,7 @@ namespace AGE
                                         // curve_ls, which is the curve as it was before any ALIGN
                                         // shift.
                                         var CURVE_DIST = SPCCARR;
-                                        if (plCover.Distance((Geometry)curve_ls) <= 0.1)
+                                        if (plCover.Distance(curve_ls) <= 0.1)
                                             CURVE_DIST = 0.1;
                                         plSearchField = plSearchField.Difference(plCover.Buffer(CURVE_DIST));
                                         LPLCOVER.Add(plCover);
@@ -227,7 +227,7 @@ namespace AGE
                                                 // SPCCARR equals exactly 0.1. It then marks pieces
                                                 // within 0.15 of a cover that touched this field.
                                                 if (SPCCARR == 0.1 && plIntersect
-                                                .GetGeometryN(pi).IsWithinDistance((Geometry)cover, SPCCARR + 0.05))
+                                                .GetGeometryN(pi).IsWithinDistance(cover, SPCCARR + 0.05))
                                                 {
                                                     is_dif = true; break;
                                                 }

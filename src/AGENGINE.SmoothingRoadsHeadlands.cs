@@ -184,7 +184,7 @@ namespace AGE
                     {
                         dist += maxDist;
                         candPoint = GetPointAtDist(ptColl, dist);
-                        plineColl.Add(new Coordinate((double)candPoint.X, (double)candPoint.Y));
+                        plineColl.Add(new Coordinate(candPoint.X, candPoint.Y));
                     }
                     else
                     {
@@ -212,7 +212,7 @@ namespace AGE
                             break;
                         }
                         //If the angle between current section end and the evaluted point is smaller than MINANG, stop extending the section. 
-                        if (!(included_angle(plineColl[plineColl.Count - 2], plineColl[plineColl.Count - 1], new Coordinate((double)candPt.X, (double)candPt.Y)) >= MINANG))
+                        if (!(included_angle(plineColl[plineColl.Count - 2], plineColl[plineColl.Count - 1], new Coordinate(candPt.X, candPt.Y)) >= MINANG))
                             break;
                         else
                         {
@@ -222,7 +222,7 @@ namespace AGE
                             if (maxDist + 0.5 > MAXSPA)
                             {
                                 dist += maxDist;
-                                plineColl.Add(new Coordinate((double)candPoint.X, (double)candPoint.Y));
+                                plineColl.Add(new Coordinate(candPoint.X, candPoint.Y));
                                 sectionDone = true;
                                 break;
                             }
@@ -237,7 +237,7 @@ namespace AGE
                         //Add it to the list, and update current distance on the line
                         dist += maxDist;
                         candPoint = candPt;
-                        plineColl.Add(new Coordinate((double)candPoint.X, (double)candPoint.Y));
+                        plineColl.Add(new Coordinate(candPoint.X, candPoint.Y));
                     }
                 }
             }
@@ -590,7 +590,7 @@ namespace AGE
                                 if (WITHCROP)
                                 {
                                     //this is for creating the main rows. 
-                                    if ((Math.Truncate((double)QTDCROP / 2)*2) < QTDCROP)
+                                    if ((Math.Truncate(QTDCROP / 2)*2) < QTDCROP)
                                         multipolyCropColl.Add(arrCleanCoords);
                                     // The first round offsets with dirCrop +1 and the second with
                                     // -1, so rows come out on both sides of the pass. d restarts
@@ -600,7 +600,7 @@ namespace AGE
 
                                     {
                                         double d = 0; //distancia que vai afastar o polygon. comeca zero.
-                                        for (int m = 0; m < Math.Truncate((double)QTDCROP / 2); m++)
+                                        for (int m = 0; m < Math.Truncate(QTDCROP / 2); m++)
                                         {
                                             arrOCoords = new();
                                             // Even QTDCROP (shift true) puts the first row half a

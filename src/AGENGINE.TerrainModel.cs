@@ -40,7 +40,7 @@ namespace AGE
             TIN_SURFACE.SetSites(AGE_TERRAIN_POINTS.ToArray());
             TIN_SURFACE.Tolerance = 0;
             GeometryFactory factory = NetTopologySuite.Geometries.GeometryFactory.Default;
-            GeometryCollection triangles = (GeometryCollection)TIN_SURFACE.GetTriangles(factory);
+            GeometryCollection triangles = TIN_SURFACE.GetTriangles(factory);
             AGE_TERRAIN_TRIANGLES = new List<NetTopologySuite.Triangulate.Tri.Tri>();
             foreach (Geometry triangle in triangles)
             {
