@@ -573,7 +573,7 @@ namespace AGE
                                     // The step count is the arc length DIS × angle divided by 1.8,
                                     // truncated, plus one. For example, DIS = 3 and a right angle
                                     // give an arc of 4.71, so 3 steps and 4 points.
-                                    var _inc_steps = (Math.Truncate((2 * 3.141592653589793 * DIS / 2) * (_inc_ang_ / 3.141592653589793) / 1.8) + 1);
+                                    var _inc_steps = (Math.Truncate((2 * Math.PI * DIS / 2) * (_inc_ang_ / Math.PI) / 1.8) + 1);
                                     _inc_ang_ = _inc_ang_ / _inc_steps;
 
                                     if (ROUNDINVERT > 0)
