@@ -75,12 +75,6 @@ namespace AGE
             public double Radius, Angle;
          }
 
-         /// <summary>A pair with value equality, used as a grouping key.</summary>
-         public class AGK_TUPLE<T1, T2> : System.Tuple<T1, T2>
-         {
-            public AGK_TUPLE(T1 item1, T2 item2) : base(item1, item2) { }
-         }
-
          public class CLASSIFICATION_DATA
          {
             public List<APObject> APObjects = new List<APObject>();

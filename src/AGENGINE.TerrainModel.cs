@@ -14,7 +14,7 @@ namespace AGE
         public static List<Tri> AGE_DTM_CREATE(bool LIMTRI)
         {
             //PONTO AGRUPADO PELA COORDENADA XY
-            AGE_TERRAIN_POINTS = AGE_TERRAIN_POINTS.GroupBy(x => new AGK_TUPLE<double, double> (Math.Round(x.X,5), Math.Round(x.Y, 5))).Select(g => g.First()).ToList();
+            AGE_TERRAIN_POINTS = AGE_TERRAIN_POINTS.GroupBy(x => new Tuple<double, double> (Math.Round(x.X,5), Math.Round(x.Y, 5))).Select(g => g.First()).ToList();
             List<CoordinateZ> MAXPOINTS = new List<CoordinateZ>();
             // Thins to about 75000 points by taking every FRACTION-th index. Example: 150000
             // points gives FRACTION 2 and keeps indices 0, 2, 4, …. This overwrites
