@@ -216,7 +216,6 @@ namespace AGE
         public static List<Coordinate> AGK_SPL_BY_POINTS(List<Coordinate> PONTOS)
         {
             List<Coordinate> LPTS = new List<Coordinate>();
-            Coordinate[] controlPoint = new Coordinate[4]; // Cuatro puntos de control
             double x = 0;
             double y = 0;
             for (int k = 0; k < PONTOS.Count - 1; k++) //Para cada 2 puntos

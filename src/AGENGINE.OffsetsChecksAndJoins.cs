@@ -262,7 +262,6 @@ namespace AGE
         public static bool AGE_CHECK(List<Coordinate> COORDS_LIM, List<Coordinate> COORDS_OBJ, double TOLERANCE, double ACCEPTFACTOR, bool ASBND, bool FLEXIBLE)
         {
             bool RESULT = false;
-            var qtd = COORDS_OBJ.Count;
             Double CALC_DELTA = 0;
             if (COORDS_OBJ.Count > 1)
             {
@@ -477,7 +476,6 @@ namespace AGE
                 }
             }
             RESULT = RESULT_TEMP;
-            var X = RESULT.Count;
 
             return RESULT;
         }

@@ -23,7 +23,6 @@ namespace AGE
             // The spacing is stretched so the segments divide the length exactly. In the example
             // that is 103 / 12 ≈ 8.58 m, which leaves no short final piece.
             SPCSAMPLES = l.Length / aux; //Avoid issues with the last minor segment.
-            List<List<Coordinate>> lResult = new();
 
             COORDS = AGK_CURVE_SAMPLE(COORDS, SPCSAMPLES); // resample
             double[] coordx1;
@@ -325,7 +324,6 @@ namespace AGE
                 JoinStyle = JoinStyle.Mitre
 
             };
-            List<MultiPolygon> mpArea = new();
             List<List<Coordinate>> LTRACKS = new();
             List<Geometry> geomColl = new();
             List<List<Coordinate>> exteriorRings = new();
@@ -391,7 +389,6 @@ namespace AGE
                 SimplifyFactor = 0.1
 
             };
-            List<MultiPolygon> mpArea = new();
             List<List<Coordinate>> LTRACKS = new();
             List<Geometry> geomColl = new();
             List<Geometry> geomBufferColl = new();
@@ -642,7 +639,6 @@ namespace AGE
                     }
                 }
             }
-            var t = multipolyAreaColl.Count;
             return (multipolyAreaColl, multipolyCropColl, multipolyPFAColl, multipolyPFACropColl);
         }         
     }

@@ -279,9 +279,6 @@ namespace AGE
                 Coordinate V3 = AGE_TERRAIN_TRIANGLES[i].GetCoordinate(2);
                 if (AGE_DTM_PT_IN_TRIANGLE(PT, PTA, PTB, PTC))
                 {
-                    double DISTPTA = PT.Distance(PTA);
-                    double DISTPTB = PT.Distance(PTB);
-                    double DISTPTC = PT.Distance(PTC);
                     // Plane through the three vertices, z = z1 + a·(y−y1) − b·(x−x1), where the
                     // shared divisor is twice the signed area. Example: (0,0,10), (10,0,20),
                     // (0,10,30) at (2,3) gives a = 2, b = −1, so z = 10 + 6 + 2 = 18. If the
