@@ -75,8 +75,7 @@ namespace AGE
                 var GL_LINES = new List<LineString>();
                 foreach (var COORD in LCOORDS)
                 {
-                    Coordinate[] tmpPts = COORD.ToArray();
-                    var tmpSeg = new LineString(tmpPts);
+                    var tmpSeg = new LineString(COORD.ToArray());
                     GL_LINES.Add(tmpSeg);
                 }
                 var INTERSECTIONS_RESULT = new LineMerger();

@@ -105,12 +105,7 @@ namespace AGE
         /// </summary>
         public static double angpts(Coordinate p1, Coordinate p2)
         {
-            double dx;
-            dx = p2.X - p1.X;
-
-            var ANG = Math.Atan2(p2.Y - p1.Y, dx);
-
-            return ANG;
+            return Math.Atan2(p2.Y - p1.Y, p2.X - p1.X);
         }
 
         // Derivado de estende_curva no AGE_antigo

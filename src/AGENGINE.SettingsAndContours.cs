@@ -203,8 +203,7 @@ namespace AGE
             var dtb_ = new DelaunayTriangulationBuilder();
             dtb_.SetSites(PTLST.ToArray());
             dtb_.Tolerance = 0;
-            GeometryFactory __g = GeometryFactory.Default;
-            var triagulat_ = dtb_.GetTriangles(__g);
+            var triagulat_ = dtb_.GetTriangles(GeometryFactory.Default);
             var trechos = new List<TRECHO>();
 
             foreach (var triangle in triagulat_)

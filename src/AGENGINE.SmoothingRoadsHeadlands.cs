@@ -54,8 +54,7 @@ namespace AGE
         {
             // Twice the angle whose tangent is RG over half of MINSPA, in degrees. RG 5 and MINSPA
             // 10 give 2 × 45 = 90.
-            double ANG = Math.Atan(RG / (MINSPA / 2.0)) * 2 / Math.PI * 180;
-            return ANG;
+            return Math.Atan(RG / (MINSPA / 2.0)) * 2 / Math.PI * 180;
         }
         /// <summary>
         /// Walks along LPTS from the start and picks each next vertex by trying step lengths
