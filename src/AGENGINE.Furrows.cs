@@ -428,8 +428,6 @@ namespace AGE
                 {
                     INVERT = false;
 
-                    new GeometryFactory();
-
                     // Points around the middle of the shifted segment are tested. The segment is
                     // kept only if one of them is DIS (±0.00015) from the whole original line.
                     // Segments that come closer to another part of the line, as on the inside of

@@ -428,7 +428,6 @@ namespace AGE
                 {
                     for (var i = 0; i < POLYGONS2.Count; i++)
                     {
-                        POLYUNION.Difference(POLYGONS2[i]);
                         POLYUNION = POLYUNION.Difference(POLYGONS2[i]);
                     }
                 }
