@@ -17,12 +17,12 @@ namespace AGE
             if (l.Length <= SPCSAMPLES) return output; //Nothing to do. 
             // Segment count is the whole number of SPCSAMPLES steps that fit, raised to the next
             // multiple of four. A 103 m line at 10 m gives 10, which is raised to 12.
-            int aux = Convert.ToInt32(Math.Truncate(l.Length / SPCSAMPLES));
-            Math.DivRem(aux, 4, out int remainder);
-            if (remainder > 0) aux += 4 - remainder;
+            int nsegs = Convert.ToInt32(Math.Truncate(l.Length / SPCSAMPLES));
+            Math.DivRem(nsegs, 4, out int remainder);
+            if (remainder > 0) nsegs += 4 - remainder;
             // The spacing is stretched so the segments divide the length exactly. In the example
             // that is 103 / 12 ≈ 8.58 m, which leaves no short final piece.
-            SPCSAMPLES = l.Length / aux; //Avoid issues with the last minor segment.
+            SPCSAMPLES = l.Length / nsegs; //Avoid issues with the last minor segment.
 
             COORDS = AGK_CURVE_SAMPLE(COORDS, SPCSAMPLES); // resample
             double[] coordx1;
@@ -65,21 +65,21 @@ namespace AGE
             List<Coordinate> PLINECOORDS = new();
             double PLINELEN = new LineString(LPTS.ToArray()).Length;
             PLINECOORDS.Add(LPTS[0]);
-            double aux = 0;
+            double distWalked = 0;
             // included_angle results are compared with MINANG, so MINANG is turned from degrees to
             // radians once here.
             MINANG = MINANG / 180.0 * Math.PI;
-            while (aux < PLINELEN)
+            while (distWalked < PLINELEN)
             {
                 // The angle is measured from the previous vertex, or for the first step from a
                 // point behind the start.
                 Coordinate secondpt = PLINECOORDS.Count > 1 ? PLINECOORDS[PLINECOORDS.Count - 2] : new Coordinate(0, 0);
                 Coordinate PONTOSELECIONADO;
-                double espacamentoSelecionado, angleSelected;
+                double espacamentoSelecionado, espacamentoAngulo;
                 Coordinate pontoSelecionadoAngulo;
                 double anguloTemp;
 
-                if (aux == 0) //make sure we used the same angle between the two first points. 
+                if (distWalked == 0) //make sure we used the same angle between the two first points. 
                 { double angle00 = angpts(LPTS[1], LPTS[0]); 
                     secondpt = PolarPoint(LPTS[0], angle00, 1); 
                 }
@@ -90,16 +90,16 @@ namespace AGE
                 //for comparing angles change
                 pontoSelecionadoAngulo = new(0, 0);
                 anguloTemp = 0;
-                angleSelected = MAXSPC;
+                espacamentoAngulo = MAXSPC;
 
                 // Candidates are tried from the longest step down in 0.1 steps, and each match
                 // overwrites the previous one. So the shortest step that meets both MINANG and
                 // LENFAC wins. Float drift in the step can skip a value equal to MINSPC.
                 for (double jdist = MAXSPC; jdist >= MINSPC; jdist -= 0.1)
                 {
-                    if (aux + jdist < PLINELEN)
+                    if (distWalked + jdist < PLINELEN)
                     {
-                        Coordinate candidatePoint = GetPointAtDist(LPTS, aux + jdist);
+                        Coordinate candidatePoint = GetPointAtDist(LPTS, distWalked + jdist);
                         // A point with X exactly 0 counts as no point found, here and in the
                         // checks below.
                         if (candidatePoint.X != 0)
@@ -112,7 +112,7 @@ namespace AGE
                             {
                                 anguloTemp = anguloTempAngle;
                                 pontoSelecionadoAngulo = candidatePoint;
-                                angleSelected = jdist;
+                                espacamentoAngulo = jdist;
                             }
 
                             //Standard method with angle and lenght fator. 
@@ -127,7 +127,7 @@ namespace AGE
                 if (PONTOSELECIONADO.X != 0)
                 {
                     PLINECOORDS.Add(PONTOSELECIONADO); //this point is good
-                    aux += espacamentoSelecionado;
+                    distWalked += espacamentoSelecionado;
                 }
                 else
                 {
@@ -136,10 +136,10 @@ namespace AGE
                     if (anguloTemp > 0)
                     {
                         PLINECOORDS.Add(pontoSelecionadoAngulo);
-                        aux += angleSelected;
+                        distWalked += espacamentoAngulo;
                     }
                     else
-                    { PLINECOORDS.Add(LPTS.Last()); aux = PLINELEN; }// if we couldn't find a point forward, jump to the last one
+                    { PLINECOORDS.Add(LPTS.Last()); distWalked = PLINELEN; }// if we couldn't find a point forward, jump to the last one
                 }
             }
             return PLINECOORDS;
