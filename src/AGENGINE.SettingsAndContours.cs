@@ -184,17 +184,17 @@ namespace AGE
             // 4, 5, 6, 8... are kept.
             if (PTLST.Count > 75000)
             {
-                double log_pts = (double)PTLST.Count / 75000;
-                int rem = -1;
-                double currlog = 0;
-                while (currlog < PTLST.Count)
+                double step = (double)PTLST.Count / 75000;
+                int last_idx = -1;
+                double pos = 0;
+                while (pos < PTLST.Count)
                 {
-                    if (Math.Truncate(currlog) > rem)
+                    if (Math.Truncate(pos) > last_idx)
                     {
-                        rem = Convert.ToInt32(Math.Truncate(currlog));
-                        temp_pts.Add(PTLST[rem]);
+                        last_idx = Convert.ToInt32(Math.Truncate(pos));
+                        temp_pts.Add(PTLST[last_idx]);
                     }
-                    currlog = currlog + log_pts;
+                    pos = pos + step;
                 }
                 PTLST = temp_pts;
             }
@@ -320,12 +320,12 @@ namespace AGE
             {
                 foreach (var _coordslist in AGK_JOIN_LINES(listanivel[_nivel]))
                 {
-                    CNIVEL _extt = new CNIVEL();
-                    _extt.COORDS = _coordslist;
+                    CNIVEL _cnivel = new CNIVEL();
+                    _cnivel.COORDS = _coordslist;
                     // The level is read back from the Z of the first point, which Ponto_na_Cota
                     // sets to the level. Groups are never empty, so [0][0] exists.
-                    _extt.COTA = listanivel[_nivel][0][0].Z;
-                    resultantes.Add(_extt);
+                    _cnivel.COTA = listanivel[_nivel][0][0].Z;
+                    resultantes.Add(_cnivel);
                 }
             }
             if (resultantes.Count == 0) MessageBox.Show(I18n.TXT("@AGENGINE_006"), I18n.TXT("@AGENGINE_007"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -346,10 +346,10 @@ namespace AGE
             if (V2.Z == ELEV || (V1.Z != ELEV && (V1.X > V2.X || (V1.X == V2.X && V1.Y > V2.Y)))) { var V0 = V1; V1 = V2; V2 = V0; }
             double distV1V2 = Math.Sqrt(Math.Pow(V1.X - V2.X, 2) + Math.Pow(V1.Y - V2.Y, 2));
             double um_rad = Math.Atan2(V2.Y - V1.Y, V2.X - V1.X);
-            double III_guide = (V2.Z - V1.Z) / distV1V2;
-            double dist_comp = V1.Z == ELEV ? 0 : (ELEV - V1.Z) / III_guide;
-            Coordinate ___ = PolarPoints(new Coordinate(V1.X, V1.Y), um_rad, dist_comp);
-            return (new CoordinateZ(___.X, ___.Y, ELEV));
+            double slope = (V2.Z - V1.Z) / distV1V2;
+            double dist_comp = V1.Z == ELEV ? 0 : (ELEV - V1.Z) / slope;
+            Coordinate pt = PolarPoints(new Coordinate(V1.X, V1.Y), um_rad, dist_comp);
+            return (new CoordinateZ(pt.X, pt.Y, ELEV));
         }
 
         /// <summary>
@@ -364,17 +364,17 @@ namespace AGE
             if (PTLST.Count > 75000)
             {
                 //Reduzir a densidade do conjunto de pontos
-                double log_pts = (double)PTLST.Count / 75000;
-                int rem = -1;
-                double currlog = 0;
-                while (currlog < PTLST.Count)
+                double step = (double)PTLST.Count / 75000;
+                int last_idx = -1;
+                double pos = 0;
+                while (pos < PTLST.Count)
                 {
-                    if (Math.Truncate(currlog) > rem)
+                    if (Math.Truncate(pos) > last_idx)
                     {
-                        rem = Convert.ToInt32(Math.Truncate(currlog));
-                        temp_pts.Add(PTLST[rem]);
+                        last_idx = Convert.ToInt32(Math.Truncate(pos));
+                        temp_pts.Add(PTLST[last_idx]);
                     }
-                    currlog = currlog + log_pts;
+                    pos = pos + step;
                 }
                 PTLST = temp_pts;
             }
@@ -542,11 +542,11 @@ namespace AGE
                 }
             }
 
-            var nv1v2 = extract_isolines(c, ntri, px, py, pz, pt1, pt2, pt3, MAXSZ, z0, zmax, DV);
+            var isolines = extract_isolines(c, ntri, px, py, pz, pt1, pt2, pt3, MAXSZ, z0, zmax, DV);
             var fulllist = new List<List<Coordinate>>();
-            for (int _i = 0; _i < nv1v2.Count; _i++)
+            for (int _i = 0; _i < isolines.Count; _i++)
             {
-                foreach (var _coordslist in AGK_JOIN_LINES(nv1v2[_i]))
+                foreach (var _coordslist in AGK_JOIN_LINES(isolines[_i]))
                 {
                     fulllist.Add(_coordslist);
                 }
@@ -595,22 +595,22 @@ namespace AGE
                     // yields no point for that level.
                     if (allpts[pt1[i]][2] > _cota && allpts[pt2[i]][2] < _cota || allpts[pt2[i]][2] > _cota && allpts[pt1[i]][2] < _cota)
                     {
-                        double III_guide = (allpts[pt2[i]][2] - allpts[pt1[i]][2]) / v1v2;
-                        double dist_comp = (_cota - allpts[pt1[i]][2]) / III_guide;
+                        double slope = (allpts[pt2[i]][2] - allpts[pt1[i]][2]) / v1v2;
+                        double dist_comp = (_cota - allpts[pt1[i]][2]) / slope;
                         var _p = PolarPoints(new Coordinate(allpts[pt1[i]][0], allpts[pt1[i]][1]), um_v1v2, dist_comp);
                         pt_cota.Add(_p);
                     }
                     if (allpts[pt2[i]][2] > _cota && allpts[pt3[i]][2] < _cota || allpts[pt3[i]][2] > _cota && allpts[pt2[i]][2] < _cota)
                     {
-                        double III_guide = (allpts[pt3[i]][2] - allpts[pt2[i]][2]) / v2v3;
-                        double dist_comp = (_cota - allpts[pt2[i]][2]) / III_guide;
+                        double slope = (allpts[pt3[i]][2] - allpts[pt2[i]][2]) / v2v3;
+                        double dist_comp = (_cota - allpts[pt2[i]][2]) / slope;
                         var _p = PolarPoints(new Coordinate(allpts[pt2[i]][0], allpts[pt2[i]][1]), um_v2v3, dist_comp);
                         pt_cota.Add(_p);
                     }
                     if (allpts[pt3[i]][2] > _cota && allpts[pt1[i]][2] < _cota || allpts[pt1[i]][2] > _cota && allpts[pt3[i]][2] < _cota)
                     {
-                        double III_guide = (allpts[pt1[i]][2] - allpts[pt3[i]][2]) / v3v1;
-                        double dist_comp = (_cota - allpts[pt3[i]][2]) / III_guide;
+                        double slope = (allpts[pt1[i]][2] - allpts[pt3[i]][2]) / v3v1;
+                        double dist_comp = (_cota - allpts[pt3[i]][2]) / slope;
                         var _p = PolarPoints(new Coordinate(allpts[pt3[i]][0], allpts[pt3[i]][1]), um_v3v1, dist_comp);
                         pt_cota.Add(_p);
                     }
