@@ -23,16 +23,16 @@ namespace AGE
             {
                 double FRACTION = (double)AGE_TERRAIN_POINTS.Count /75000;
                 // Starts below 0 so index 0 is always taken.
-                int i_SL = -1;
-                double RVL = 0;
-                while (RVL < AGE_TERRAIN_POINTS.Count)
+                int LAST_IDX = -1;
+                double POS = 0;
+                while (POS < AGE_TERRAIN_POINTS.Count)
                 {
-                    if (Math.Truncate(RVL) > i_SL)
+                    if (Math.Truncate(POS) > LAST_IDX)
                     {
-                        i_SL = Convert.ToInt32(Math.Truncate(RVL));
-                        MAXPOINTS.Add(AGE_TERRAIN_POINTS[i_SL]);
+                        LAST_IDX = Convert.ToInt32(Math.Truncate(POS));
+                        MAXPOINTS.Add(AGE_TERRAIN_POINTS[LAST_IDX]);
                     }
-                    RVL += FRACTION;
+                    POS += FRACTION;
                 }
                 AGE_TERRAIN_POINTS = MAXPOINTS;
             }
