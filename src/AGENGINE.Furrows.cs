@@ -422,7 +422,7 @@ namespace AGE
                     newpos2 = PolarPoint(LPTS[ptsi], ang - Math.PI / 2, DIS);
                 }
 
-                var curvey = DistPts(newpos, newpos2);
+                var segLen = DistPts(newpos, newpos2);
 
                 try
                 {
@@ -434,7 +434,7 @@ namespace AGE
                     // tight turns, are dropped.
                     for (var isp = 0.45; isp <= 0.55; isp += 0.05)
                     {
-                        var _testPoint = new Point(PolarPoint(newpos, ang, curvey * isp));
+                        var _testPoint = new Point(PolarPoint(newpos, ang, segLen * isp));
                         var DistOp = new DistanceOp(LS_LPTS, _testPoint);
                         DistOp.NearestPoints();
                         var MINDIST = DistOp.Distance();
