@@ -327,7 +327,7 @@ namespace AGE
             for (int i = 0; i < LLPTS.Count; i++)
             {
                 List<Coordinate> l = LLPTS[i];
-                bool uu = false;
+                bool joined = false;
 
                 // Partners come from later in the list, since earlier lines are already output.
                 for (int j = i + 1; j < LLPTS.Count; j++)
@@ -346,7 +346,7 @@ namespace AGE
                             // LLPTS shrinks while i is still walking over it, so later indices
                             // shift.
                             LLPTS.RemoveAt(j);                                
-                            uu = true;
+                            joined = true;
                             break;
                             }
                         }
@@ -356,7 +356,7 @@ namespace AGE
                             l2.AddRange(l);
                             lpts_ok.Add(l2);
                             LLPTS.RemoveAt(j);                                
-                            uu = true;
+                            joined = true;
                             break;
                             }
                         }
@@ -367,7 +367,7 @@ namespace AGE
                             l.AddRange(l2);                                
                             lpts_ok.Add(l);
                             LLPTS.RemoveAt(j);
-                            uu = true;
+                            joined = true;
                             break;
                             }
                         }
@@ -379,14 +379,14 @@ namespace AGE
                             l.AddRange(l2);
                             lpts_ok.Add(l);
                             LLPTS.RemoveAt(j);
-                            uu = true;
+                            joined = true;
                             break;
                             }
                         }
                     }
                 }
                 // A line with no acceptable neighbour is copied through unchanged.
-                if (!uu)
+                if (!joined)
                 {
                     lpts_ok.Add(l);
                 }
