@@ -78,9 +78,9 @@ namespace AGE
                     var tmpSeg = new LineString(COORD.ToArray());
                     GL_LINES.Add(tmpSeg);
                 }
-                var INTERSECTIONS_RESULT = new LineMerger();
-                INTERSECTIONS_RESULT.Add(GL_LINES);
-                foreach (var item in INTERSECTIONS_RESULT.GetMergedLineStrings())
+                var MERGER = new LineMerger();
+                MERGER.Add(GL_LINES);
+                foreach (var item in MERGER.GetMergedLineStrings())
                 {
                     RESULT.Add(item.Coordinates.ToList());
                 }
@@ -110,9 +110,9 @@ namespace AGE
                     var tmpSeg = new LineString(COORD.ToArray());
                     GL_LINES.Add(tmpSeg);
                 }
-                var INTERSECTIONS_RESULT = new LineMerger();
-                INTERSECTIONS_RESULT.Add(GL_LINES);
-                foreach (var item in INTERSECTIONS_RESULT.GetMergedLineStrings())
+                var MERGER = new LineMerger();
+                MERGER.Add(GL_LINES);
+                foreach (var item in MERGER.GetMergedLineStrings())
                 {
                     RESULT.Add(item.Coordinates.ToList());
                 }
@@ -199,9 +199,9 @@ namespace AGE
                     }
                 }
             }
-            var INTERSECTIONS_RESULT = new LineMerger();
-            INTERSECTIONS_RESULT.Add(GL_LINES);
-            foreach (var item in INTERSECTIONS_RESULT.GetMergedLineStrings())
+            var MERGER = new LineMerger();
+            MERGER.Add(GL_LINES);
+            foreach (var item in MERGER.GetMergedLineStrings())
             {
                 LINES_RESULT.Add(item.Coordinates.ToList());
             }
