@@ -56,19 +56,19 @@ namespace AGE
                             // wrapped over the ring's start point. The points are then rotated so
                             // the list starts just after the widest gap, which is where the
                             // removed guide-curve vertices were.
-                            double dMin = Math.Sqrt(Math.Pow((LCOORDS[0].X - LCOORDS.Last().X), 2) + Math.Pow(LCOORDS[0].Y - LCOORDS.Last().Y, 2));
+                            double dGap = Math.Sqrt(Math.Pow((LCOORDS[0].X - LCOORDS.Last().X), 2) + Math.Pow(LCOORDS[0].Y - LCOORDS.Last().Y, 2));
 
-                            if (dMin < 0.25)
+                            if (dGap < 0.25)
                             {
                                 double dMax = 0;
                                 int nMaxFIX = 0;
 
                                 for (var j = 1; j < LCOORDS.Count; j++)
                                 {
-                                    dMin = Math.Sqrt(Math.Pow((LCOORDS[j].X - LCOORDS[j - 1].X), 2) + Math.Pow(LCOORDS[j].Y - LCOORDS[j - 1].Y, 2));
-                                    if (dMin > dMax)
+                                    dGap = Math.Sqrt(Math.Pow((LCOORDS[j].X - LCOORDS[j - 1].X), 2) + Math.Pow(LCOORDS[j].Y - LCOORDS[j - 1].Y, 2));
+                                    if (dGap > dMax)
                                     {
-                                        dMax = dMin;
+                                        dMax = dGap;
                                         nMaxFIX = (j - 1);
                                     }
                                 }
