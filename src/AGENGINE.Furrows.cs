@@ -199,7 +199,7 @@ namespace AGE
                                         // curve_ls, which is the curve as it was before any ALIGN
                                         // shift.
                                         var CURVE_DIST = SPCCARR;
-                                        if (plCover.Distance((Geometry)curve_ls) <= 0.1)
+                                        if (plCover.Distance(curve_ls) <= 0.1)
                                             CURVE_DIST = 0.1;
                                         plSearchField = plSearchField.Difference(plCover.Buffer(CURVE_DIST));
                                         LPLCOVER.Add(plCover);
@@ -227,7 +227,7 @@ namespace AGE
                                                 // SPCCARR equals exactly 0.1. It then marks pieces
                                                 // within 0.15 of a cover that touched this field.
                                                 if (SPCCARR == 0.1 && plIntersect
-                                                .GetGeometryN(pi).IsWithinDistance((Geometry)cover, SPCCARR + 0.05))
+                                                .GetGeometryN(pi).IsWithinDistance(cover, SPCCARR + 0.05))
                                                 {
                                                     is_dif = true; break;
                                                 }
@@ -422,13 +422,11 @@ namespace AGE
                     newpos2 = PolarPoint(LPTS[ptsi], ang - Math.PI / 2, DIS);
                 }
 
-                var curvey = DistPts(newpos, newpos2);
+                var segLen = DistPts(newpos, newpos2);
 
                 try
                 {
                     INVERT = false;
-
-                    new GeometryFactory();
 
                     // Points around the middle of the shifted segment are tested. The segment is
                     // kept only if one of them is DIS (±0.00015) from the whole original line.
@@ -436,7 +434,7 @@ namespace AGE
                     // tight turns, are dropped.
                     for (var isp = 0.45; isp <= 0.55; isp += 0.05)
                     {
-                        var _testPoint = new Point(PolarPoint(newpos, ang, curvey * isp));
+                        var _testPoint = new Point(PolarPoint(newpos, ang, segLen * isp));
                         var DistOp = new DistanceOp(LS_LPTS, _testPoint);
                         DistOp.NearestPoints();
                         var MINDIST = DistOp.Distance();
@@ -573,7 +571,7 @@ namespace AGE
                                     // The step count is the arc length DIS × angle divided by 1.8,
                                     // truncated, plus one. For example, DIS = 3 and a right angle
                                     // give an arc of 4.71, so 3 steps and 4 points.
-                                    var _inc_steps = (Math.Truncate((2 * 3.141592653589793 * DIS / 2) * (_inc_ang_ / 3.141592653589793) / 1.8) + 1);
+                                    var _inc_steps = (Math.Truncate((2 * Math.PI * DIS / 2) * (_inc_ang_ / Math.PI) / 1.8) + 1);
                                     _inc_ang_ = _inc_ang_ / _inc_steps;
 
                                     if (ROUNDINVERT > 0)

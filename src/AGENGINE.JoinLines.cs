@@ -75,13 +75,12 @@ namespace AGE
                 var GL_LINES = new List<LineString>();
                 foreach (var COORD in LCOORDS)
                 {
-                    Coordinate[] tmpPts = COORD.ToArray();
-                    var tmpSeg = new LineString(tmpPts);
+                    var tmpSeg = new LineString(COORD.ToArray());
                     GL_LINES.Add(tmpSeg);
                 }
-                var INTERSECTIONS_RESULT = new LineMerger();
-                INTERSECTIONS_RESULT.Add(GL_LINES);
-                foreach (var item in INTERSECTIONS_RESULT.GetMergedLineStrings())
+                var MERGER = new LineMerger();
+                MERGER.Add(GL_LINES);
+                foreach (var item in MERGER.GetMergedLineStrings())
                 {
                     RESULT.Add(item.Coordinates.ToList());
                 }
@@ -111,9 +110,9 @@ namespace AGE
                     var tmpSeg = new LineString(COORD.ToArray());
                     GL_LINES.Add(tmpSeg);
                 }
-                var INTERSECTIONS_RESULT = new LineMerger();
-                INTERSECTIONS_RESULT.Add(GL_LINES);
-                foreach (var item in INTERSECTIONS_RESULT.GetMergedLineStrings())
+                var MERGER = new LineMerger();
+                MERGER.Add(GL_LINES);
+                foreach (var item in MERGER.GetMergedLineStrings())
                 {
                     RESULT.Add(item.Coordinates.ToList());
                 }
@@ -200,9 +199,9 @@ namespace AGE
                     }
                 }
             }
-            var INTERSECTIONS_RESULT = new LineMerger();
-            INTERSECTIONS_RESULT.Add(GL_LINES);
-            foreach (var item in INTERSECTIONS_RESULT.GetMergedLineStrings())
+            var MERGER = new LineMerger();
+            MERGER.Add(GL_LINES);
+            foreach (var item in MERGER.GetMergedLineStrings())
             {
                 LINES_RESULT.Add(item.Coordinates.ToList());
             }
@@ -216,7 +215,6 @@ namespace AGE
         public static List<Coordinate> AGK_SPL_BY_POINTS(List<Coordinate> PONTOS)
         {
             List<Coordinate> LPTS = new List<Coordinate>();
-            Coordinate[] controlPoint = new Coordinate[4]; // Cuatro puntos de control
             double x = 0;
             double y = 0;
             for (int k = 0; k < PONTOS.Count - 1; k++) //Para cada 2 puntos

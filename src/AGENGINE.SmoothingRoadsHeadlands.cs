@@ -17,13 +17,12 @@ namespace AGE
             if (l.Length <= SPCSAMPLES) return output; //Nothing to do. 
             // Segment count is the whole number of SPCSAMPLES steps that fit, raised to the next
             // multiple of four. A 103 m line at 10 m gives 10, which is raised to 12.
-            int aux = Convert.ToInt32(Math.Truncate(l.Length / SPCSAMPLES));
-            Math.DivRem(aux, 4, out int remainder);
-            if (remainder > 0) aux += 4 - remainder;
+            int nsegs = Convert.ToInt32(Math.Truncate(l.Length / SPCSAMPLES));
+            Math.DivRem(nsegs, 4, out int remainder);
+            if (remainder > 0) nsegs += 4 - remainder;
             // The spacing is stretched so the segments divide the length exactly. In the example
             // that is 103 / 12 ≈ 8.58 m, which leaves no short final piece.
-            SPCSAMPLES = l.Length / aux; //Avoid issues with the last minor segment.
-            List<List<Coordinate>> lResult = new();
+            SPCSAMPLES = l.Length / nsegs; //Avoid issues with the last minor segment.
 
             COORDS = AGK_CURVE_SAMPLE(COORDS, SPCSAMPLES); // resample
             double[] coordx1;
@@ -55,8 +54,7 @@ namespace AGE
         {
             // Twice the angle whose tangent is RG over half of MINSPA, in degrees. RG 5 and MINSPA
             // 10 give 2 × 45 = 90.
-            double ANG = Math.Atan(RG / (MINSPA / 2.0)) * 2 / Math.PI * 180;
-            return ANG;
+            return Math.Atan(RG / (MINSPA / 2.0)) * 2 / Math.PI * 180;
         }
         /// <summary>
         /// Walks along LPTS from the start and picks each next vertex by trying step lengths
@@ -67,21 +65,21 @@ namespace AGE
             List<Coordinate> PLINECOORDS = new();
             double PLINELEN = new LineString(LPTS.ToArray()).Length;
             PLINECOORDS.Add(LPTS[0]);
-            double aux = 0;
+            double distWalked = 0;
             // included_angle results are compared with MINANG, so MINANG is turned from degrees to
             // radians once here.
             MINANG = MINANG / 180.0 * Math.PI;
-            while (aux < PLINELEN)
+            while (distWalked < PLINELEN)
             {
                 // The angle is measured from the previous vertex, or for the first step from a
                 // point behind the start.
                 Coordinate secondpt = PLINECOORDS.Count > 1 ? PLINECOORDS[PLINECOORDS.Count - 2] : new Coordinate(0, 0);
                 Coordinate PONTOSELECIONADO;
-                double espacamentoSelecionado, angleSelected;
+                double espacamentoSelecionado, espacamentoAngulo;
                 Coordinate pontoSelecionadoAngulo;
                 double anguloTemp;
 
-                if (aux == 0) //make sure we used the same angle between the two first points. 
+                if (distWalked == 0) //make sure we used the same angle between the two first points. 
                 { double angle00 = angpts(LPTS[1], LPTS[0]); 
                     secondpt = PolarPoint(LPTS[0], angle00, 1); 
                 }
@@ -92,16 +90,16 @@ namespace AGE
                 //for comparing angles change
                 pontoSelecionadoAngulo = new(0, 0);
                 anguloTemp = 0;
-                angleSelected = MAXSPC;
+                espacamentoAngulo = MAXSPC;
 
                 // Candidates are tried from the longest step down in 0.1 steps, and each match
                 // overwrites the previous one. So the shortest step that meets both MINANG and
                 // LENFAC wins. Float drift in the step can skip a value equal to MINSPC.
                 for (double jdist = MAXSPC; jdist >= MINSPC; jdist -= 0.1)
                 {
-                    if (aux + jdist < PLINELEN)
+                    if (distWalked + jdist < PLINELEN)
                     {
-                        Coordinate candidatePoint = GetPointAtDist(LPTS, aux + jdist);
+                        Coordinate candidatePoint = GetPointAtDist(LPTS, distWalked + jdist);
                         // A point with X exactly 0 counts as no point found, here and in the
                         // checks below.
                         if (candidatePoint.X != 0)
@@ -114,7 +112,7 @@ namespace AGE
                             {
                                 anguloTemp = anguloTempAngle;
                                 pontoSelecionadoAngulo = candidatePoint;
-                                angleSelected = jdist;
+                                espacamentoAngulo = jdist;
                             }
 
                             //Standard method with angle and lenght fator. 
@@ -129,7 +127,7 @@ namespace AGE
                 if (PONTOSELECIONADO.X != 0)
                 {
                     PLINECOORDS.Add(PONTOSELECIONADO); //this point is good
-                    aux += espacamentoSelecionado;
+                    distWalked += espacamentoSelecionado;
                 }
                 else
                 {
@@ -138,10 +136,10 @@ namespace AGE
                     if (anguloTemp > 0)
                     {
                         PLINECOORDS.Add(pontoSelecionadoAngulo);
-                        aux += angleSelected;
+                        distWalked += espacamentoAngulo;
                     }
                     else
-                    { PLINECOORDS.Add(LPTS.Last()); aux = PLINELEN; }// if we couldn't find a point forward, jump to the last one
+                    { PLINECOORDS.Add(LPTS.Last()); distWalked = PLINELEN; }// if we couldn't find a point forward, jump to the last one
                 }
             }
             return PLINECOORDS;
@@ -184,7 +182,7 @@ namespace AGE
                     {
                         dist += maxDist;
                         candPoint = GetPointAtDist(ptColl, dist);
-                        plineColl.Add(new Coordinate((double)candPoint.X, (double)candPoint.Y));
+                        plineColl.Add(new Coordinate(candPoint.X, candPoint.Y));
                     }
                     else
                     {
@@ -212,7 +210,7 @@ namespace AGE
                             break;
                         }
                         //If the angle between current section end and the evaluted point is smaller than MINANG, stop extending the section. 
-                        if (!(included_angle(plineColl[plineColl.Count - 2], plineColl[plineColl.Count - 1], new Coordinate((double)candPt.X, (double)candPt.Y)) >= MINANG))
+                        if (!(included_angle(plineColl[plineColl.Count - 2], plineColl[plineColl.Count - 1], new Coordinate(candPt.X, candPt.Y)) >= MINANG))
                             break;
                         else
                         {
@@ -222,7 +220,7 @@ namespace AGE
                             if (maxDist + 0.5 > MAXSPA)
                             {
                                 dist += maxDist;
-                                plineColl.Add(new Coordinate((double)candPoint.X, (double)candPoint.Y));
+                                plineColl.Add(new Coordinate(candPoint.X, candPoint.Y));
                                 sectionDone = true;
                                 break;
                             }
@@ -237,7 +235,7 @@ namespace AGE
                         //Add it to the list, and update current distance on the line
                         dist += maxDist;
                         candPoint = candPt;
-                        plineColl.Add(new Coordinate((double)candPoint.X, (double)candPoint.Y));
+                        plineColl.Add(new Coordinate(candPoint.X, candPoint.Y));
                     }
                 }
             }
@@ -325,7 +323,6 @@ namespace AGE
                 JoinStyle = JoinStyle.Mitre
 
             };
-            List<MultiPolygon> mpArea = new();
             List<List<Coordinate>> LTRACKS = new();
             List<Geometry> geomColl = new();
             List<List<Coordinate>> exteriorRings = new();
@@ -391,7 +388,6 @@ namespace AGE
                 SimplifyFactor = 0.1
 
             };
-            List<MultiPolygon> mpArea = new();
             List<List<Coordinate>> LTRACKS = new();
             List<Geometry> geomColl = new();
             List<Geometry> geomBufferColl = new();
@@ -590,7 +586,7 @@ namespace AGE
                                 if (WITHCROP)
                                 {
                                     //this is for creating the main rows. 
-                                    if ((Math.Truncate((double)QTDCROP / 2)*2) < QTDCROP)
+                                    if ((Math.Truncate(QTDCROP / 2)*2) < QTDCROP)
                                         multipolyCropColl.Add(arrCleanCoords);
                                     // The first round offsets with dirCrop +1 and the second with
                                     // -1, so rows come out on both sides of the pass. d restarts
@@ -600,7 +596,7 @@ namespace AGE
 
                                     {
                                         double d = 0; //distancia que vai afastar o polygon. comeca zero.
-                                        for (int m = 0; m < Math.Truncate((double)QTDCROP / 2); m++)
+                                        for (int m = 0; m < Math.Truncate(QTDCROP / 2); m++)
                                         {
                                             arrOCoords = new();
                                             // Even QTDCROP (shift true) puts the first row half a
@@ -642,7 +638,6 @@ namespace AGE
                     }
                 }
             }
-            var t = multipolyAreaColl.Count;
             return (multipolyAreaColl, multipolyCropColl, multipolyPFAColl, multipolyPFACropColl);
         }         
     }

@@ -14,7 +14,7 @@ namespace AGE
         public static List<Tri> AGE_DTM_CREATE(bool LIMTRI)
         {
             //PONTO AGRUPADO PELA COORDENADA XY
-            AGE_TERRAIN_POINTS = AGE_TERRAIN_POINTS.GroupBy(x => new AGK_TUPLE<double, double> (Math.Round(x.X,5), Math.Round(x.Y, 5))).Select(g => g.First()).ToList();
+            AGE_TERRAIN_POINTS = AGE_TERRAIN_POINTS.GroupBy(x => new Tuple<double, double> (Math.Round(x.X,5), Math.Round(x.Y, 5))).Select(g => g.First()).ToList();
             List<CoordinateZ> MAXPOINTS = new List<CoordinateZ>();
             // Thins to about 75000 points by taking every FRACTION-th index. Example: 150000
             // points gives FRACTION 2 and keeps indices 0, 2, 4, …. This overwrites
@@ -23,16 +23,16 @@ namespace AGE
             {
                 double FRACTION = (double)AGE_TERRAIN_POINTS.Count /75000;
                 // Starts below 0 so index 0 is always taken.
-                int i_SL = -1;
-                double RVL = 0;
-                while (RVL < AGE_TERRAIN_POINTS.Count)
+                int LAST_IDX = -1;
+                double POS = 0;
+                while (POS < AGE_TERRAIN_POINTS.Count)
                 {
-                    if (Math.Truncate(RVL) > i_SL)
+                    if (Math.Truncate(POS) > LAST_IDX)
                     {
-                        i_SL = Convert.ToInt32(Math.Truncate(RVL));
-                        MAXPOINTS.Add(AGE_TERRAIN_POINTS[i_SL]);
+                        LAST_IDX = Convert.ToInt32(Math.Truncate(POS));
+                        MAXPOINTS.Add(AGE_TERRAIN_POINTS[LAST_IDX]);
                     }
-                    RVL += FRACTION;
+                    POS += FRACTION;
                 }
                 AGE_TERRAIN_POINTS = MAXPOINTS;
             }
@@ -40,7 +40,7 @@ namespace AGE
             TIN_SURFACE.SetSites(AGE_TERRAIN_POINTS.ToArray());
             TIN_SURFACE.Tolerance = 0;
             GeometryFactory factory = NetTopologySuite.Geometries.GeometryFactory.Default;
-            GeometryCollection triangles = (GeometryCollection)TIN_SURFACE.GetTriangles(factory);
+            GeometryCollection triangles = TIN_SURFACE.GetTriangles(factory);
             AGE_TERRAIN_TRIANGLES = new List<NetTopologySuite.Triangulate.Tri.Tri>();
             foreach (Geometry triangle in triangles)
             {
@@ -279,9 +279,6 @@ namespace AGE
                 Coordinate V3 = AGE_TERRAIN_TRIANGLES[i].GetCoordinate(2);
                 if (AGE_DTM_PT_IN_TRIANGLE(PT, PTA, PTB, PTC))
                 {
-                    double DISTPTA = PT.Distance(PTA);
-                    double DISTPTB = PT.Distance(PTB);
-                    double DISTPTC = PT.Distance(PTC);
                     // Plane through the three vertices, z = z1 + a·(y−y1) − b·(x−x1), where the
                     // shared divisor is twice the signed area. Example: (0,0,10), (10,0,20),
                     // (0,10,30) at (2,3) gives a = 2, b = −1, so z = 10 + 6 + 2 = 18. If the

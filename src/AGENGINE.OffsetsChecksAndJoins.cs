@@ -56,19 +56,19 @@ namespace AGE
                             // wrapped over the ring's start point. The points are then rotated so
                             // the list starts just after the widest gap, which is where the
                             // removed guide-curve vertices were.
-                            double dMin = Math.Sqrt(Math.Pow((LCOORDS[0].X - LCOORDS.Last().X), 2) + Math.Pow(LCOORDS[0].Y - LCOORDS.Last().Y, 2));
+                            double dGap = Math.Sqrt(Math.Pow((LCOORDS[0].X - LCOORDS.Last().X), 2) + Math.Pow(LCOORDS[0].Y - LCOORDS.Last().Y, 2));
 
-                            if (dMin < 0.25)
+                            if (dGap < 0.25)
                             {
                                 double dMax = 0;
                                 int nMaxFIX = 0;
 
                                 for (var j = 1; j < LCOORDS.Count; j++)
                                 {
-                                    dMin = Math.Sqrt(Math.Pow((LCOORDS[j].X - LCOORDS[j - 1].X), 2) + Math.Pow(LCOORDS[j].Y - LCOORDS[j - 1].Y, 2));
-                                    if (dMin > dMax)
+                                    dGap = Math.Sqrt(Math.Pow((LCOORDS[j].X - LCOORDS[j - 1].X), 2) + Math.Pow(LCOORDS[j].Y - LCOORDS[j - 1].Y, 2));
+                                    if (dGap > dMax)
                                     {
-                                        dMax = dMin;
+                                        dMax = dGap;
                                         nMaxFIX = (j - 1);
                                     }
                                 }
@@ -105,12 +105,7 @@ namespace AGE
         /// </summary>
         public static double angpts(Coordinate p1, Coordinate p2)
         {
-            double dx;
-            dx = p2.X - p1.X;
-
-            var ANG = Math.Atan2(p2.Y - p1.Y, dx);
-
-            return ANG;
+            return Math.Atan2(p2.Y - p1.Y, p2.X - p1.X);
         }
 
         // Derivado de estende_curva no AGE_antigo
@@ -262,7 +257,6 @@ namespace AGE
         public static bool AGE_CHECK(List<Coordinate> COORDS_LIM, List<Coordinate> COORDS_OBJ, double TOLERANCE, double ACCEPTFACTOR, bool ASBND, bool FLEXIBLE)
         {
             bool RESULT = false;
-            var qtd = COORDS_OBJ.Count;
             Double CALC_DELTA = 0;
             if (COORDS_OBJ.Count > 1)
             {
@@ -434,7 +428,6 @@ namespace AGE
                 {
                     for (var i = 0; i < POLYGONS2.Count; i++)
                     {
-                        POLYUNION.Difference(POLYGONS2[i]);
                         POLYUNION = POLYUNION.Difference(POLYGONS2[i]);
                     }
                 }
@@ -477,7 +470,6 @@ namespace AGE
                 }
             }
             RESULT = RESULT_TEMP;
-            var X = RESULT.Count;
 
             return RESULT;
         }
