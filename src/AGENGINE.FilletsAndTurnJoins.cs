@@ -247,7 +247,7 @@ namespace AGE
                 {
                     for (int i = 0; i < geometriaVias.NumGeometries; i++)
                     {
-                        VIAS.Add(geometriaVias.GetGeometryN(i).Coordinates.ToList().ToList());
+                        VIAS.Add(geometriaVias.GetGeometryN(i).Coordinates.ToList());
                     }
                 }
             }

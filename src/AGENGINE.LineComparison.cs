@@ -113,7 +113,7 @@ namespace AGE
             }
             // Uses the fewest equal pieces no longer than MAXD. Example: DIST 10, MAXD 3 gives 3,
             // raised to 4 since 9 < 10; PDIS 2.5; five points. MAXD must be positive.
-            var NUMPTS = Convert.ToDouble(Math.Truncate(DIST / MAXD));
+            var NUMPTS = Math.Truncate(DIST / MAXD);
             if (NUMPTS * MAXD < DIST)
             {
                 NUMPTS += 1;

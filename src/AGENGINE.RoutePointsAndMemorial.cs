@@ -20,7 +20,7 @@ namespace AGE
                     // n is truncated so each half turn holds a whole number of segments. a is then
                     // widened to π/n so that 2n steps end exactly at 2π. With R=10 and E=2,
                     // π/0.1993 ≈ 15.76, so n=15, a ≈ 0.2094 and there are 30 points.
-                    double n = Convert.ToDouble(Math.Truncate(Math.PI / a)); // calcula o número de segmentos possível em meia volta
+                    double n = Math.Truncate(Math.PI / a); // calcula o número de segmentos possível em meia volta
                a = Math.PI / n;
                double ang =0;
                for (int k = 0; k < n*2; k++) // plota ponto a ponto
@@ -150,7 +150,7 @@ namespace AGE
                             if(LREFUELS[K][KHC].DIST>=DUE *(PCTMIN/100.0))
                             {
                                 TID = KHC;                                
-                                DC = (double)LREFUELS[K][KHC].DIST- LASTDIST;
+                                DC = LREFUELS[K][KHC].DIST- LASTDIST;
                             }                            
                         }
                         if(TID>=0)
@@ -165,7 +165,7 @@ namespace AGE
                     // it lies beyond PCTMIN percent of the last stop's route distance.
                     if (LREFUELS[K].Count>KLREFUEL && LREFUELS[K].Last().DIST >= (REFD+LASTDIST) * (PCTMIN / 100.0))
                     {
-                        REFD = (double)LREFUELS[K].Last().DIST - LASTDIST;
+                        REFD = LREFUELS[K].Last().DIST - LASTDIST;
                         Coordinate PC = AGE_POINTATDIST(SEQCOORDS[K], REFD);
                         if (PC.X != 0)
                             AGE_REFUELPTS.Add(PC);
@@ -180,7 +180,7 @@ namespace AGE
                         REFD = 0;
                     if (LREFUELS[K].Count > 0 && LREFUELS[K].Last().DIST >= (DIS+LASTDIST) * (PCTMIN / 100.0))
                     {
-                        REFD = (double)LREFUELS[K].Last().DIST - LASTDIST;
+                        REFD = LREFUELS[K].Last().DIST - LASTDIST;
                         Coordinate PC = AGE_POINTATDIST(SEQCOORDS[K], REFD);
                         if (PC.X != 0)
                             AGE_REFUELPTS.Add(PC);

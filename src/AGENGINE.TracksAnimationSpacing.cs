@@ -339,7 +339,7 @@ namespace AGE
                     // than STEP is one quad.
                     if (dist1 > STEP)
                     {
-                        double Steps = Convert.ToDouble(Math.Truncate(dist1 / STEP));
+                        double Steps = Math.Truncate(dist1 / STEP);
                         DXSTEP2 = dist1 / Steps;
                     }
                     else

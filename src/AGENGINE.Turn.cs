@@ -1012,7 +1012,7 @@ namespace AGE
 
 
                 // The boundary stretch between the two hits, taken in both directions.
-                Geometry LL = LL = ExtractLineByLocation.Extract(LBO, lli, lli2);
+                Geometry LL = ExtractLineByLocation.Extract(LBO, lli, lli2);
                 Geometry LLR = ExtractLineByLocation.Extract(LBO, lli2, lli);
 
                 // When the stretch covers more than half the perimeter, the path goes the other
@@ -1021,7 +1021,7 @@ namespace AGE
                 // after the last one.
                 if (LL.Length > LBO.Length / 2 && LLR.Length > LBO.Length / 2)
                 {
-                    List<Coordinate> coords = LL.Coordinates.ToList().ToList().Distinct().ToList();
+                    List<Coordinate> coords = LL.Coordinates.ToList().Distinct().ToList();
 
                     List<Coordinate> startcontour = new List<Coordinate>();
 
