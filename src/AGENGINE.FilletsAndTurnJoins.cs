@@ -91,9 +91,7 @@ namespace AGE
                         {
                             LineString LN = CURVE2[i];
 
-                            bool BOOL = AREA1.Intersects(LN);
-
-                            if (BOOL == true)
+                            if (AREA1.Intersects(LN))
                             {
                                 Geometry INT = AREA1.Intersection(LN);
                                 if (INT.NumGeometries > 0)
@@ -468,9 +466,7 @@ namespace AGE
                     // is left as is.
                     if (Vias_New[i].Last().Distance(PINI) < Vias_New[i].First().Distance(PINI))
                     {
-                        var dddd = Vias_New[i];
-                        dddd.Reverse();
-                        Vias_New[i] = dddd;
+                        Vias_New[i].Reverse();
                     }
                 }
 
@@ -603,8 +599,7 @@ namespace AGE
                 if (COORDSINTER1.Count > 0 && COORDSINTER1[0].Distance(COORDSINTER1.Last()) < 0.1)
                 {
                     // A near-closed sequence that crosses itself is passed to AGE_REORDENA_COORDS.
-                    var dd = new LineString(COORDSINTER1.ToArray()).IsSimple;
-                    if (dd == false)
+                    if (new LineString(COORDSINTER1.ToArray()).IsSimple == false)
                     {
                         // reordenar coords
                         COORDSINTER1 = AGE_REORDENA_COORDS(COORDSINTER1);

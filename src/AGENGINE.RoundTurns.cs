@@ -671,9 +671,8 @@ namespace AGE
             LineString lnBND = new LineString(COORDS_BND.ToArray());
 
             //Se a melga tiver outro es/di longe do contorno expande a reta para dimunuir o corte
-            Point auxpt = new Point(COORDS_LIN.First());
             GeometryFactory mygfa = new GeometryFactory();
-            double val1 = new DistanceOp(auxpt, lnBND).Distance();
+            double val1 = new DistanceOp(new Point(COORDS_LIN.First()), lnBND).Distance();
             double val2 = new DistanceOp(new Point(COORDS_LIN.Last()), lnBND).Distance();
 
             // When both ends already touch the boundary within 0.00001, the line is returned as

@@ -321,10 +321,8 @@ namespace AGE
 
                                 double distval = C1[C1.Count - 1].Distance(IGH.Coordinate);
 
-                                //Se calcula la distancia del punto anterior
-                                double distant = distval;
                                 //Distancia final
-                                double distcalc = Math.Sqrt(Math.Pow(RGiro * 2, 2) - Math.Pow(distant, 2));
+                                double distcalc = Math.Sqrt(Math.Pow(RGiro * 2, 2) - Math.Pow(distval, 2));
 
                                 
                                 // Two mirrored candidates: distcalc to each side of the probe
@@ -659,10 +657,8 @@ namespace AGE
 
                                 double distval = C2[0].Distance(IGH.Coordinate);
 
-                                //Se calcula la distancia del punto anterior
-                                double distant = distval;
                                 //Distancia final
-                                double distcalc = Math.Sqrt(Math.Pow(RGiro * 2, 2) - Math.Pow(distant, 2));
+                                double distcalc = Math.Sqrt(Math.Pow(RGiro * 2, 2) - Math.Pow(distval, 2));
 
                                 
                                 Coordinate ChosenCVD = PolarPoint(w, ang2_2 + (Math.PI / 2), distcalc);
