@@ -84,7 +84,7 @@ namespace AGE
 
             double minDist = Math.Min(dist1, dist2);
 
-            int what = 1;
+            int nearEnd = 1;
             double ang = angpts(NEAR1[0], C2[0]);
             Coordinate p1 = PolarPoints(NEAR1[0], ang, 100);
             Coordinate p2 = PolarPoints(NEAR1[1], ang, 100);
@@ -94,7 +94,7 @@ namespace AGE
             // They lengthen the passes for the fit test and for the boundary fallback.
             if (minDist == dist2)
             {
-                what = 2;
+                nearEnd = 2;
                 ang = angpts(NEAR2[0], C1.Last());
                 p1 = PolarPoints(NEAR2[0], ang, 100);
                 p2 = PolarPoints(NEAR2[1], ang, 100);
@@ -105,7 +105,7 @@ namespace AGE
 
             // Extensions are added to new lists, so the lists passed in are not lengthened. C1
             // gains a point at its end and C2 one at its start.
-            if (what == 1)
+            if (nearEnd == 1)
             {
                 List<Coordinate> Coords;
                 Coords = new List<Coordinate>();
@@ -222,7 +222,7 @@ namespace AGE
 
             double dist_s = C1.Last().Distance(C2[0]);
 
-            if (what == 1)
+            if (nearEnd == 1)
             {
                 // Only when the end of C1 was the nearer point, a gap between the pass ends over
                 // ten radii rejects the turn. For example, RGiro 5 rejects gaps above 50.
@@ -443,7 +443,7 @@ namespace AGE
                                             // the pass line.
                                             double SP_dist = comcvd.Distance(iflnorte.Coordinate)-RGiro;
                                        
-                                            double SP_Merkatu = Math.Abs(SP_dist / (fc + 1));
+                                            double SP_step = Math.Abs(SP_dist / (fc + 1));
 
                                             Final = new List<Coordinate>();
                                             kPH = angcvd;
@@ -454,8 +454,8 @@ namespace AGE
                                                 Coordinate NewC = PolarPoint(comcvd, kPH, constdist);
                                                 Final.Add(NewC);
 
-                                                if (SP_dist > 0) constdist += SP_Merkatu;
-                                                else constdist -= SP_Merkatu;
+                                                if (SP_dist > 0) constdist += SP_step;
+                                                else constdist -= SP_step;
 
                                                 SOLCURVE.Add(NewC);
                                             }
@@ -476,10 +476,10 @@ namespace AGE
                                         // not cross the field inset by two radii. This needs at
                                         // least two points after the first, or the LineString
                                         // cannot be built.
-                                        LineString LKOKO = new LineString(
+                                        LineString LSOLTAIL = new LineString(
                                                 SOLCURVE.GetRange(1, SOLCURVE.Count-1 ).ToArray());
 
-                                        if (!LKOKO.Crosses(PCB.Buffer(-RGiro*2)))
+                                        if (!LSOLTAIL.Crosses(PCB.Buffer(-RGiro*2)))
                                         {
                                             SOLCURVE.Add(C1[C1.Count-1]);
                                         }
@@ -543,7 +543,7 @@ namespace AGE
                                         {
                                             double SP_dist = comcvd.Distance(iflnorte.Coordinate)-RGiro;
                                       
-                                            double SP_Merkatu = Math.Abs(SP_dist / (fc + 1));
+                                            double SP_step = Math.Abs(SP_dist / (fc + 1));
 
                                             Final = new List<Coordinate>();
                                             kPH = angcvd;
@@ -554,8 +554,8 @@ namespace AGE
                                                 Coordinate NewC = PolarPoint(comcvd, kPH, constdist);
                                                 Final.Add(NewC);
 
-                                                if (SP_dist > 0) constdist += SP_Merkatu;
-                                                else constdist -= SP_Merkatu;
+                                                if (SP_dist > 0) constdist += SP_step;
+                                                else constdist -= SP_step;
 
                                                 SOLCURVE.Add(NewC);
                                             }
@@ -570,10 +570,10 @@ namespace AGE
                                         }
 
 
-                                        LineString LKOKO = new LineString(
+                                        LineString LSOLTAIL = new LineString(
                                                 SOLCURVE.GetRange(1, SOLCURVE.Count - 1).ToArray());
 
-                                        if (!LKOKO.Crosses(PCB.Buffer(-RGiro * 2)))
+                                        if (!LSOLTAIL.Crosses(PCB.Buffer(-RGiro * 2)))
                                         {
                                             SOLCURVE.Add(C1[C1.Count - 1]);
                                         }
@@ -751,7 +751,7 @@ namespace AGE
                                         {
                                             double SP_dist = comcvd.Distance(iflnorte.Coordinate)-RGiro;
                                        
-                                            double SP_Merkatu = Math.Abs(SP_dist / (fc + 1));
+                                            double SP_step = Math.Abs(SP_dist / (fc + 1));
 
                                             Final = new List<Coordinate>();
                                             kPH = angcvd;
@@ -763,8 +763,8 @@ namespace AGE
                                                 Coordinate NewC = PolarPoint(comcvd, kPH, constdist);
                                                 Final.Add(NewC);
 
-                                                if (SP_dist > 0) constdist += SP_Merkatu;
-                                                else constdist -= SP_Merkatu;
+                                                if (SP_dist > 0) constdist += SP_step;
+                                                else constdist -= SP_step;
 
                                                 SOLCURVE.Add(NewC);
                                             }
@@ -778,10 +778,10 @@ namespace AGE
                                             }
                                         }
 
-                                        LineString LKOKO = new LineString(
+                                        LineString LSOLTAIL = new LineString(
                                                 SOLCURVE.GetRange(1, SOLCURVE.Count - 1).ToArray());
 
-                                        if (!LKOKO.Crosses(PCB.Buffer(-RGiro * 2)))
+                                        if (!LSOLTAIL.Crosses(PCB.Buffer(-RGiro * 2)))
                                         {
                                             SOLCURVE.Add(C2[0]);
                                         }
@@ -846,7 +846,7 @@ namespace AGE
                                         {
                                             double SP_dist = comcvd.Distance(iflnorte.Coordinate)-RGiro;
                                        
-                                            double SP_Merkatu = Math.Abs(SP_dist / (fc + 1));
+                                            double SP_step = Math.Abs(SP_dist / (fc + 1));
 
                                             Final = new List<Coordinate>();
                                             kPH = angcvd;
@@ -857,8 +857,8 @@ namespace AGE
                                                 Coordinate NewC = PolarPoint(comcvd, kPH, constdist);
                                                 Final.Add(NewC);
 
-                                                if (SP_dist > 0) constdist += SP_Merkatu;
-                                                else constdist -= SP_Merkatu;
+                                                if (SP_dist > 0) constdist += SP_step;
+                                                else constdist -= SP_step;
 
                                                 SOLCURVE.Add(NewC);
                                             }
@@ -872,10 +872,10 @@ namespace AGE
                                             }
                                         }
 
-                                        LineString LKOKO = new LineString(
+                                        LineString LSOLTAIL = new LineString(
                                                 SOLCURVE.GetRange(1, SOLCURVE.Count - 1).ToArray());
 
-                                        if (!LKOKO.Crosses(PCB.Buffer(-RGiro * 2)))
+                                        if (!LSOLTAIL.Crosses(PCB.Buffer(-RGiro * 2)))
                                         {
                                             SOLCURVE.Add(C2[0]);
                                         }
@@ -906,7 +906,7 @@ namespace AGE
                 // distance to the real pass ends.
                 copyC1 = C1;
                 copyC2 = C2;
-                if (what == 1)
+                if (nearEnd == 1)
                 {
                     List<Coordinate> Coords;
                     Coords = new List<Coordinate>();
@@ -956,13 +956,13 @@ namespace AGE
                 // end of C1 is used. It stays (0,0) if there is none.
                 if (L1.Intersects(LBO))
                 {
-                    var xyx = L1.Intersection(LBO);
+                    var hits = L1.Intersection(LBO);
 
-                    if (xyx != null)
+                    if (hits != null)
                     {
-                        for (int h = 0; h < xyx.NumGeometries; h++)
+                        for (int h = 0; h < hits.NumGeometries; h++)
                         {
-                            var geom = xyx.GetGeometryN(h).Coordinates.ToList();
+                            var geom = hits.GetGeometryN(h).Coordinates.ToList();
                             for (int i2 = 0; i2 < geom.Count; i2++)
                             {
                                 if (copyC1.Last().Distance(geom[i2]) < MND1)
@@ -980,13 +980,13 @@ namespace AGE
 
                 if (L2.Intersects(LBO))
                 {
-                    var xyx = L2.Intersection(LBO);
+                    var hits = L2.Intersection(LBO);
 
-                    if (xyx != null)
+                    if (hits != null)
                     {
-                        for (int h = 0; h < xyx.NumGeometries; h++)
+                        for (int h = 0; h < hits.NumGeometries; h++)
                         {
-                            var geom = xyx.GetGeometryN(h).Coordinates.ToList();
+                            var geom = hits.GetGeometryN(h).Coordinates.ToList();
                             for (int i2 = 0; i2 < geom.Count; i2++)
                             {
                                 if (copyC2[0].Distance(geom[i2]) < MND1)
