@@ -49,10 +49,10 @@ namespace AGE
                         Coordinate coord1 = coords1[i - 1];
                         Coordinate coord2 = coords1[i];
 
-                        double segmento = included_angle(coord, coord1, coord2) / Math.PI * 180;
+                        double angulo = included_angle(coord, coord1, coord2) / Math.PI * 180;
                         // Only outline vertices under 160 degrees count as bend corners;
                         // near-straight runs and the rounded outer arcs stay above that.
-                        if (segmento < 160)
+                        if (angulo < 160)
                         {
                             INTERSEC.Add(coords1[i - 1]);
 
