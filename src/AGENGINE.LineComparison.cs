@@ -29,7 +29,7 @@ namespace AGE
                 // I_ANG 90 gives ANGULO π/2.
                 for (Double I_ANG = 0; I_ANG < 180; I_ANG++)
                 {
-                    double TOTAREA = 0;
+                    double NPARTS = 0;
                     double TOTLARG = 0;
                     var G_LINHAS = new List<NetTopologySuite.Geometries.LineString>();
                     Double ANGULO = I_ANG / 180 * Math.PI;
@@ -89,13 +89,13 @@ namespace AGE
                                 var IG = INTER.GetGeometryN(G);
                                 NLIN.Add(IG.Coordinates.ToList());
                                 TOTLARG += IG.Length;
-                                TOTAREA += 1;
+                                NPARTS += 1;
                             }
                         }
                     }
                     // Row layout is {angle in degrees, total clipped length, mean part length,
                     // part count}. With no parts the mean is 0/0 = NaN.
-                    LARGURAS.Add(new List<double> { I_ANG, TOTLARG, TOTLARG / TOTAREA, TOTAREA });
+                    LARGURAS.Add(new List<double> { I_ANG, TOTLARG, TOTLARG / NPARTS, NPARTS });
                     PARALELAS.Add(NLIN);
                 }
             }
