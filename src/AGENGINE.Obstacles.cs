@@ -384,10 +384,9 @@ namespace AGE
                                                 }
 
                                                 var gs1 = nodup.ToList();
-                                                // l1 holds coordinates here, not a location; it
-                                                // becomes the stretch from the last tangent back to
-                                                // the start of the side.
-                                                var l1 = nodup.ToList();
+                                                // As in the branch above, g4 becomes the stretch
+                                                // from the last tangent back to the start of the side.
+                                                var g4 = nodup.ToList();
                                                 var gs4 = new LineString(nodup.ToList().ToArray());
                                                 if (g1b.Count > 1)
                                                 {
@@ -395,19 +394,19 @@ namespace AGE
                                                     LinearLocation l3 = LocationIndexOfPoint.IndexOf(gs4, nodup.Last());
                                                     Geometry gs = ExtractLineByLocation.Extract(gs4, l2, l3);
                                                     l2 = LocationIndexOfPoint.IndexOf(gs4, g1b.Last());
-                                                    l3 = LocationIndexOfPoint.IndexOf(gs4, l1[0]);
+                                                    l3 = LocationIndexOfPoint.IndexOf(gs4, g4[0]);
                                                     Geometry gt = ExtractLineByLocation.Extract(gs4, l2, l3);
-                                                    if (g1b[0].Distance(l1[0]) > g1b[0].Distance(nodup.Last()))
+                                                    if (g1b[0].Distance(g4[0]) > g1b[0].Distance(nodup.Last()))
                                                     {
                                                         l2 = LocationIndexOfPoint.IndexOf(gs4, g1b[0]);
-                                                        l3 = LocationIndexOfPoint.IndexOf(gs4, l1[0]);
+                                                        l3 = LocationIndexOfPoint.IndexOf(gs4, g4[0]);
                                                         gt = ExtractLineByLocation.Extract(gs4, l2, l3);
                                                         l2 = LocationIndexOfPoint.IndexOf(gs4, g1b.Last());
                                                         l3 = LocationIndexOfPoint.IndexOf(gs4, nodup.Last());
                                                         gs = ExtractLineByLocation.Extract(gs4, l2, l3);
                                                     }
                                                     gs1 = gs.Coordinates.ToList();
-                                                    l1 = gt.Coordinates.ToList();
+                                                    g4 = gt.Coordinates.ToList();
                                                 }
                                                 var g2 = l2b.Coordinates.Distinct().ToList();
                                                 if (nodup.Last().Distance(g2.First()) > nodup.Last().Distance(g2.Last()))
@@ -417,7 +416,7 @@ namespace AGE
                                                 var go2 = gs1;
 
                                                 var g3 = g2.ToList().GetRange(1, g2.Count - 2);
-                                                var go = l1.ToList();
+                                                var go = g4.ToList();
                                                 go.Reverse();
                                                 foreach (Coordinate xx in g3.ToList())
                                                 {
