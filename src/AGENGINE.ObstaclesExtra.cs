@@ -128,10 +128,10 @@ namespace AGE
 
                             LineString LAB2 = new LineString(CORTESOBS[1].ToArray());
 
-                            var puyaux = (new Point(PTLADO)).Distance(LAB1);
+                            var DISTLAB1 = (new Point(PTLADO)).Distance(LAB1);
                             // CORTESOBS[0] becomes the piece nearer PTLADO. On a tie the order is
                             // kept.
-                            if ((new Point(PTLADO)).Distance(LAB2) < puyaux)
+                            if ((new Point(PTLADO)).Distance(LAB2) < DISTLAB1)
                             {
                                 CORTESOBS.Reverse();
                             }
@@ -224,13 +224,13 @@ namespace AGE
                                 return (CORTESSAIDA, POINTS);
                             }
 
-                            var Pontoess = AGE_POINTATDIST(CORTESOBS[0], DIST.First());
-                            var Pontoess2 = AGE_POINTATDIST(CORTESOBS[0], DIST.Last());
+                            var PJOIN1 = AGE_POINTATDIST(CORTESOBS[0], DIST.First());
+                            var PJOIN2 = AGE_POINTATDIST(CORTESOBS[0], DIST.Last());
 
-                            POINTS.Add(Pontoess);
-                            POINTS.Add(Pontoess2);
-                            Point ppter1 = new Point(Pontoess);
-                            Point ppter2 = new Point(Pontoess2);
+                            POINTS.Add(PJOIN1);
+                            POINTS.Add(PJOIN2);
+                            Point ppter1 = new Point(PJOIN1);
+                            Point ppter2 = new Point(PJOIN2);
                             List<List<Coordinate>> CORTFINAL = new List<List<Coordinate>>();
 
 
@@ -242,16 +242,16 @@ namespace AGE
                                     List<Coordinate> COORDpoints = COORDPSINT;
                                     // When a circle is near both join points, the second call also
                                     // starts from COORDPSINT and overwrites the first, so the
-                                    // circle ends up starting at Pontoess2.
+                                    // circle ends up starting at PJOIN2.
                                     if (LINEPS.IsWithinDistance(ppter1, 0.1))
                                     {
-                                        COORDpoints = AGE_MUDA_INICIO(COORDPSINT, Pontoess);
+                                        COORDpoints = AGE_MUDA_INICIO(COORDPSINT, PJOIN1);
                                     }
 
 
                                     if (LINEPS.IsWithinDistance(ppter2, 0.1))
                                     {
-                                        COORDpoints = AGE_MUDA_INICIO(COORDPSINT, Pontoess2);
+                                        COORDpoints = AGE_MUDA_INICIO(COORDPSINT, PJOIN2);
                                     }
                                     CORTFINAL.Add(COORDpoints);
                                 }
@@ -259,18 +259,18 @@ namespace AGE
 
 
                             var COR1 = CORTESOBS[0];
-                            if (Pontoess.X != 0)
+                            if (PJOIN1.X != 0)
                             {
                                 // COR1 starts at the first join point and continues with vertices
                                 // of the kept piece lying beyond it.
-                                COR1 = new List<Coordinate>() { Pontoess };
+                                COR1 = new List<Coordinate>() { PJOIN1 };
 
-                                var distaux = AGE_DISTATPOINT(CORTESOBS[0], Pontoess);
+                                var distaux = AGE_DISTATPOINT(CORTESOBS[0], PJOIN1);
 
-                                bool testes = false;
+                                bool PASTJOIN = false;
                                 for (int i = 0; i < CORTESOBS[0].Count; i++)
                                 {
-                                    if (testes)
+                                    if (PASTJOIN)
                                     {
 
                                         COR1.Add(CORTESOBS[0][i]);
@@ -281,7 +281,7 @@ namespace AGE
 
                                         if (AGE_DISTATPOINT(CORTESOBS[0], CORTESOBS[0][i]) > distaux)
                                         {
-                                            testes = true;
+                                            PASTJOIN = true;
                                             COR1.Add(CORTESOBS[0][i]);
                                         }
                                     }
@@ -292,14 +292,14 @@ namespace AGE
 
 
                             var COR2 = CORTESOBS[0];
-                            if (Pontoess2.X != 0)
+                            if (PJOIN2.X != 0)
                             {
                                 // COR2 holds the vertices of the kept piece before the second join
                                 // point and ends at that point. If no vertex reaches it, the point
                                 // is not appended.
                                 COR2 = new List<Coordinate>();
 
-                                var distaux = AGE_DISTATPOINT(CORTESOBS[0], Pontoess2);
+                                var distaux = AGE_DISTATPOINT(CORTESOBS[0], PJOIN2);
 
                                 for (int i = 0; i < CORTESOBS[0].Count; i++)
                                 {
@@ -312,7 +312,7 @@ namespace AGE
                                     }
                                     else
                                     {
-                                        COR2.Add(Pontoess2);
+                                        COR2.Add(PJOIN2);
                                         break;
                                     }
 
@@ -322,11 +322,11 @@ namespace AGE
                             }
                             // The main path is COR1, then the other piece, then COR2; any circles
                             // touching the join points follow it in the output.
-                            List<Coordinate> CORTTT = new List<Coordinate>();
-                            CORTTT.AddRange(COR1);
-                            CORTTT.AddRange(CORTESOBS[1]);
-                            CORTTT.AddRange(COR2);
-                            CORTESSAIDA = new List<List<Coordinate>> { CORTTT };
+                            List<Coordinate> CAMINHO = new List<Coordinate>();
+                            CAMINHO.AddRange(COR1);
+                            CAMINHO.AddRange(CORTESOBS[1]);
+                            CAMINHO.AddRange(COR2);
+                            CORTESSAIDA = new List<List<Coordinate>> { CAMINHO };
 
 
                             if (CORTFINAL.Count > 0)
