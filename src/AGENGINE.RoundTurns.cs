@@ -183,10 +183,10 @@ namespace AGE
                                 // side whose test point is nearer the last point of LPTS_LIN1
                                 // wins.
                                 Coordinate TESTPT2 = PolarPoints(MINVALPT, ANGOUTPOSAPT - (2 * Math.PI / 72 / 2), RAIO);
-                                double indind = 1;
+                                double sign = 1;
                                 if (LPTS_LIN1.Last().Distance(TESTPT1) > LPTS_LIN1.Last().Distance(TESTPT2))
                                 {
-                                    indind = -1;
+                                    sign = -1;
                                 }
 
                                 List<Coordinate> lpts_fin2 = new List<Coordinate> { lnprebOut };
@@ -196,7 +196,7 @@ namespace AGE
                                 // arc that never crosses lnprelnb stops at 355 degrees.
                                 for (double k = 1; k < 72; k++)//72->360 in 5graus
                                 {
-                                    lpts_fin2.Add(PolarPoints(MINVALPT, ANGOUTPOSAPT + (k * Math.PI / 36 * indind), RAIO));
+                                    lpts_fin2.Add(PolarPoints(MINVALPT, ANGOUTPOSAPT + (k * Math.PI / 36 * sign), RAIO));
 
                                     if (lpts_fin2.Count > 1)
                                     {
@@ -226,7 +226,7 @@ namespace AGE
                                 LineString llGuide2 = null;
 
                                 // The second arc turns the other way, so the two arcs form an S.
-                                indind = indind * -1;//Reverse Rotation Input Round to Rotation Output
+                                sign = sign * -1;//Reverse Rotation Input Round to Rotation Output
 
                                 ANGOUTPOSAPT = angpts(pre_pt_aux, lpts_fin2.Last());
 
@@ -282,7 +282,7 @@ namespace AGE
                                 double iterUNT = 0;
                                 for (int l1 = 1; l1 < 72; l1++)//72->360 in 5graus
                                 {
-                                    ls_aux2.Add(PolarPoints(pre_pt_aux, ANGOUTPOSAPT + l1 * Math.PI / 36 * indind, RAIO));
+                                    ls_aux2.Add(PolarPoints(pre_pt_aux, ANGOUTPOSAPT + l1 * Math.PI / 36 * sign, RAIO));
 
                                     if (ls_aux2.Count > 1)
                                     {
@@ -321,7 +321,7 @@ namespace AGE
                                     double lineUNTdist = linechangedist1 / iterUNT;
                                     for (int l3 = 0; l3 < iterUNT; l3++)
                                     {
-                                        ls_aux2.Add(PolarPoints(pre_pt_aux, ANGOUTPOSAPT + l3 * Math.PI / 36 * indind, linechangedist + lineUNTdist * l3));
+                                        ls_aux2.Add(PolarPoints(pre_pt_aux, ANGOUTPOSAPT + l3 * Math.PI / 36 * sign, linechangedist + lineUNTdist * l3));
                                     }
 
                                     // The last spiral point is swapped for the exact crossing on
@@ -672,12 +672,12 @@ namespace AGE
 
             //Se a melga tiver outro es/di longe do contorno expande a reta para dimunuir o corte
             GeometryFactory mygfa = new GeometryFactory();
-            double val1 = new DistanceOp(new Point(COORDS_LIN.First()), lnBND).Distance();
-            double val2 = new DistanceOp(new Point(COORDS_LIN.Last()), lnBND).Distance();
+            double dist_first = new DistanceOp(new Point(COORDS_LIN.First()), lnBND).Distance();
+            double dist_last = new DistanceOp(new Point(COORDS_LIN.Last()), lnBND).Distance();
 
             // When both ends already touch the boundary within 0.00001, the line is returned as
             // given.
-            if (val1 > 0.00001 || val2 > 0.00001)
+            if (dist_first > 0.00001 || dist_last > 0.00001)
             {
                 LineString lnLIN2 = new LineString(AE_ESTENDE_CURVA2(COORDS_LIN, 1000, true, true).ToArray());
 
