@@ -172,14 +172,14 @@ namespace AGE
             List<Geometry> L4 = new List<Geometry>();
             List<Geometry> L9 = new List<Geometry>();
             //Gerar a área
-            List<LineString> LDXASARVISTA = new List<LineString>();
+            List<LineString> LLINHAS = new List<LineString>();
             for (int i = 0; i < LPLA.Count; i++)
             {
 
-                LineString DXASARVISTA = new LineString(LPLA[i].ToArray());
-                LDXASARVISTA.Add(DXASARVISTA);
+                LineString LINHA = new LineString(LPLA[i].ToArray());
+                LLINHAS.Add(LINHA);
             }
-            MultiLineString ML2 = new MultiLineString(LDXASARVISTA.ToArray()); //as areas.....
+            MultiLineString ML2 = new MultiLineString(LLINHAS.ToArray()); //as areas.....
             Geometry S2 = ML2.Buffer(ESPLAN / 3); // plataforma...
             Geometry S22 = ML2.Buffer(((ESPLAN / 3) * 2)).Difference(S2);
             Geometry S3 = ML2.Buffer(ESPLAN).Difference(ML2.Buffer(((ESPLAN / 3) * 2))); //hachura..
@@ -356,9 +356,9 @@ namespace AGE
                     // lands slightly past dist1.
                     for (double k = DXSTEP2; k <= (dist1 + 0.001); k += DXSTEP2)
                     {
-                        NetTopologySuite.Geometries.Coordinate ccccc = PolarPoint(c10, ang1, DXSTEP2);
-                        c11 = PolarPoint(ccccc, ang1 + (Math.PI / 2), (WIDTH / 2));
-                        c12 = PolarPoint(ccccc, ang1 - (Math.PI / 2), (WIDTH / 2));
+                        NetTopologySuite.Geometries.Coordinate cnext = PolarPoint(c10, ang1, DXSTEP2);
+                        c11 = PolarPoint(cnext, ang1 + (Math.PI / 2), (WIDTH / 2));
+                        c12 = PolarPoint(cnext, ang1 - (Math.PI / 2), (WIDTH / 2));
 
                         // The quad runs from the previous cross edge to the new one. Because c13
                         // and c14 carry over between segments, the first quad after a bend starts
@@ -366,7 +366,7 @@ namespace AGE
                         List<NetTopologySuite.Geometries.Coordinate> LANIMACOES = new List<NetTopologySuite.Geometries.Coordinate>() { c13, c11, c12, c14 };
 
                         lpath.Add(LANIMACOES);
-                        c10 = ccccc;
+                        c10 = cnext;
                         c13 = c11;
                         c14 = c12;
                     }
@@ -413,13 +413,13 @@ namespace AGE
             for (int i = 0; i < LPLA.Count(); i++)
             {
                 //na verdade são pontos que representam uma linha, mas funcionam para os critérios 'PLANEJADA' ou 'AGRUPADAS'
-                LineString DXASARVISTA = new LineString(LPLA[i].ToArray());
+                LineString LINHA = new LineString(LPLA[i].ToArray());
 
                 // The 0.02 margin keeps lines exactly MAXDIS apart from being reported; with
                 // MAXDIS 5, only stretches within 4.98 count.
-                LBUF.Add(DXASARVISTA.Buffer(MAXDIS - 0.02));
+                LBUF.Add(LINHA.Buffer(MAXDIS - 0.02));
 
-                LPLAS.Add(DXASARVISTA);
+                LPLAS.Add(LINHA);
             }
             if (!DEL)
             {
@@ -481,14 +481,14 @@ namespace AGE
             for (int i = 0; i < LPLA.Count(); i++)
             {
                 //na verdade são pontos que representam uma linha, mas funcionam para os critérios 'PLANEJADA' ou 'AGRUPADAS'
-                LineString DXASARVISTA = new LineString(LPLA[i].ToArray());
+                LineString LINHA = new LineString(LPLA[i].ToArray());
 
                 // The 0.02 margin keeps lines exactly MAXDIS apart from counting as close; with
                 // MAXDIS 5, only stretches within 4.98 are cut. With MAXDIS at or below 0.02 the
                 // buffer is empty and nothing is cut.
-                LBUF.Add(DXASARVISTA.Buffer(MAXDIS - 0.02));
+                LBUF.Add(LINHA.Buffer(MAXDIS - 0.02));
 
-                LPLAS.Add(DXASARVISTA);
+                LPLAS.Add(LINHA);
             }
             List<List<Geometry>> a1 = new List<List<Geometry>>();
             for (int i = 0; i < LPLAS.Count(); i++)
