@@ -215,10 +215,10 @@ namespace AGE {
 				if (ISL.Last().Distance(ISL.First()) > 0.1)
 					ISL.Add(ISL[0]);
 				Polygon L = new Polygon(new LinearRing(ISL.ToArray()));
-				Geometry ADD = L.Buffer(0);
+				Geometry ISLAND = L.Buffer(0);
 				// Islands are removed one at a time, so island overlaps and parts outside the
 				// field add nothing to INNAREA.
-				FIELD = FIELD.Difference(ADD);
+				FIELD = FIELD.Difference(ISLAND);
 			}
 			if (FIELD != null) {
 				TOTAREA = FIELD.Area;
