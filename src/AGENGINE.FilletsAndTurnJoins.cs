@@ -49,10 +49,10 @@ namespace AGE
                         Coordinate coord1 = coords1[i - 1];
                         Coordinate coord2 = coords1[i];
 
-                        double segmento = included_angle(coord, coord1, coord2) / Math.PI * 180;
+                        double angulo = included_angle(coord, coord1, coord2) / Math.PI * 180;
                         // Only outline vertices under 160 degrees count as bend corners;
                         // near-straight runs and the rounded outer arcs stay above that.
-                        if (segmento < 160)
+                        if (angulo < 160)
                         {
                             INTERSEC.Add(coords1[i - 1]);
 
@@ -91,9 +91,7 @@ namespace AGE
                         {
                             LineString LN = CURVE2[i];
 
-                            bool BOOL = AREA1.Intersects(LN);
-
-                            if (BOOL == true)
+                            if (AREA1.Intersects(LN))
                             {
                                 Geometry INT = AREA1.Intersection(LN);
                                 if (INT.NumGeometries > 0)
@@ -247,7 +245,7 @@ namespace AGE
                 {
                     for (int i = 0; i < geometriaVias.NumGeometries; i++)
                     {
-                        VIAS.Add(geometriaVias.GetGeometryN(i).Coordinates.ToList().ToList());
+                        VIAS.Add(geometriaVias.GetGeometryN(i).Coordinates.ToList());
                     }
                 }
             }
@@ -468,9 +466,7 @@ namespace AGE
                     // is left as is.
                     if (Vias_New[i].Last().Distance(PINI) < Vias_New[i].First().Distance(PINI))
                     {
-                        var dddd = Vias_New[i];
-                        dddd.Reverse();
-                        Vias_New[i] = dddd;
+                        Vias_New[i].Reverse();
                     }
                 }
 
@@ -603,8 +599,7 @@ namespace AGE
                 if (COORDSINTER1.Count > 0 && COORDSINTER1[0].Distance(COORDSINTER1.Last()) < 0.1)
                 {
                     // A near-closed sequence that crosses itself is passed to AGE_REORDENA_COORDS.
-                    var dd = new LineString(COORDSINTER1.ToArray()).IsSimple;
-                    if (dd == false)
+                    if (new LineString(COORDSINTER1.ToArray()).IsSimple == false)
                     {
                         // reordenar coords
                         COORDSINTER1 = AGE_REORDENA_COORDS(COORDSINTER1);
