@@ -28,29 +28,29 @@ namespace AGE
             double DDIS1 = 0;
             double DDIS2 = 0;
 
-            List<LineString> L7 = new List<LineString>();
-            List<Geometry> L8 = new List<Geometry>();
+            List<LineString> LINES = new List<LineString>();
+            List<Geometry> LBUFFERS = new List<Geometry>();
             foreach (List<Coordinate> COORDS1 in LCOORDS)
             {
                 LineString ls = new LineString(COORDS1.ToArray());
-                L7.Add(ls);
+                LINES.Add(ls);
                 // Pre-filter radius is 1.5 * DMAX, the outer edge of the band used below, so every
                 // neighbour that can reach it is found.
-                L8.Add(ls.Buffer(DMAX + (DMAX * 0.5)));
+                LBUFFERS.Add(ls.Buffer(DMAX + (DMAX * 0.5)));
             }
-            for (int i = 0; i < L7.Count; i++)
+            for (int i = 0; i < LINES.Count; i++)
             {
-                List<LineString> L9 = new List<LineString>();
-                for (int j = 0; j < L7.Count; j++)
+                List<LineString> NEIGHBOURS = new List<LineString>();
+                for (int j = 0; j < LINES.Count; j++)
                 {
-                    if (i != j && L8[j].Intersects(L7[i]))
+                    if (i != j && LBUFFERS[j].Intersects(LINES[i]))
                     {
-                        L9.Add(L7[j]);
+                        NEIGHBOURS.Add(LINES[j]);
                     }
                 }
-                if (L9.Count > 0)
+                if (NEIGHBOURS.Count > 0)
                 {
-                    MultiLineString mls = new MultiLineString(L9.ToArray());
+                    MultiLineString mls = new MultiLineString(NEIGHBOURS.ToArray());
                     Geometry buf1 = mls.Buffer(DMAX + (DMAX * 0.5));
                     Geometry buf2 = mls.Buffer(DMAX);
                     Geometry buf3 = mls.Buffer(DMIN);
@@ -58,7 +58,7 @@ namespace AGE
                     // Keeps the ring between DMAX and 1.5 * DMAX from the neighbours, e.g. DMAX 10
                     // gives 10 to 15.
                     buf1 = buf1.Difference(buf2);
-                    Geometry ls1 = L7[i].Intersection(buf1);
+                    Geometry ls1 = LINES[i].Intersection(buf1);
                     if (ls1 != null)
                     {
                         for (int j = 0; j < ls1.NumGeometries; j++)
@@ -69,7 +69,7 @@ namespace AGE
 
                     // Parts of line i lying within DMIN of any neighbour.
                     buf1 = mls.Buffer(DMIN);
-                    ls1 = L7[i].Intersection(buf1);
+                    ls1 = LINES[i].Intersection(buf1);
                     if (ls1 != null)
                     {
                         for (int j = 0; j < ls1.NumGeometries; j++)
