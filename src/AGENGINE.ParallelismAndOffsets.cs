@@ -102,7 +102,6 @@ namespace AGE
                 for (int i = 0; i < COORDS2.Count; i++)
                 {
                     Point p1 = new Point(COORDS2[i]);
-                    GeometryFactory factory = new GeometryFactory();
 
                     DistanceOp distOp = new DistanceOp(LIN1, p1);
                     Coordinate[] ptPair = distOp.NearestPoints();
@@ -120,7 +119,6 @@ namespace AGE
                 for (int i = 0; i < COORDS1.Count; i++)
                 {
                     Point p1 = new Point(COORDS1[i]);
-                    GeometryFactory factory = new GeometryFactory();
 
                     DistanceOp distOp = new DistanceOp(LIN2, p1);
                     Coordinate[] ptPair = distOp.NearestPoints();
