@@ -175,14 +175,14 @@ namespace AGE
         {
             List<Coordinate> LCOORDS = new List<Coordinate>();
             double DDIST = 0;
-            int III = 0;
+            int IND_MAX = 0;
             for (int i = 1; i < COORDS.Count; i++)
             {
                 double DD = COORDS[i - 1].Distance(COORDS[i]);
-                if (DD > DDIST) { DDIST = DD; III = i; }
+                if (DD > DDIST) { DDIST = DD; IND_MAX = i; }
             }
-            for (int i = III; i < COORDS.Count; i++) { LCOORDS.Add(COORDS[i]); }
-            for (int i = 0; i < III; i++) { LCOORDS.Add(COORDS[i]); }
+            for (int i = IND_MAX; i < COORDS.Count; i++) { LCOORDS.Add(COORDS[i]); }
+            for (int i = 0; i < IND_MAX; i++) { LCOORDS.Add(COORDS[i]); }
             return LCOORDS.Distinct().ToList();
         }
 
