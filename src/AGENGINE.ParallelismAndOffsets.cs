@@ -227,12 +227,12 @@ namespace AGE
 
 
             Polygon p = new Polygon(new LinearRing(COORDS.ToArray()));
-            Geometry ls = p.Buffer(-AFA);
-            if (ls != null)
+            Geometry buf = p.Buffer(-AFA);
+            if (buf != null)
             {
                 // All parts of the shrunken result merge into one list. An empty result makes
                 // First() throw.
-                LCOORDS = ls.Coordinates.Distinct().ToList();
+                LCOORDS = buf.Coordinates.Distinct().ToList();
                 LCOORDS.Add(LCOORDS.First());
             }
             return LCOORDS;
@@ -244,16 +244,16 @@ namespace AGE
             List<List<Coordinate>> LLCOORDS = new List<List<Coordinate>>();
 
             Polygon p = new Polygon(new LinearRing(COORDS.ToArray()));
-            Geometry ls = p.Buffer(-AFA);
-            if (ls != null)
+            Geometry buf = p.Buffer(-AFA);
+            if (buf != null)
             {
-                for (int i = 0; i < ls.NumGeometries; i++)
+                for (int i = 0; i < buf.NumGeometries; i++)
                 {
                     // Every part of the shrunken boundary is kept except those with two or fewer
                     // coordinates.
-                    if (ls.GetGeometryN(i).Coordinates.Count() > 2)
+                    if (buf.GetGeometryN(i).Coordinates.Count() > 2)
                     {
-                        LLCOORDS.Add(ls.GetGeometryN(i).Coordinates.ToList());
+                        LLCOORDS.Add(buf.GetGeometryN(i).Coordinates.ToList());
                     }
                 }
             }
