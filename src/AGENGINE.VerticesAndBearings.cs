@@ -545,14 +545,14 @@ namespace AGE
             }
             
             List<List<NetTopologySuite.Geometries.Coordinate>> limpos = new List<List<NetTopologySuite.Geometries.Coordinate>>();
-            double len_parallelism = 0;
-            double len_parallelism_int = 0;
+            double intlen = 0;
+            double totlen = 0;
             foreach (NetTopologySuite.Geometries.LineString l in lslist)
             {               
                 // The second returned value is the summed length of all lines. The third sums
                 // every piece of a line lying within a widened stretch, so a stretch counted from
                 // several pairs adds more than once.
-                len_parallelism_int += l.Length;
+                totlen += l.Length;
 
                 foreach (NetTopologySuite.Geometries.Geometry l2 in buffexclud)
                 {
@@ -563,13 +563,13 @@ namespace AGE
                             for (int k = 0; k < l3.NumGeometries; k++)
                             {
                                 limpos.Add(l3.GetGeometryN(k).Coordinates.ToList());
-                                len_parallelism += l3.GetGeometryN(k).Length;
+                                intlen += l3.GetGeometryN(k).Length;
                             }
                     }
                 }               
             }
             // The tuple order is pieces, then total length, then near length.
-            return (limpos,len_parallelism_int,len_parallelism);
+            return (limpos,totlen,intlen);
         }
     }
 }
