@@ -265,8 +265,7 @@ namespace AGE
                 DIST = NCOORDS[i - 1].Distance(NCOORDS[i]);
                 linha.Add(DIST.ToString("0.00"));
                 AZI = 0; QUAD = "";DMS = "";
-                (double dAZI, string sQUAD, string sDDMMDD) = AGE_BEARING_AZIMUTH(NCOORDS[i - 1], NCOORDS[i]);
-                AZI = dAZI; QUAD = sQUAD; DMS = sDDMMDD;
+                (AZI, QUAD, DMS) = AGE_BEARING_AZIMUTH(NCOORDS[i - 1], NCOORDS[i]);
                 linha.Add(AZI.ToString("0.00"));
                 linha.Add(QUAD);
                 linha.Add(DMS);
@@ -290,8 +289,7 @@ namespace AGE
             linha.Add(DIST.ToString("0.00"));
             AZI = 0;
             QUAD = ""; DMS = "";
-            (double bAZI, string bQUAD, string bDDMMDD) = AGE_BEARING_AZIMUTH(NCOORDS.Last(), NCOORDS[0]);
-            AZI = bAZI; QUAD = bQUAD; DMS = bDDMMDD;
+            (AZI, QUAD, DMS) = AGE_BEARING_AZIMUTH(NCOORDS.Last(), NCOORDS[0]);
             linha.Add(AZI.ToString("0.00"));
             linha.Add(QUAD);
             linha.Add(DMS);
