@@ -307,8 +307,7 @@ namespace AGE
                 AZI += ((Math.PI * 2));
             }
 
-            double value = AZI;
-            double degrees = (value / Math.PI) * 180;
+            double degrees = (AZI / Math.PI) * 180;
             double direction360 = degrees;
             double direction90 = direction360 / 90.0;
             string bquadrant = "";
