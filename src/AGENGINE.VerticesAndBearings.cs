@@ -134,11 +134,11 @@ namespace AGE
                 list.Add(0, new NetTopologySuite.LinearReferencing.LinearLocation(0, 0));
                 foreach (var pt in pts)
                 {
-                    var t2 = lengthIndex.Project(pt);
+                    var len = lengthIndex.Project(pt);
                     // Two points projecting to the same length, or a point projecting onto the
                     // start (0) or the end (the line length, set below), share one entry, so no
                     // empty piece is made.
-                    list[t2] = locmap.GetLocation(t2);
+                    list[len] = locmap.GetLocation(len);
                 }
                 end = new NetTopologySuite.LinearReferencing.LinearLocation();
                 end.SetToEnd(linha);
