@@ -103,7 +103,7 @@ namespace AGE
         {
             LineString L = new LineString(LIN.ToArray());
 
-            double SLL = SEGLEN;
+            double MAXLEN = SEGLEN;
 
             double TL = (L.Length);
             // Rounding down, then raising NS until the piece fits, makes every piece TL / NS long
@@ -113,7 +113,7 @@ namespace AGE
             var NS = System.Convert.ToDouble(System.Math.Truncate(TL / SEGLEN));
             SEGLEN = TL / NS;
 
-            while (SEGLEN > SLL)
+            while (SEGLEN > MAXLEN)
             {
                 NS++;
                 SEGLEN = TL / NS;
