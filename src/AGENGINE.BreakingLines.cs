@@ -110,7 +110,7 @@ namespace AGE
             // and no longer than SEGLEN. For TL 25 and SEGLEN 10, NS goes from 2 to 3 and each
             // piece is about 8.33. A line shorter than SEGLEN gives NS 0 and an infinite length,
             // which the loop raises to 1.
-            var NS = System.Convert.ToDouble(System.Math.Truncate(TL / SEGLEN));
+            var NS = Math.Truncate(TL / SEGLEN);
             SEGLEN = TL / NS;
 
             while (SEGLEN > MAXLEN)

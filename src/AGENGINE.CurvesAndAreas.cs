@@ -334,7 +334,7 @@ namespace AGE
                             // Splits a long segment into the fewest equal pieces no longer than
                             // espMax. For example, DIST 25 with espMax 10 gives D = 3, so points
                             // are placed every 8.33.
-                            double D = Convert.ToDouble(Math.Truncate(DIST / espMax));
+                            double D = Math.Truncate(DIST / espMax);
                             if ((DIST % espMax) > 0)
                             { D += 1; }
                             ESPACOS = DIST / D;
