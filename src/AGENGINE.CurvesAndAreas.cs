@@ -106,7 +106,7 @@ namespace AGE
 
         private static double[] Interpolate(double[] xOrig, double[] yOrig, double[] xInterp)
         {
-            var (dydx, dxdy) = FitMatrix(xOrig, yOrig);
+            var (coefA, coefB) = FitMatrix(xOrig, yOrig);
             var interpValues = new double[xInterp.Length];
 
             for (int ii = 0; ii < interpValues.Length; ii++)
@@ -127,7 +127,7 @@ namespace AGE
                 // Cubic form q = (1-t)*y0 + t*y1 + t(1-t)*((1-t)*a + t*b). With t in [0,1] it
                 // passes through both knots of the segment.
                 var value = (1 - t) * yOrig[kk] + t * yOrig[kk + 1] +
-                    t * (1 - t) * (dydx[kk] * (1 - t) + dxdy[kk] * t);
+                    t * (1 - t) * (coefA[kk] * (1 - t) + coefB[kk] * t);
 
                 interpValues[ii] = value;
             }
@@ -143,8 +143,8 @@ namespace AGE
         private static (double[], double[]) FitMatrix(double[] x, double[] y)
         {
             int len = x.Length;
-            var dydx = new double[len - 1];
-            var dxdy = new double[len - 1];
+            var coefA = new double[len - 1];
+            var coefB = new double[len - 1];
             var A = new double[len];
             var B = new double[len];
             var alpha = new double[len];
@@ -204,16 +204,16 @@ namespace AGE
             }
 
             // Converts the knot slopes into the two per-segment coefficients that Interpolate
-            // reads as dydx and dxdy.
+            // reads as coefA and coefB.
             for (int ii = 1; ii < len; ii++)
             {
                 diff = x[ii] - x[ii - 1];
                 var diffY = y[ii] - y[ii - 1];
-                dydx[ii - 1] = m[ii - 1] * diff - diffY;
-                dxdy[ii - 1] = -m[ii] * diff + diffY;
+                coefA[ii - 1] = m[ii - 1] * diff - diffY;
+                coefB[ii - 1] = -m[ii] * diff + diffY;
             }
 
-            return (dydx, dxdy);
+            return (coefA, coefB);
         }
         /// <summary>
         ///  SELECIONA A MENOR COBERTA QUE CONTEM O PONTO
