@@ -126,10 +126,8 @@ namespace AGE
                 var t = (xInterp[ii] - xOrig[kk]) / diff;
                 // Cubic form q = (1-t)*y0 + t*y1 + t(1-t)*((1-t)*a + t*b). With t in [0,1] it
                 // passes through both knots of the segment.
-                var value = (1 - t) * yOrig[kk] + t * yOrig[kk + 1] +
+                interpValues[ii] = (1 - t) * yOrig[kk] + t * yOrig[kk + 1] +
                     t * (1 - t) * (coefA[kk] * (1 - t) + coefB[kk] * t);
-
-                interpValues[ii] = value;
             }
 
             return interpValues;
