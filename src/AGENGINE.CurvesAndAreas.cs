@@ -595,14 +595,14 @@ namespace AGE
             return points.Aggregate((v1, v2) => v2.X < v1.X ? v2 : v1);
         }
 
-        private static bool IsLeft(Coordinate nextPoint, Coordinate lastPoint, Coordinate currentPoint)
+        private static bool IsLeft(Coordinate nextPoint, Coordinate hullPoint, Coordinate endpoint)
         {
-            var vectorToNext = ToPolar(nextPoint, lastPoint);
-            var vectorToCurrent = ToPolar(currentPoint, lastPoint);
+            var vectorToNext = ToPolar(nextPoint, hullPoint);
+            var vectorToEndpoint = ToPolar(endpoint, hullPoint);
 
             // A zero radius means the candidate coincides with the current point, so it is never
             // chosen.
-            return vectorToNext.Radius != 0 && Normalize(vectorToNext.Angle - vectorToCurrent.Angle) > 0;
+            return vectorToNext.Radius != 0 && Normalize(vectorToNext.Angle - vectorToEndpoint.Angle) > 0;
         }
 
         private static PolarVector ToPolar(Coordinate target, Coordinate start)
