@@ -770,8 +770,7 @@ namespace AGE
         {
 
             // 4326 is the EPSG code for WGS84 geographic latitude/longitude.
-            List<Coordinate> LRET = Tecgraf.GeoAPI.CS_Convertion.Reproject(LCOORDS, EPSGPROJETO, 4326);
-            return LRET;
+            return Tecgraf.GeoAPI.CS_Convertion.Reproject(LCOORDS, EPSGPROJETO, 4326);
         }
 
         /// <summary>
