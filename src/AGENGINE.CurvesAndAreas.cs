@@ -526,13 +526,13 @@ namespace AGE
                     else
                     {
                         //INVERTE USANDO DIFERENCE
-                        var GINTERSEC = LCRT.Difference(MPOL);
-                        if (GINTERSEC != null)
+                        var GDIFF = LCRT.Difference(MPOL);
+                        if (GDIFF != null)
                         {
-                            for (int ind = 0; ind < GINTERSEC.NumGeometries; ind++)
+                            for (int ind = 0; ind < GDIFF.NumGeometries; ind++)
                             {
-                                List<Coordinate> LGIN = GINTERSEC.GetGeometryN(ind).Coordinates.ToList();
-                                LLRESULT.Add(LGIN);
+                                List<Coordinate> LGDIFF = GDIFF.GetGeometryN(ind).Coordinates.ToList();
+                                LLRESULT.Add(LGDIFF);
                             }
                         }
                     }
