@@ -134,11 +134,11 @@ namespace AGE
                 list.Add(0, new NetTopologySuite.LinearReferencing.LinearLocation(0, 0));
                 foreach (var pt in pts)
                 {
-                    var t2 = lengthIndex.Project(pt);
+                    var len = lengthIndex.Project(pt);
                     // Two points projecting to the same length, or a point projecting onto the
                     // start (0) or the end (the line length, set below), share one entry, so no
                     // empty piece is made.
-                    list[t2] = locmap.GetLocation(t2);
+                    list[len] = locmap.GetLocation(len);
                 }
                 end = new NetTopologySuite.LinearReferencing.LinearLocation();
                 end.SetToEnd(linha);
@@ -265,8 +265,7 @@ namespace AGE
                 DIST = NCOORDS[i - 1].Distance(NCOORDS[i]);
                 linha.Add(DIST.ToString("0.00"));
                 AZI = 0; QUAD = "";DMS = "";
-                (double dAZI, string sQUAD, string sDDMMDD) = AGE_BEARING_AZIMUTH(NCOORDS[i - 1], NCOORDS[i]);
-                AZI = dAZI; QUAD = sQUAD; DMS = sDDMMDD;
+                (AZI, QUAD, DMS) = AGE_BEARING_AZIMUTH(NCOORDS[i - 1], NCOORDS[i]);
                 linha.Add(AZI.ToString("0.00"));
                 linha.Add(QUAD);
                 linha.Add(DMS);
@@ -290,8 +289,7 @@ namespace AGE
             linha.Add(DIST.ToString("0.00"));
             AZI = 0;
             QUAD = ""; DMS = "";
-            (double bAZI, string bQUAD, string bDDMMDD) = AGE_BEARING_AZIMUTH(NCOORDS.Last(), NCOORDS[0]);
-            AZI = bAZI; QUAD = bQUAD; DMS = bDDMMDD;
+            (AZI, QUAD, DMS) = AGE_BEARING_AZIMUTH(NCOORDS.Last(), NCOORDS[0]);
             linha.Add(AZI.ToString("0.00"));
             linha.Add(QUAD);
             linha.Add(DMS);
@@ -309,8 +307,7 @@ namespace AGE
                 AZI += ((Math.PI * 2));
             }
 
-            double value = AZI;
-            double degrees = (value / Math.PI) * 180;
+            double degrees = (AZI / Math.PI) * 180;
             double direction360 = degrees;
             double direction90 = direction360 / 90.0;
             string bquadrant = "";
@@ -545,14 +542,14 @@ namespace AGE
             }
             
             List<List<NetTopologySuite.Geometries.Coordinate>> limpos = new List<List<NetTopologySuite.Geometries.Coordinate>>();
-            double len_parallelism = 0;
-            double len_parallelism_int = 0;
+            double intlen = 0;
+            double totlen = 0;
             foreach (NetTopologySuite.Geometries.LineString l in lslist)
             {               
                 // The second returned value is the summed length of all lines. The third sums
                 // every piece of a line lying within a widened stretch, so a stretch counted from
                 // several pairs adds more than once.
-                len_parallelism_int += l.Length;
+                totlen += l.Length;
 
                 foreach (NetTopologySuite.Geometries.Geometry l2 in buffexclud)
                 {
@@ -563,13 +560,13 @@ namespace AGE
                             for (int k = 0; k < l3.NumGeometries; k++)
                             {
                                 limpos.Add(l3.GetGeometryN(k).Coordinates.ToList());
-                                len_parallelism += l3.GetGeometryN(k).Length;
+                                intlen += l3.GetGeometryN(k).Length;
                             }
                     }
                 }               
             }
             // The tuple order is pieces, then total length, then near length.
-            return (limpos,len_parallelism_int,len_parallelism);
+            return (limpos,totlen,intlen);
         }
     }
 }

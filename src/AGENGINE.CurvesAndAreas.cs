@@ -106,7 +106,7 @@ namespace AGE
 
         private static double[] Interpolate(double[] xOrig, double[] yOrig, double[] xInterp)
         {
-            var (dydx, dxdy) = FitMatrix(xOrig, yOrig);
+            var (coefA, coefB) = FitMatrix(xOrig, yOrig);
             var interpValues = new double[xInterp.Length];
 
             for (int ii = 0; ii < interpValues.Length; ii++)
@@ -126,10 +126,8 @@ namespace AGE
                 var t = (xInterp[ii] - xOrig[kk]) / diff;
                 // Cubic form q = (1-t)*y0 + t*y1 + t(1-t)*((1-t)*a + t*b). With t in [0,1] it
                 // passes through both knots of the segment.
-                var value = (1 - t) * yOrig[kk] + t * yOrig[kk + 1] +
-                    t * (1 - t) * (dydx[kk] * (1 - t) + dxdy[kk] * t);
-
-                interpValues[ii] = value;
+                interpValues[ii] = (1 - t) * yOrig[kk] + t * yOrig[kk + 1] +
+                    t * (1 - t) * (coefA[kk] * (1 - t) + coefB[kk] * t);
             }
 
             return interpValues;
@@ -143,8 +141,8 @@ namespace AGE
         private static (double[], double[]) FitMatrix(double[] x, double[] y)
         {
             int len = x.Length;
-            var dydx = new double[len - 1];
-            var dxdy = new double[len - 1];
+            var coefA = new double[len - 1];
+            var coefB = new double[len - 1];
             var A = new double[len];
             var B = new double[len];
             var alpha = new double[len];
@@ -204,16 +202,16 @@ namespace AGE
             }
 
             // Converts the knot slopes into the two per-segment coefficients that Interpolate
-            // reads as dydx and dxdy.
+            // reads as coefA and coefB.
             for (int ii = 1; ii < len; ii++)
             {
                 diff = x[ii] - x[ii - 1];
                 var diffY = y[ii] - y[ii - 1];
-                dydx[ii - 1] = m[ii - 1] * diff - diffY;
-                dxdy[ii - 1] = -m[ii] * diff + diffY;
+                coefA[ii - 1] = m[ii - 1] * diff - diffY;
+                coefB[ii - 1] = -m[ii] * diff + diffY;
             }
 
-            return (dydx, dxdy);
+            return (coefA, coefB);
         }
         /// <summary>
         ///  SELECIONA A MENOR COBERTA QUE CONTEM O PONTO
@@ -334,7 +332,7 @@ namespace AGE
                             // Splits a long segment into the fewest equal pieces no longer than
                             // espMax. For example, DIST 25 with espMax 10 gives D = 3, so points
                             // are placed every 8.33.
-                            double D = Convert.ToDouble(Math.Truncate(DIST / espMax));
+                            double D = Math.Truncate(DIST / espMax);
                             if ((DIST % espMax) > 0)
                             { D += 1; }
                             ESPACOS = DIST / D;
@@ -528,13 +526,13 @@ namespace AGE
                     else
                     {
                         //INVERTE USANDO DIFERENCE
-                        var GINTERSEC = LCRT.Difference(MPOL);
-                        if (GINTERSEC != null)
+                        var GDIFF = LCRT.Difference(MPOL);
+                        if (GDIFF != null)
                         {
-                            for (int ind = 0; ind < GINTERSEC.NumGeometries; ind++)
+                            for (int ind = 0; ind < GDIFF.NumGeometries; ind++)
                             {
-                                List<Coordinate> LGIN = GINTERSEC.GetGeometryN(ind).Coordinates.ToList();
-                                LLRESULT.Add(LGIN);
+                                List<Coordinate> LGDIFF = GDIFF.GetGeometryN(ind).Coordinates.ToList();
+                                LLRESULT.Add(LGDIFF);
                             }
                         }
                     }
@@ -597,14 +595,14 @@ namespace AGE
             return points.Aggregate((v1, v2) => v2.X < v1.X ? v2 : v1);
         }
 
-        private static bool IsLeft(Coordinate nextPoint, Coordinate lastPoint, Coordinate currentPoint)
+        private static bool IsLeft(Coordinate nextPoint, Coordinate hullPoint, Coordinate endpoint)
         {
-            var vectorToNext = ToPolar(nextPoint, lastPoint);
-            var vectorToCurrent = ToPolar(currentPoint, lastPoint);
+            var vectorToNext = ToPolar(nextPoint, hullPoint);
+            var vectorToEndpoint = ToPolar(endpoint, hullPoint);
 
             // A zero radius means the candidate coincides with the current point, so it is never
             // chosen.
-            return vectorToNext.Radius != 0 && Normalize(vectorToNext.Angle - vectorToCurrent.Angle) > 0;
+            return vectorToNext.Radius != 0 && Normalize(vectorToNext.Angle - vectorToEndpoint.Angle) > 0;
         }
 
         private static PolarVector ToPolar(Coordinate target, Coordinate start)
@@ -772,8 +770,7 @@ namespace AGE
         {
 
             // 4326 is the EPSG code for WGS84 geographic latitude/longitude.
-            List<Coordinate> LRET = Tecgraf.GeoAPI.CS_Convertion.Reproject(LCOORDS, EPSGPROJETO, 4326);
-            return LRET;
+            return Tecgraf.GeoAPI.CS_Convertion.Reproject(LCOORDS, EPSGPROJETO, 4326);
         }
 
         /// <summary>

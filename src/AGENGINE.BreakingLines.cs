@@ -103,17 +103,17 @@ namespace AGE
         {
             LineString L = new LineString(LIN.ToArray());
 
-            double SLL = SEGLEN;
+            double MAXLEN = SEGLEN;
 
             double TL = (L.Length);
             // Rounding down, then raising NS until the piece fits, makes every piece TL / NS long
             // and no longer than SEGLEN. For TL 25 and SEGLEN 10, NS goes from 2 to 3 and each
             // piece is about 8.33. A line shorter than SEGLEN gives NS 0 and an infinite length,
             // which the loop raises to 1.
-            var NS = System.Convert.ToDouble(System.Math.Truncate(TL / SEGLEN));
+            var NS = Math.Truncate(TL / SEGLEN);
             SEGLEN = TL / NS;
 
-            while (SEGLEN > SLL)
+            while (SEGLEN > MAXLEN)
             {
                 NS++;
                 SEGLEN = TL / NS;
